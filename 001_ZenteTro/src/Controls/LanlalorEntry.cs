@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace ZenteTro.Controls
+{
+    /// <summary>
+    /// Subclass of Entry with no behavior of its own.
+    /// </summary>
+    public class LanlalorEntry : Entry
+    {
+        public LanlalorEntry()
+        {
+        }
+    }
+}

@@ -1,0 +1,134 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using PelveNix.Mobile.Services.Transport;
+
+namespace MCVisuLocal.Droid.Services
+{
+    public class TcpClientService : ITcpClientService
+    {
+        private Socket socketClient;
+        public byte[] socketData = new byte[1024];
+        private int socketSize = 1024;
+
+        public int sendTestCnt;
+
+        public TcpClientService()
+        {
+            socketClient = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        }
+
+        #region Connection Handling
+
+        public event ConnectedEventHandler Connected;
+
+        private void SocketConnected(IAsyncResult iar)
+        {
+            socketClient = (Socket)iar.AsyncState;
+
+            try
+            {
+                if (socketClient.Connected)
+                {
+                    socketClient.EndConnect(iar);
+                    socketClient.BeginReceive(socketData, 0, socketSize, SocketFlags.None, new AsyncCallback(ReceiveData), socketClient);
+                    Connected?.Invoke(this, new EventArgs());
+                }
+            }
+            catch (SocketException ex)
+            {
+
+            }
+        }
+
+        public bool IsConnected => socketClient.Connected;
+
+        public async void Connect(string ip, int port)
+        {
+            // Überprüfung der IP
+            // Wenn Eingaben mit regular expression übereinstimmen, ist es eine IP-Adresse, ist dies nicht der Fall dann wird der DNS Lookup verwendet
+            if (!Regex.IsMatch(ip, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b"))
+                ip = Dns.GetHostAddresses(ip)[0].ToString();
+            if (IsConnected)
+                Disconnect();
+            {
+                socketClient = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                IPEndPoint serverEndPoint = new IPEndPoint(IPAddress.Parse(ip), port);
+                socketClient.BeginConnect(serverEndPoint, new AsyncCallback(SocketConnected), socketClient);
+            }
+        }
+
+        public event DisconnectedEventHandler Disconnected;
+
+        public async void Disconnect()
+        {
+            // überprüfen ob noch verbindung besteht und dann Socket schließen
+            if (socketClient != null && IsConnected)
+            {
+                socketClient.Close();
+            }
+        }
+
+        #endregion
+
+
+        #region Dataflow
+
+        public event DataReceivedEventHandler DataReceived;
+        public event ErrorEventHandler Error;
+
+        private void ReceiveData(IAsyncResult iar)
+        {
+            try
+            {
+                Socket clientSocket = (Socket)iar.AsyncState;
+                if (clientSocket.Connected)
+                {
+                    int recievedData = clientSocket.EndReceive(iar);
+
+                    DataReceived?.Invoke(this, new DataReceivedEventArgs() { Data = socketData });
+
+                    if (recievedData != 0)
+                    {
+                        clientSocket.BeginReceive(socketData, 0, socketSize, SocketFlags.None, new AsyncCallback(ReceiveData), clientSocket);
+                    }
+                }
+            }
+            catch (SocketException ex)
+            {
+
+            }
+            catch (ObjectDisposedException ex1)
+            {
+
+            }
+        }
+
+        private void SendData(IAsyncResult iar)
+        {
+            try
+            {
+                Socket clientSocket = (Socket)iar.AsyncState;
+                int sent = clientSocket.EndSend(iar);
+                sendTestCnt -= 1;
+                clientSocket.BeginReceive(socketData, 0, socketSize, SocketFlags.None, new AsyncCallback(ReceiveData), clientSocket);
+            }
+            catch (SocketException ex)
+            {
+
+            }
+        }
+
+        public void Send(byte[] data)
+        {
+            if (socketClient != null && IsConnected)
+            {
+                sendTestCnt += 1;
+                socketClient.BeginSend(data, 0, data.Length, SocketFlags.None, new AsyncCallback(SendData), socketClient);
+            }
+        }
+        #endregion
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace PelveNix.Mobile.Core.Station.Smart
+{
+	public class DeviceCommunicatorOnFatalErrorMessage
+	{
+		public string Message { get; set; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace PelveNix.Mobile.Core.Station.Web20.WebSocket
+{
+	public class GetCommandsMessage : CommandMessageBase
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace PelveNix.Mobile.Core.Station.Web20.WebSocket
+{
+	public class StationChangedMessage
+	{
+		public string Station { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+using PelveNix.Mobile.Core.Station.Web20.Models;
+
+namespace PelveNix.Mobile.Core.Station.Web20.WebSocket.Vds
+{
+	public class GetVdsSettingsMessage
+	{
+	}
+}
