@@ -27,6 +27,11 @@ namespace PelveNix.Mobile.I18n
             _ci = localizationService.GetCurrentCultureInfo();
         }
 
+        protected virtual CultureInfo GetCulture()
+        {
+            return _ci;
+        }
+
         protected abstract ResourceManager GetResourceManager();
 
         public string Text { get; set; }
@@ -42,9 +47,9 @@ namespace PelveNix.Mobile.I18n
 
             var resmgr = GetResourceManager();
             
-            // The culture is fixed when the extension is built, so a later culture change is not
-            // reflected here.
-            var translation = resmgr.GetString(Text, _ci);
+            // The base culture is fixed when the extension is built; a subclass may give its own.
+            var culture = GetCulture();
+            var translation = resmgr.GetString(Text, culture);
 
             // A key with no entry shows the key itself instead of an empty text.
             if (translation == null)
@@ -55,7 +60,7 @@ namespace PelveNix.Mobile.I18n
             if (Converter != null)
             {
                 // The converter receives the translated or fallback text and the same culture.
-                return Converter.Convert(translation, typeof(string), null, _ci);
+                return Converter.Convert(translation, typeof(string), null, culture);
             }
 
             return translation;

@@ -225,7 +225,7 @@ namespace PelveNix.Net.Websocket.Socket
             OnConnected();
         }
 
-        private void WebSocketOnMessageReceived(object sender, MessageReceivedEventArgs args)
+        private void WebSocketOnMessageReceived(object sender, WebSocket4Net.MessageReceivedEventArgs args)
         {
             var msgArgs = new ClientMessageReceivedEventArgs
             {

@@ -25,5 +25,7 @@ namespace PelveNix.Mobile.Services.Common
         LocalAuthentications GetLocalAuthentications();
 
         bool IsDarkThemeActive { get; }
+
+        bool IsForeground { get; set; }
     }
 }

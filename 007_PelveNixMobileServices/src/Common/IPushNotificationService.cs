@@ -13,6 +13,8 @@ namespace PelveNix.Mobile.Services.Common
         /// </summary>
         Task<string> GetDeviceTokenAsync(string projectId);
 
+        Task<string> GetDeviceVoipTokenAsync(string projectId);
+
         Task<string> GetDeviceNameAsync();
 
         Task<DateTime> GetExpirationTime();
