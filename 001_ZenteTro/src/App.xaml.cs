@@ -25,8 +25,6 @@ using Xamarin.Forms;
 using XLabs;
 using XLabs.Enums;
 using XLabs.Platform.Device;
-using XLabs.Platform.Mvvm;
-using XLabs.Platform.Services;
 using Application = Xamarin.Forms.Application;
 using Page = Xamarin.Forms.Page;
 using ZenteTro.Services;

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using ZenteTro.Models;
 
 namespace ZenteTro.Controls
 {
@@ -19,6 +20,7 @@ namespace ZenteTro.Controls
 		public static readonly BindableProperty KeyUpCommandProperty = BindableProperty.Create(nameof(KeyUpCommand), typeof(ICommand), typeof(ControlPanelButton), null, BindingMode.TwoWay);
 		public static readonly BindableProperty KeyUpCommandParameterProperty = BindableProperty.Create(nameof(KeyUpCommandParameter), typeof(object), typeof(ControlPanelButton), null, BindingMode.TwoWay);
 		public static readonly BindableProperty ButtonTypeProperty = BindableProperty.Create(nameof(ButtonType), typeof(ControlPanelButtonType), typeof(ControlPanelButton), ControlPanelButtonType.Default, BindingMode.TwoWay);
+		public static readonly BindableProperty LedStateProperty = BindableProperty.Create("LedState", typeof(StationLedModel.States), typeof(ControlPanelButton), StationLedModel.States.Default, propertyChanged: OnLedStateChanged);
 
 		public ICommand KeyDownCommand
 		{
@@ -48,6 +50,42 @@ namespace ZenteTro.Controls
 		{
 			get { return (ControlPanelButtonType)GetValue(ButtonTypeProperty); }
 			set { SetValue(ButtonTypeProperty, value); }
+		}
+
+		private View _content;
+
+		/// <summary>
+		/// A view shown on the key face, kept under the invisible button so that presses still
+		/// reach the key.
+		/// </summary>
+		public View Content
+		{
+			get => _content;
+			set
+			{
+				if (_content != null)
+					Children.Remove(_content);
+				_content = value;
+				if (_content != null)
+					Children.Insert(Children.Count - 1, _content);
+			}
+		}
+
+		private StationLedControl _led;
+
+		/// <summary>
+		/// The key's lamp is added, in its top left corner, when the first state other than the
+		/// default arrives.
+		/// </summary>
+		private static void OnLedStateChanged(BindableObject bindable, object oldValue, object newValue)
+		{
+			var button = (ControlPanelButton)bindable;
+			if (button._led == null)
+			{
+				button._led = new StationLedControl { HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start };
+				button.Children.Insert(button.Children.Count - 1, button._led);
+			}
+			button._led.State = (StationLedModel.States)newValue;
 		}
 
 		/// <summary>

@@ -26,7 +26,7 @@ namespace ZenteTro.Converters
             if (!Application.Current.Resources.TryGetValue($"LanlalorColorMessageType{type}{prefix}", out resolvedColor))
                 return Application.Current.Resources["LanlalorColorBluePrimary"];
 
-            return Application.Current.Resources[$"LanlalorColorMessageType{type}"];
+            return Application.Current.Resources[$"LanlalorColorMessageType{type}{prefix}"];
 
         }
 

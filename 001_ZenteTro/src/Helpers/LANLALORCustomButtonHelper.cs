@@ -1,5 +1,4 @@
 using ZenteTro.Controls;
-using ZenteTro.ViewModels.ControlPanel;
 
 namespace ZenteTro.Helpers
 {

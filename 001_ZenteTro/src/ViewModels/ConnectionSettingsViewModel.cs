@@ -3,14 +3,10 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
-using I18NPortable;
-using ZenteTro.Constants;
 using ZenteTro.I18n;
-using ZenteTro.Messages;
 using ZenteTro.Storage.Models;
 
 using PelveNix.Mobile.Cloud;
-using PelveNix.Mobile.Core.Ui.Models;
 using PelveNix.Mobile.Core.ViewModel;
 
 using Xamarin.Forms;

@@ -2,15 +2,12 @@ using System;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using GalaSoft.MvvmLight.Ioc;
-using ZenteTro.Constants;
 using ZenteTro.Storage.Models;
 using ZenteTro.ViewModels.Login;
 using ZenteTro.I18n;
 using PelveNix.Mobile.Cloud.Api.Contracts;
 using PelveNix.Mobile.Cloud.Api.Contracts.Base;
 using PelveNix.Mobile.Core.ViewModel;
-using PelveNix.Mobile.Extensions;
-using PelveNix.Mobile.Storage.Sqlite;
 using System.Windows.Input;
 using Xamarin.Forms;
 

@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
-using ZenteTro.Messages;
 using ZenteTro.Storage;
 using ZenteTro.ViewModels.ActivityLog;
 using PelveNix.Mobile.Core.Ui;

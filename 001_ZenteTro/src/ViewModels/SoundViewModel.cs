@@ -1,5 +1,4 @@
 using ZenteTro.I18n;
-using ZenteTro.Messages;
 using PelveNix.Mobile.Core.ViewModel;
 using Xamarin.Forms;
 

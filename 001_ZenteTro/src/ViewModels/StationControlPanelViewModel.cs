@@ -2,10 +2,7 @@ using com.pelvenix.lanlalor.WsMessages;
 using GalaSoft.MvvmLight.Ioc;
 using ZenteTro.I18n;
 using ZenteTro.Models;
-using ZenteTro.Resources;
-using ZenteTro.Resources.Strings;
 using ZenteTro.Services.SocketConnection;
-using ZenteTro.Services.SocketConnection.Handlers;
 using ZenteTro.Storage.Models;
 using ZenteTro.ViewModels.Station;
 using MvvMHelpers.core;
@@ -951,8 +948,8 @@ namespace ZenteTro.ViewModels
         {
             _station = station;
 
-            KeyDownCommand = new Command(ExecuteKeyDownCommand, CanExecuteKeyDownCommand);
-            KeyUpCommand = new Command(ExecuteKeyUpCommand, CanExecuteKeyUpCommand);
+            KeyDownCommand = new Xamarin.Forms.Command(ExecuteKeyDownCommand, CanExecuteKeyDownCommand);
+            KeyUpCommand = new Xamarin.Forms.Command(ExecuteKeyUpCommand, CanExecuteKeyUpCommand);
             LogoutCommand = new AsyncCommand(Logout);
             BackToStationListCommand = new AsyncCommand(BackToStationList);
             ConnectionCancelCommand = new AsyncCommand(ConnectionCancel);
@@ -1009,7 +1006,7 @@ namespace ZenteTro.ViewModels
                     var voipToken = await App.PushNotificationService.GetDeviceVoipTokenAsync(PushNotificationSenderId);
                     var deviceName = await App.PushNotificationService.GetDeviceNameAsync();
                     int os;
-                    switch (Device.OS)
+                    switch (Xamarin.Forms.Device.OS)
                     {
                         case TargetPlatform.Other:
                             os = -1;
@@ -2074,12 +2071,12 @@ namespace ZenteTro.ViewModels
             // The flag is set before the timer is scheduled so that a second message arriving
             // before the UI thread runs does not start a second timer.
             _isFlashingTimerActive = true;
-            Device.BeginInvokeOnMainThread(() =>
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
                 // Device.StartTimer keeps firing while the callback returns true. Returning false
                 // once the flag clears is the only way this timer ends, because it keeps no handle
                 // that StopFlashingTimer could cancel.
-                Device.StartTimer(TimeSpan.FromMilliseconds(800),
+                Xamarin.Forms.Device.StartTimer(TimeSpan.FromMilliseconds(800),
                     () =>
                     {
                         if (!_isFlashingTimerActive)

@@ -1,12 +1,6 @@
 using GalaSoft.MvvmLight.Ioc;
 using ZenteTro.Helpers;
-using ZenteTro.Services.ActivityLog;
-using ZenteTro.Services.ActivityLog.Presets;
-using ZenteTro.Services.ActivityLog.Presets.Base;
-using ZenteTro.Services.ActivityLog.Stations;
 using Newtonsoft.Json.Linq;
-using PelveNix.Mobile.Core.Ui.DependencyService;
-using PelveNix.Mobile.Core.Ui.Dialogs;
 using PelveNix.Mobile.Core.ViewModel;
 using System;
 using System.Collections.ObjectModel;

@@ -1,5 +1,4 @@
 using ZenteTro.I18n;
-using ZenteTro.Views.Common;
 using PelveNix.Mobile.Core.ViewModel;
 using PelveNix.PharaoCloud.Api.Common.ViewModels.Cloud;
 using System;

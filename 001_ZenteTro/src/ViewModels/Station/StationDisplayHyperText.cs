@@ -193,7 +193,7 @@ namespace ZenteTro.ViewModels.Station
 			this.TextAlignment = TextAlignment.Start;
 			
 			// Android uses its generic monospace family; other platforms use Courier New.
-			if (Device.OS == TargetPlatform.Android)
+			if (Xamarin.Forms.Device.OS == TargetPlatform.Android)
 			{
                 this.FontFamily = "monospace";
 				return;
@@ -257,7 +257,7 @@ namespace ZenteTro.ViewModels.Station
 				return;
 			}
 
-			Device.BeginInvokeOnMainThread(() =>
+			Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
 			{
 				if (this.TextColor != Color.Black)
 				{

@@ -1,12 +1,9 @@
 using GalaSoft.MvvmLight.Ioc;
-using ZenteTro.Model.Rest;
 using ZenteTro.Storage.Models;
 using ZenteTro.Views.Phone;
 using PelveNix.Mobile.Core;
 using PelveNix.Mobile.Core.Ui;
-using PelveNix.Mobile.Core.Ui.Components;
 using PelveNix.Mobile.Core.Ui.Controls;
-using PelveNix.Mobile.Core.Ui.Theme;
 using PelveNix.Mobile.Core.ViewModel;
 using System;
 using System.ComponentModel;

@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using ZenteTro.Converters;
 using ZenteTro.I18n;
-using ZenteTro.ViewModels.Settings;
 using PelveNix.Mobile.Core.Ui.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -77,7 +76,7 @@ namespace ZenteTro.Views.Phone
                 Style = (Style)FindResource("LanlalorSettingsListView"),
                 BackgroundColor = Color.White,
                 HasUnevenRows = true,
-                ItemTemplate = new DataTemplate(LoadEmailSettingTemplate)
+                ItemTemplate = new DataTemplate(CreateNotificationCell)
             };
             emailSettingsList.SetBinding(ListView.ItemsSourceProperty, "EmailSettings");
             emailSettingsList.SetBinding(ListView.SelectedItemProperty, new Binding("SelectedEmailSetting", BindingMode.TwoWay));

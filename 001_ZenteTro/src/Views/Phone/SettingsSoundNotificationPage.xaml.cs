@@ -1,6 +1,5 @@
 using ZenteTro.ViewModels;
 using ZenteTro.ViewModels.Notification;
-using ZenteTro.Views.Controls;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -16,11 +16,6 @@ namespace ZenteTro.Views.Phone.Parts
     /// </summary>
     private static readonly IValueConverter HasText = new HasTextConverter();
 
-    public StationViewHorizontalPage()
-    {
-      InitializeComponent();
-    }
-
     private View CreateStationKeys()
     {
       var keys = new StackLayout { Orientation = StackOrientation.Horizontal };

@@ -1,10 +1,5 @@
 using System.ComponentModel;
 using ZenteTro.Controls;
-using ZenteTro.Views.Phone.Controls;
-using PelveNix.Mobile.Core.DependencyServices;
-using PelveNix.Mobile.Core.DependencyServices.Entities.Reflects;
-using PelveNix.Mobile.Core.Ui.Views.Scannings;
-using PelveNix.Mobile.Core.Ui.Views.Scannings.Google;
 using PelveNix.Mobile.I18n;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,34 +3,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using PelveNix.Mobile.Core;
-using PelveNix.Mobile.Core.Messages;
-using PelveNix.Mobile.Core.Settings;
-using PelveNix.Mobile.Core.Validation;
-using PelveNix.Mobile.Storage;
-using PelveNix.Mobile.Core.Messages.Data;
-using PelveNix.Mobile.Core.Ui.Extensions;
-using PelveNix.Mobile.Core.Ui.Popup;
-using PelveNix.Mobile.Cloud.Customer;
 
-using ZenteTro.Services.Settings;
-using ZenteTro.Managers;
-using ZenteTro.Managers.Message.Data;
-
-using ZenteTro.Models.Customer;
-using ZenteTro.Models.Station;
-using ZenteTro.Resources.Settings;
 using ZenteTro.Services;
-using ZenteTro.Services.Core;
-using ZenteTro.Services.Core.Settings;
-using ZenteTro.Services.Core.Validation;
 using GalaSoft.MvvmLight.Ioc;
-using XLabs.Forms.Services;
-using XLabs.Forms.Mvvm;
-using ZenteTro.Exceptions;
-using ZenteTro.ViewModels.Records.LogbookPack;
-using ZenteTro.ViewModels.Base;
-using ZenteTro.Views.Base;
-using ZenteTro.ViewModels.Query.StationPack;
 using XLabs.Platform.Device;
 
 namespace ZenteTro.Views.Phone.Parts

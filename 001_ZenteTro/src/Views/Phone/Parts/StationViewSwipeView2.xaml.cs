@@ -1,6 +1,4 @@
 using GalaSoft.MvvmLight.Ioc;
-using ZenteTro.Interactivity.UI;
-using ZenteTro.ViewModel;
 using Xamarin.Forms;
 
 namespace ZenteTro.Views.Phone.Parts

@@ -3,27 +3,12 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using PelveNix.Mobile.Core.Ui.ViewModels.Messengers;
-using PelveNix.Mobile.Core.Ui.Views;
-
 using ZenteTro.ViewModels;
 
 namespace ZenteTro.Views.Phone.Parts
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\Phone\\Parts\\StationViewVerticalPage.xaml")]
     public partial class StationViewVerticalPage : ContentView
     {
-        #region Constructor and Destructor
-
-        public StationViewVerticalPage()
-        {
-            InitializeComponent();
-            BuildLayout();
-        }
-
-        #endregion
-
         #region Private Methods
 
         private void BuildLayout()

@@ -9,7 +9,6 @@ using XLabs.Platform.Device;
 
 namespace ZenteTro.Views.Phone.Parts
 {
-    [XamlFilePath("Views\\Phone\\Parts\\StationViewVerticalPage.xaml")]
     public partial class StationViewVerticalPage : ContentView
     {
         private bool _permission;

@@ -1,0 +1,8 @@
+namespace ZenteTro.Models
+{
+    public enum AppStateEnum
+    {
+        Running,
+        Sleep
+    }
+}

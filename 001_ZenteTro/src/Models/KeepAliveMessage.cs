@@ -1,0 +1,9 @@
+namespace ZenteTro.Models
+{
+    /// <summary>
+    /// Messenger message: the cloud's keep-alive arrived.
+    /// </summary>
+    public class KeepAliveMessage
+    {
+    }
+}

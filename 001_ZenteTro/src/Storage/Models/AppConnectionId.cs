@@ -1,0 +1,10 @@
+namespace ZenteTro.Storage.Models
+{
+    /// <summary>
+    /// Keys of the AppConnections rows (stored as the name).
+    /// </summary>
+    public enum AppConnectionId
+    {
+        LiveConnection
+    }
+}

@@ -1,0 +1,13 @@
+namespace ZenteTro.Storage.Models
+{
+    /// <summary>
+    /// Keys of the AppSettings rows (stored as the name).
+    /// </summary>
+    public enum AppSettingId
+    {
+        SavedLoginUsername,
+        SavedLoginPassword,
+        LastLoginUsername,
+        LastLoginPassword
+    }
+}

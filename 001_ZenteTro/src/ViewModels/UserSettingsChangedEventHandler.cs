@@ -1,0 +1,4 @@
+namespace ZenteTro.ViewModels
+{
+    public delegate void UserSettingsChangedEventHandler(object sender, UserSettingsChangedEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace ZenteTro.ViewModels
+{
+    public delegate void UserSettingsErrorEventHandler(object sender, UserSettingsErrorEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace com.pelvenix.lanlalor.WsMessages
+{
+    public enum LANLALORStatusCodes
+    {
+        SetLanguage = 1
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-in for XLabs.Platform's AndroidDevice, which 002 registers as the app's IDevice. Its
+// display comes from Display.FromSetting; its name and hardware are those of the machine it
+// runs on.
+using System;
+using System.Runtime.InteropServices;
+using XLabs.Enums;
+
+namespace XLabs.Platform.Device
+{
+    public class AndroidDevice : IDevice
+    {
+        private static AndroidDevice _currentDevice;
+
+        private AndroidDevice()
+        {
+            Display = Device.Display.FromSetting();
+            Name = Environment.MachineName;
+            HardwareVersion = RuntimeInformation.OSArchitecture.ToString();
+        }
+
+        public static IDevice CurrentDevice
+        {
+            get
+            {
+                return _currentDevice ?? (_currentDevice = new AndroidDevice());
+            }
+        }
+
+        public IDisplay Display { get; }
+
+        /// <summary>
+        /// Portrait while the display is at least as high as it is wide.
+        /// </summary>
+        public Orientation Orientation
+        {
+            get
+            {
+                return Display.Height >= Display.Width ? Orientation.Portrait : Orientation.Landscape;
+            }
+        }
+
+        public string Name { get; }
+
+        public string HardwareVersion { get; }
+    }
+}

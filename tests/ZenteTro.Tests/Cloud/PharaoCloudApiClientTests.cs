@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using CloudServer;
+using PelveNix.Mobile.Cloud.Api;
+using PelveNix.Mobile.I18n;
+using Xunit;
+
+namespace ZenteTro.Tests.Cloud
+{
+    /// <summary>
+    /// The cloud stand-in, started in-process on its own ports for the tests of one class.
+    /// </summary>
+    public class CloudServerFixture : IDisposable
+    {
+        public CloudHost Host { get; } = CloudHost.Start();
+
+        public void Dispose()
+        {
+            Host.Stop();
+        }
+    }
+
+    public class PharaoCloudApiClientTests : IClassFixture<CloudServerFixture>
+    {
+        private const string OFFLINE_STATION = "a1000000-0000-4000-8000-000000001003";
+        private const string STATION_FILTER = "(TypeCode eq 'BRAND' or TypeCode eq 'DEMO')";
+
+        private readonly PharaoCloudApiClient _api = new PharaoCloudApiClient(null) { ApiAddress = "http://localhost" };
+
+        [Fact]
+        public async Task LoggedInClientReadsTheUserInfo()
+        {
+            var login = await _api.LoginAsync("demo", "demo1234");
+            var userInfo = await _api.GetUserInfoAsync();
+
+            Assert.True(login.Success);
+            Assert.Equal("demo", login.Username);
+            Assert.True(userInfo.Success);
+            Assert.Equal("dora.demo@example.com", userInfo.Data.ExternalId);
+        }
+
+        [Fact]
+        public async Task RefusedCallsCarryTheServersErrorText()
+        {
+            var login = await _api.LoginAsync("demo", "wrong");
+            await _api.LoginAsync("demo", "demo1234");
+            var change = await _api.ChangePasswordAsync("wrong", "new1234", "new1234");
+
+            Assert.False(login.Success);
+            Assert.Equal("invalid_grant", login.Error);
+            Assert.Equal("The user name or password is incorrect.", login.ErrorDescription);
+            Assert.False(change.Success);
+            Assert.Equal(HttpStatusCode.BadRequest, change.StatusCode);
+            Assert.Equal("The old password is incorrect.", change.Message);
+        }
+
+        [Fact]
+        public async Task OfflineStationAnswers503AsACommunicationError()
+        {
+            await _api.LoginAsync("demo", "demo1234");
+
+            var result = await _api.ConnectToStation(OFFLINE_STATION);
+
+            Assert.False(result.Success);
+            Assert.Equal(HttpStatusCode.ServiceUnavailable, result.StatusCode);
+            Assert.Equal(string.Format(AppResources.PharaoCloudApi_Error_Communication, 503, HttpStatusCode.ServiceUnavailable), result.ExceptionMessage);
+        }
+
+        [Fact]
+        public async Task ODataPagesFollowSkipTopAndTheNextLink()
+        {
+            await _api.LoginAsync("demo", "demo1234");
+
+            var firstStations = await _api.GetStationsOdataWithFilter(STATION_FILTER + "&$top=20&$skip=0");
+            var lastStations = await _api.GetStationsOdataWithFilter(STATION_FILTER + "&$top=20&$skip=20");
+            var found = await _api.GetStationsOdataWithFilter(STATION_FILTER + " and (contains(name, 'lager') or contains(stationNumber, 'lager') )&$top=20&$skip=0");
+            var firstNotifications = await _api.GetPushNotifications(0, 4);
+            var lastNotifications = await _api.GetPushNotificationsNextAsync(firstNotifications.NextPageLink);
+
+            Assert.Equal(22, firstStations.Count);
+            Assert.Equal(20, firstStations.Items.Count());
+            Assert.Equal(2, lastStations.Items.Count());
+            Assert.Empty(firstStations.Items.Select(s => s.StationId).Intersect(lastStations.Items.Select(s => s.StationId)));
+            Assert.Equal("Lagerhalle Nord", Assert.Single(found.Items).Name);
+            Assert.Equal(new[] { 1, 2, 4, 3 }, firstNotifications.Items.Select(n => n.LogId));
+            Assert.Equal(new[] { 5, 6 }, lastNotifications.Items.Select(n => n.LogId));
+            Assert.Null(lastNotifications.NextPageLink);
+        }
+    }
+}

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using PelveNix.Net.Socket;
+using PelveNix.Net.Websocket.Socket;
+using Xunit;
+
+namespace ZenteTro.Tests.Libs
+{
+    public class WebsocketClientTests
+    {
+        /// <summary>
+        /// Echoes each text message as "echo:text" until the client closes.
+        /// </summary>
+        private static Task<WebApplication> StartEchoServer()
+        {
+            return LoopbackHost.StartAsync(null, app =>
+            {
+                app.UseWebSockets();
+                app.Map("/ws", async (HttpContext context) =>
+                {
+                    using var socket = await context.WebSockets.AcceptWebSocketAsync();
+                    var buffer = new byte[4096];
+                    while (true)
+                    {
+                        var result = await socket.ReceiveAsync(buffer, CancellationToken.None);
+                        if (result.MessageType == WebSocketMessageType.Close)
+                        {
+                            await socket.CloseAsync(WebSocketCloseStatus.NormalClosure, null, CancellationToken.None);
+                            return;
+                        }
+
+                        var answer = Encoding.UTF8.GetBytes("echo:" + Encoding.UTF8.GetString(buffer, 0, result.Count));
+                        await socket.SendAsync(answer, WebSocketMessageType.Text, true, CancellationToken.None);
+                    }
+                });
+            });
+        }
+
+        private static WebsocketClient Client(string address, BlockingCollection<string> received)
+        {
+            var client = new WebsocketClient(new WebsocketClientConfiguration { ConnectionString = address });
+            client.MessageReceived += (s, e) => received.Add(e.Message);
+            return client;
+        }
+
+        private static string Next(BlockingCollection<string> received)
+        {
+            Assert.True(received.TryTake(out var message, TimeSpan.FromSeconds(10)), "no message received");
+            return message;
+        }
+
+        [Fact]
+        public async Task ConnectsSendsReceivesAndDisconnects()
+        {
+            await using var app = await StartEchoServer();
+            var received = new BlockingCollection<string>();
+            var client = Client(LoopbackHost.Address(app, "ws") + "/ws", received);
+            var connected = false;
+            ClientDisconnectedEventArgs disconnected = null;
+            client.Connected += (s, e) => connected = true;
+            client.Disconnected += (s, e) => disconnected = e;
+
+            await client.ConnectAsync(CancellationToken.None);
+            Assert.True(connected);
+            Assert.True(client.IsConnected);
+            await client.SendMessageAsync("hello");
+            Assert.Equal("echo:hello", Next(received));
+            await client.DisconnectAsync(CancellationToken.None).WaitAsync(TimeSpan.FromSeconds(10));
+
+            Assert.False(client.IsConnected);
+            Assert.NotNull(disconnected);
+            Assert.Null(disconnected.Exception);
+        }
+
+        [Fact]
+        public async Task MessagesSentBeforeConnectGoOutInOrderOnOpen()
+        {
+            await using var app = await StartEchoServer();
+            var received = new BlockingCollection<string>();
+            var client = Client(LoopbackHost.Address(app, "ws") + "/ws", received);
+
+            await client.SendMessageAsync("first");
+            await client.SendMessageAsync("second");
+            await client.ConnectAsync(CancellationToken.None);
+
+            Assert.Equal("echo:first", Next(received));
+            Assert.Equal("echo:second", Next(received));
+            await client.DisconnectAsync(CancellationToken.None).WaitAsync(TimeSpan.FromSeconds(10));
+        }
+
+        [Fact]
+        public async Task ConnectToAClosedPortFailsAndReportsTheDisconnect()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var client = Client($"ws://127.0.0.1:{port}/ws", new BlockingCollection<string>());
+            ClientDisconnectedEventArgs disconnected = null;
+            client.Disconnected += (s, e) => disconnected = e;
+
+            await Assert.ThrowsAnyAsync<SocketException>(() => client.ConnectAsync(CancellationToken.None).WaitAsync(TimeSpan.FromSeconds(10)));
+
+            Assert.False(client.IsConnected);
+            Assert.NotNull(disconnected?.Exception);
+        }
+    }
+}
