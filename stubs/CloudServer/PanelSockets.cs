@@ -98,8 +98,15 @@ namespace CloudServer
             if (confirmation == null)
             {
                 // The denial that the app reads: a plain JSON string, then the socket is closed.
-                await SendAsync(connection, "Invalid session token");
-                await socket.CloseAsync(WebSocketCloseStatus.PolicyViolation, "Invalid session token", CancellationToken.None);
+                try
+                {
+                    await SendAsync(connection, "Invalid session token");
+                    await socket.CloseOutputAsync(WebSocketCloseStatus.PolicyViolation, "Invalid session token", CancellationToken.None);
+                }
+                catch (Exception)
+                {
+                    // The app went away first.
+                }
                 return;
             }
 
