@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
@@ -24,9 +26,21 @@ namespace ZenteTro.Tests.Libs
             return app;
         }
 
-        public static string Address(WebApplication app, string scheme = "http")
+        /// <summary>
+        /// A port nothing listens on.
+        /// </summary>
+        public static int FreePort()
         {
-            return scheme + app.Urls.Single().Substring("http".Length);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public static string Address(WebApplication app)
+        {
+            return app.Urls.Single();
         }
     }
 }

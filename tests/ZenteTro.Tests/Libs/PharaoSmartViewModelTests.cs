@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using GalaSoft.MvvmLight.Messaging;
 using PelveNix.Mobile.Core.Station.Smart;
+using PelveNix.Mobile.I18n;
 using Xunit;
 using ZenteTro.Tests.Support;
 
@@ -91,15 +92,20 @@ namespace ZenteTro.Tests.Libs
             vm.Disconnect();
         }
 
-        [Fact]
-        public void Bc85ErrorReplacesTheDeviceText()
+        [Theory]
+        [InlineData(BCType.BC22Type)]
+        [InlineData(BCType.BC85Type)]
+        public void ErrorTextReplacesTheDeviceText(BCType type)
         {
             var (vm, device) = Connect();
-            device.RaiseConnected(BCType.BC85Type);
+            device.RaiseConnected(type);
             device.RaiseData(new BCxxData { DisplayText = new[] { "L1", "L2", "L3", "L4" }, Error = ErrorNr.Kommunikation });
 
-            Assert.Equal(new[] { "", "Keine Verbindung zur", "Alarmanlage!", "" },
-                new[] { vm.DisplayText1, vm.DisplayText2, vm.DisplayText3, vm.DisplayText4 });
+            var expected = type == BCType.BC22Type
+                ? new[] { AppResources.Bc22_Error_Communication_1, AppResources.Bc22_Error_Communication_2, null, null }
+                : new[] { "", "Keine Verbindung zur", "Alarmanlage!", "" };
+            Assert.NotNull(expected[0]);
+            Assert.Equal(expected, new[] { vm.DisplayText1, vm.DisplayText2, vm.DisplayText3, vm.DisplayText4 });
             vm.Disconnect();
         }
 

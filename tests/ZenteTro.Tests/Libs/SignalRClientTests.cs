@@ -1,5 +1,4 @@
 using System;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
@@ -38,7 +37,7 @@ namespace ZenteTro.Tests.Libs
             client.MessageReceived += (s, e) => received.TrySetResult(e.Message);
             client.Disconnected += (s, e) => disconnected.TrySetResult(true);
 
-            await client.ConnectAsync(CancellationToken.None);
+            await client.ConnectAsync(CancellationToken.None).WaitAsync(TimeSpan.FromSeconds(10));
             Assert.True(connected);
             Assert.True(client.IsConnected);
             await client.SendMessageAsync("hello");
@@ -52,10 +51,7 @@ namespace ZenteTro.Tests.Libs
         [Fact]
         public async Task ConnectToAClosedPortFails()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            var port = LoopbackHost.FreePort();
             using var client = new SignalRClient(new SignalRClientConfiguration { ConnectionString = $"http://127.0.0.1:{port}/hub" });
             var connected = false;
             client.Connected += (s, e) => connected = true;

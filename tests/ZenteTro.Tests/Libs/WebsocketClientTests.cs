@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using System.Net;
 using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Text;
@@ -44,9 +43,14 @@ namespace ZenteTro.Tests.Libs
             });
         }
 
-        private static WebsocketClient Client(string address, BlockingCollection<string> received)
+        /// <summary>
+        /// By host name, not 127.0.0.1: WebSocket4Net's connect (SuperSocket.ClientEngine 0.9.0) never reports a
+        /// connect that completes at once, as one to a loopback IP address often does; the name lookup makes it
+        /// complete later.
+        /// </summary>
+        private static WebsocketClient Client(int port, BlockingCollection<string> received)
         {
-            var client = new WebsocketClient(new WebsocketClientConfiguration { ConnectionString = address });
+            var client = new WebsocketClient(new WebsocketClientConfiguration { ConnectionString = $"ws://localhost:{port}/ws" });
             client.MessageReceived += (s, e) => received.Add(e.Message);
             return client;
         }
@@ -62,13 +66,13 @@ namespace ZenteTro.Tests.Libs
         {
             await using var app = await StartEchoServer();
             var received = new BlockingCollection<string>();
-            var client = Client(LoopbackHost.Address(app, "ws") + "/ws", received);
+            var client = Client(new Uri(LoopbackHost.Address(app)).Port, received);
             var connected = false;
             ClientDisconnectedEventArgs disconnected = null;
             client.Connected += (s, e) => connected = true;
             client.Disconnected += (s, e) => disconnected = e;
 
-            await client.ConnectAsync(CancellationToken.None);
+            await client.ConnectAsync(CancellationToken.None).WaitAsync(TimeSpan.FromSeconds(10));
             Assert.True(connected);
             Assert.True(client.IsConnected);
             await client.SendMessageAsync("hello");
@@ -85,11 +89,11 @@ namespace ZenteTro.Tests.Libs
         {
             await using var app = await StartEchoServer();
             var received = new BlockingCollection<string>();
-            var client = Client(LoopbackHost.Address(app, "ws") + "/ws", received);
+            var client = Client(new Uri(LoopbackHost.Address(app)).Port, received);
 
             await client.SendMessageAsync("first");
             await client.SendMessageAsync("second");
-            await client.ConnectAsync(CancellationToken.None);
+            await client.ConnectAsync(CancellationToken.None).WaitAsync(TimeSpan.FromSeconds(10));
 
             Assert.Equal("echo:first", Next(received));
             Assert.Equal("echo:second", Next(received));
@@ -99,11 +103,8 @@ namespace ZenteTro.Tests.Libs
         [Fact]
         public async Task ConnectToAClosedPortFailsAndReportsTheDisconnect()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var client = Client($"ws://127.0.0.1:{port}/ws", new BlockingCollection<string>());
+            var port = LoopbackHost.FreePort();
+            var client = Client(port, new BlockingCollection<string>());
             ClientDisconnectedEventArgs disconnected = null;
             client.Disconnected += (s, e) => disconnected = e;
 

@@ -9,7 +9,6 @@ using Android.Content.Res;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
-using AndroidX.Core.Content;
 using AndroidX.Core.App;
 using GalaSoft.MvvmLight.Ioc;
 using ZenteTro.Droid.notifications;
@@ -23,9 +22,11 @@ using PelveNix.Mobile.Core.Ui;
 using PelveNix.Mobile.Plt.Android.Service.Common;
 using PelveNix.Mobile.Plt.Android.Service.I18n;
 using PelveNix.Mobile.Plt.Android.Service.Media;
+using PelveNix.Mobile.Plt.Android.Storage;
 using PelveNix.Mobile.Services.Common;
 using PelveNix.Mobile.Services.I18n;
 using PelveNix.Mobile.Services.Media;
+using PelveNix.Mobile.Storage;
 using XLabs.Platform.Device;
 using Device = Xamarin.Forms.Device;
 
@@ -206,6 +207,8 @@ namespace ZenteTro.Droid
 			{
 				SimpleIoc.Default.Register<ILocalPushService>(() => new LocalPushService());
 			}
+
+			SimpleIoc.Default.Register<ISQLite, SQLite_Android>();
 		}
 
 		private void CheckForRotation(Configuration newConfig = null)

@@ -5,7 +5,6 @@ using Xamarin.Forms.Internals;
 using ZenteTro;
 using ZenteTro.Droid;
 
-using Android.Text;
 using Android.Content;
 using Android.Widget;
 using Android.Graphics;

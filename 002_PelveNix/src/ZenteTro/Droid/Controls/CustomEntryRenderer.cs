@@ -4,7 +4,6 @@ using Xamarin.Forms.Internals;
 using XLabs.Forms.Controls;
 using ZenteTro;
 using ZenteTro.Droid;
-using Android.Text;
 using Android.Content;
 using Android.Widget;
 using Android.Graphics;

@@ -7,7 +7,6 @@ using Android.Widget;
 using Android.Graphics;
 using Java.Lang;
 
-using PelveNix.Mobile.Core.Ui.Controls.Gestures;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Plugin.CurrentActivity;

@@ -11,7 +11,6 @@ using ZenteTro.Droid.notifications;
 using ZenteTro.Models;
 using Plugin.PushNotification;
 using Console = System.Console;
-using Process = Android.OS.Process;
 using Uri = Android.Net.Uri;
 
 namespace ZenteTro.Droid.notifications

@@ -8,7 +8,6 @@ using PelveNix.Mobile.Services.Common;
 using PelveNix.Mobile.Services.Cryptography;
 using PelveNix.Mobile.Services.I18n;
 using Xamarin.Essentials;
-using Android.Hardware.Fingerprints;
 
 namespace PelveNix.Mobile.Plt.Android.Service.Common
 {

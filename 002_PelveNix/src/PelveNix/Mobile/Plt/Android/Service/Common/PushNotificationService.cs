@@ -7,7 +7,6 @@ using System;
 using System.Threading.Tasks;
 using Android.Content.PM;
 using Android.Content.Res;
-using Android.Hardware.Fingerprints;
 using PelveNix.Mobile.Services.Cryptography;
 using PelveNix.Mobile.Services.I18n;
 using Xamarin.Essentials;
