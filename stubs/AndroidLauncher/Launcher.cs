@@ -1,7 +1,8 @@
 // The start of the app on this machine, standing in for what Android does to start it, and no more:
 // it starts the app's process (MainApplication and its OnCreate), starts the launcher activity,
 // SplashActivity, with an intent built from the arguments, and runs the main thread's loop until it
-// is told to quit: a "quit" line on standard input, or the end of input.
+// is told to quit: a "quit" line on standard input, or the end of input. The other lines of input
+// are commands to the device's screen (Screen.cs: tap N, type N text, back, ...).
 //
 //   dotnet run --project stubs/AndroidLauncher -- [ACTION] [KEY=VALUE ...]
 //
@@ -49,7 +50,9 @@ namespace AndroidLauncher
                 application.StartActivity(BuildIntent(application, args));
             });
 
-            new Thread(() => ReadCommands(input, main)) { IsBackground = true, Name = "input" }.Start();
+            var screen = new Screen(main);
+            screen.Start();
+            new Thread(() => ReadCommands(input, main, screen)) { IsBackground = true, Name = "input" }.Start();
             Looper.Loop();
         }
 
@@ -73,16 +76,17 @@ namespace AndroidLauncher
         }
 
         /// <summary>
-        /// Reads commands line by line; each runs on the main thread.
+        /// Reads commands line by line; each runs on the main thread, on the screen.
         /// </summary>
-        private static void ReadCommands(TextReader input, Handler main)
+        private static void ReadCommands(TextReader input, Handler main, Screen screen)
         {
             string line;
             while ((line = input.ReadLine()) != null && line.Trim() != "quit")
             {
-                if (line.Trim().Length > 0)
+                string command = line.Trim();
+                if (command.Length > 0)
                 {
-                    Console.WriteLine($"unknown command: {line.Trim()}");
+                    main.Post(() => screen.Run(command));
                 }
             }
 

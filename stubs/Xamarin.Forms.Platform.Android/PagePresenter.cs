@@ -1,7 +1,8 @@
 // Part of the Xamarin.Forms.Platform.Android stand-in: what the platform's renderers do for the
 // pages of an application on its activity: the page that comes into view gets Appearing, the one
-// that leaves it Disappearing (main page set, navigation push and pop, modal push and pop), and
-// the console tells which page is shown.
+// that leaves it Disappearing (main page set, navigation push and pop, modal push and pop), is
+// enabled for the platform and laid out on the screen's size, and the console tells which page is
+// shown.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -94,8 +95,18 @@ namespace Xamarin.Forms.Platform.Android
                 shown = inner.CurrentPage;
             }
 
+            // A renderer is attached to each page that comes into view: from then on the page's
+            // alerts and action sheets go out (MessagingCenter) to the platform's dialogs. After
+            // it appears, the page is laid out on the screen's size (its children measure empty).
+            page.IsPlatformEnabled = true;
+            if (shown != null)
+            {
+                shown.IsPlatformEnabled = true;
+            }
+
             Console.WriteLine($"I/Forms: shows {shown?.GetType().FullName}");
             page.SendAppearing();
+            shown?.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
         }
 
         private static Page Previous(NavigationPage navigationPage)

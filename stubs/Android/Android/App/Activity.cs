@@ -12,7 +12,6 @@ namespace Android.App
 {
     public class Activity : ContextWrapper
     {
-        private View _contentView;
         private ScreenOrientation _requestedOrientation;
 
         internal ActivityState State { get; set; }
@@ -33,12 +32,12 @@ namespace Android.App
 
         public void SetContentView(int layoutResID)
         {
-            _contentView = LayoutInflater.Inflate(this, layoutResID);
+            Window.DecorView = LayoutInflater.Inflate(this, layoutResID);
         }
 
         public T FindViewById<T>(int id) where T : View
         {
-            return _contentView?.FindViewById<T>(id);
+            return Window.DecorView?.FindViewById<T>(id);
         }
 
         public void SetShowWhenLocked(bool showWhenLocked)
@@ -64,6 +63,14 @@ namespace Android.App
         public virtual void Finish()
         {
             AppProcess.Current.Activities.Finish(this);
+        }
+
+        /// <summary>
+        /// The device's back button: the activity finishes.
+        /// </summary>
+        public virtual void OnBackPressed()
+        {
+            Finish();
         }
 
         protected virtual void OnCreate(Bundle savedInstanceState)

@@ -68,6 +68,11 @@ namespace Android.Views
 
     public sealed class Window : Java.Lang.Object
     {
+        /// <summary>
+        /// The root of the window's views: the activity's content view.
+        /// </summary>
+        public View DecorView { get; internal set; }
+
         public void AddFlags(WindowManagerFlags flags)
         {
             HostLog.Write("WindowManager", $"window flags {flags}");
@@ -147,6 +152,13 @@ namespace Android.Views
 
         public ViewGroup(Context context) : base(context)
         {
+        }
+
+        public int ChildCount => _children.Count;
+
+        public View GetChildAt(int index)
+        {
+            return _children[index];
         }
 
         public void AddView(View child)

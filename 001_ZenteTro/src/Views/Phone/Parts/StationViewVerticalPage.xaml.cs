@@ -35,7 +35,7 @@ namespace ZenteTro.Views.Phone.Parts
             {
                 // Buttons held on a side card are released whenever the carousel settles back on
                 // the middle card, index 1.
-                if (args.PropertyName.Equals("Position") && SwipeView.SelectedIndex == 1)
+                if (args.PropertyName.Equals("SelectedIndex") && SwipeView.SelectedIndex == 1)
                 {
                     LANLALORCustomButtonHelper.Instance.ReleaseButtons();
                 }
