@@ -11,6 +11,7 @@ namespace PelveNix.Mobile.Core.Ui.Controls
         public BusyIndicator()
         {
             InitializeComponent();
+            IsVisible = IsBusy;
         }
 
         #endregion

@@ -19,6 +19,8 @@ namespace ZenteTro.Tests.Android
     {
         private readonly BlockingCollection<string> _input = new BlockingCollection<string>();
         private readonly StringWriter _output = new StringWriter();
+        // Writes to it lock the writer itself; reading the output takes the same lock.
+        private readonly TextWriter _writer;
         private readonly TextWriter _console = Console.Out;
         private readonly string _documents = Environment.GetEnvironmentVariable("XDG_DOCUMENTS_DIR");
         private readonly string _dataDir = Path.Combine(Path.GetTempPath(), "zentetro-test-" + Guid.NewGuid().ToString("N"));
@@ -42,7 +44,8 @@ namespace ZenteTro.Tests.Android
 
             SimpleIoc.Default.Reset();
             Environment.SetEnvironmentVariable("ZENTETRO_DATA", _dataDir);
-            Console.SetOut(TextWriter.Synchronized(_output));
+            _writer = TextWriter.Synchronized(_output);
+            Console.SetOut(_writer);
             Looper previous = Looper.MainLooper;
             _main = new Thread(() =>
             {
@@ -63,7 +66,7 @@ namespace ZenteTro.Tests.Android
         {
             get
             {
-                lock (_output)
+                lock (_writer)
                 {
                     return _output.ToString();
                 }
@@ -80,6 +83,14 @@ namespace ZenteTro.Tests.Android
             Wait(() => Output.Contains(text), text);
         }
 
+        /// <summary>
+        /// Types a line on the launcher's standard input: a command to the screen.
+        /// </summary>
+        public void Send(string command)
+        {
+            _input.Add(command);
+        }
+
         public void Dispose()
         {
             _input.Add("quit");
@@ -93,7 +104,7 @@ namespace ZenteTro.Tests.Android
             Environment.SetEnvironmentVariable("ZENTETRO_DATA", null);
         }
 
-        private void Wait(Func<bool> condition, string what)
+        public void Wait(Func<bool> condition, string what)
         {
             DateTime deadline = DateTime.UtcNow.AddSeconds(30);
             while (!condition())
