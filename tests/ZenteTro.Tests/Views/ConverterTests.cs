@@ -1,9 +1,11 @@
 using System;
 using System.Globalization;
 using Xunit;
+using ZenteTro.Tests.Android;
 using ZenteTro.Converters;
 using ZenteTro.I18n;
 using ZenteTro.ViewModels.Notification;
+using FormsApplication = Xamarin.Forms.Application;
 
 namespace ZenteTro.Tests.Views
 {
@@ -45,6 +47,21 @@ namespace ZenteTro.Tests.Views
             Assert.Equal(AppResources.StationCounter1, converter.Convert(1, typeof(string), null, CultureInfo.CurrentCulture));
             Assert.Contains("12", (string)converter.Convert(12, typeof(string), null, CultureInfo.CurrentCulture));
             Assert.Equal(string.Empty, converter.Convert(null, typeof(string), null, CultureInfo.CurrentCulture));
+        }
+    
+        [Fact]
+        public void MessageTypeTakesItsColourFromTheAppAndAnUnknownTypeThePrimaryBlue()
+        {
+            using (var run = AndroidRun.Start())
+            {
+                run.WaitForOutput("I/Forms: shows ZenteTro.Views.Phone.AppDeprecationPage");
+                var converter = new MessageTypeToColorConverter();
+                var resources = FormsApplication.Current.Resources;
+
+                Assert.Equal(resources["LanlalorColorMessageTypeMessageAlarm"], converter.Convert("message", typeof(object), "Alarm", CultureInfo.CurrentCulture));
+                Assert.Equal(resources["LanlalorColorMessageTypeInfo"], converter.Convert("info", typeof(object), null, CultureInfo.CurrentCulture));
+                Assert.Equal(resources["LanlalorColorBluePrimary"], converter.Convert("message", typeof(object), "Revision", CultureInfo.CurrentCulture));
+            }
         }
     }
 }
