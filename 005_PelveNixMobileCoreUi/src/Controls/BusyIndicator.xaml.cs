@@ -143,9 +143,9 @@ namespace PelveNix.Mobile.Core.Ui.Controls
                 if (view != null)
                 {
                     // A value set through a binding calls SetValue but not the property setter.
-                    // Assigning here keeps IsVisible in step, and because the value is unchanged
-                    // no further change event fires.
-                    view.IsBusy = newValue;
+                    // IsVisible is kept in step here; setting IsBusy again would drop a one-way
+                    // binding.
+                    view.IsVisible = newValue;
 
                     // Walks up to the nearest enclosing Page. If the view is not inside a page
                     // yet, toolbar items are left alone.
