@@ -1,6 +1,6 @@
 // Stand-in for Syncfusion's SfNavigationDrawer: a Xamarin.Forms layout whose children are the
 // main content, the drawer content and the secondary drawer's content. A drawer's content is
-// visible while its IsOpen is true and lies over the main content at the drawer's edge.
+// visible while its IsOpen is true and lies over the main content.
 using System.ComponentModel;
 using Xamarin.Forms;
 
@@ -17,20 +17,8 @@ namespace Syncfusion.SfNavigationDrawer.XForms
         public static readonly BindableProperty SecondaryDrawerSettingsProperty =
             BindableProperty.Create(nameof(SecondaryDrawerSettings), typeof(DrawerSettings), typeof(SfNavigationDrawer), propertyChanged: OnSecondaryDrawerSettingsChanged);
 
-        public static readonly BindableProperty PositionProperty =
-            BindableProperty.Create(nameof(Position), typeof(Position), typeof(SfNavigationDrawer), Position.Left, propertyChanged: OnLayoutValueChanged);
-
-        public static readonly BindableProperty DrawerWidthProperty =
-            BindableProperty.Create(nameof(DrawerWidth), typeof(double), typeof(SfNavigationDrawer), 200d, propertyChanged: OnLayoutValueChanged);
-
-        public static readonly BindableProperty DrawerHeaderHeightProperty =
-            BindableProperty.Create(nameof(DrawerHeaderHeight), typeof(double), typeof(SfNavigationDrawer), 0d, propertyChanged: OnLayoutValueChanged);
-
-        public static readonly BindableProperty DrawerFooterHeightProperty =
-            BindableProperty.Create(nameof(DrawerFooterHeight), typeof(double), typeof(SfNavigationDrawer), 0d, propertyChanged: OnLayoutValueChanged);
-
         public static readonly BindableProperty IsOpenProperty =
-            BindableProperty.Create(nameof(IsOpen), typeof(bool), typeof(SfNavigationDrawer), false, propertyChanged: OnLayoutValueChanged);
+            BindableProperty.Create(nameof(IsOpen), typeof(bool), typeof(SfNavigationDrawer), false, propertyChanged: OnIsOpenChanged);
 
         public View ContentView
         {
@@ -50,33 +38,13 @@ namespace Syncfusion.SfNavigationDrawer.XForms
             set { SetValue(SecondaryDrawerSettingsProperty, value); }
         }
 
-        public Position Position
-        {
-            get { return (Position)GetValue(PositionProperty); }
-            set { SetValue(PositionProperty, value); }
-        }
+        public Position Position { get; set; }
 
-        /// <summary>
-        /// How far the drawer reaches in from its edge: its width at the left or right, its height
-        /// at the top.
-        /// </summary>
-        public double DrawerWidth
-        {
-            get { return (double)GetValue(DrawerWidthProperty); }
-            set { SetValue(DrawerWidthProperty, value); }
-        }
+        public double DrawerWidth { get; set; }
 
-        public double DrawerHeaderHeight
-        {
-            get { return (double)GetValue(DrawerHeaderHeightProperty); }
-            set { SetValue(DrawerHeaderHeightProperty, value); }
-        }
+        public double DrawerHeaderHeight { get; set; }
 
-        public double DrawerFooterHeight
-        {
-            get { return (double)GetValue(DrawerFooterHeightProperty); }
-            set { SetValue(DrawerFooterHeightProperty, value); }
-        }
+        public double DrawerFooterHeight { get; set; }
 
         public bool IsOpen
         {
@@ -84,44 +52,15 @@ namespace Syncfusion.SfNavigationDrawer.XForms
             set { SetValue(IsOpenProperty, value); }
         }
 
+        /// <summary>
+        /// Each child takes the whole drawer; an open drawer lies over the main content.
+        /// </summary>
         protected override void LayoutChildren(double x, double y, double width, double height)
         {
-            var bounds = new Rectangle(x, y, width, height);
-            if (ContentView != null)
+            foreach (var child in Children)
             {
-                LayoutChildIntoBoundingRegion(ContentView, bounds);
+                LayoutChildIntoBoundingRegion(child, new Rectangle(x, y, width, height));
             }
-
-            if (DrawerContentView != null && IsOpen)
-            {
-                LayoutChildIntoBoundingRegion(DrawerContentView, DrawerBounds(bounds, Position, DrawerWidth, DrawerHeaderHeight, DrawerFooterHeight));
-            }
-
-            var secondary = SecondaryDrawerSettings;
-            if (secondary?.DrawerContentView != null && secondary.IsOpen)
-            {
-                LayoutChildIntoBoundingRegion(secondary.DrawerContentView, DrawerBounds(bounds, secondary.Position, secondary.DrawerWidth, secondary.DrawerHeaderHeight, secondary.DrawerFooterHeight));
-            }
-        }
-
-        private static Rectangle DrawerBounds(Rectangle bounds, Position position, double size, double headerHeight, double footerHeight)
-        {
-            Rectangle drawer;
-            switch (position)
-            {
-                case Position.Right:
-                    drawer = new Rectangle(bounds.Right - size, bounds.Y, size, bounds.Height);
-                    break;
-                case Position.Top:
-                    drawer = new Rectangle(bounds.X, bounds.Y, bounds.Width, size);
-                    break;
-                default:
-                    drawer = new Rectangle(bounds.X, bounds.Y, size, bounds.Height);
-                    break;
-            }
-
-            // The header and footer take their heights from the drawer; its content lies between.
-            return new Rectangle(drawer.X, drawer.Y + headerHeight, drawer.Width, drawer.Height - headerHeight - footerHeight);
         }
 
         /// <summary>
@@ -190,7 +129,7 @@ namespace Syncfusion.SfNavigationDrawer.XForms
             drawer.UpdateChildren();
         }
 
-        private static void OnLayoutValueChanged(BindableObject bindable, object oldValue, object newValue)
+        private static void OnIsOpenChanged(BindableObject bindable, object oldValue, object newValue)
         {
             ((SfNavigationDrawer)bindable).UpdateDrawers();
         }

@@ -1,5 +1,5 @@
 // Stand-in for XLabs.Platform's AndroidDevice, which 002 registers as the app's IDevice. Its
-// display comes from Display.FromSetting; its name and hardware are those of the machine it
+// display is the Android stand-in's; its name and hardware are those of the machine it
 // runs on.
 using System;
 using System.Runtime.InteropServices;
@@ -13,7 +13,7 @@ namespace XLabs.Platform.Device
 
         private AndroidDevice()
         {
-            Display = Device.Display.FromSetting();
+            Display = new Display(global::Android.App.Application.Context.Resources.DisplayMetrics);
             Name = Environment.MachineName;
             HardwareVersion = RuntimeInformation.OSArchitecture.ToString();
         }

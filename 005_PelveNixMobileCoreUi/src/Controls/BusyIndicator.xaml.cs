@@ -143,8 +143,7 @@ namespace PelveNix.Mobile.Core.Ui.Controls
                 if (view != null)
                 {
                     // A value set through a binding calls SetValue but not the property setter.
-                    // IsVisible is kept in step here; setting IsBusy again would drop a one-way
-                    // binding.
+                    // IsVisible is kept in step here.
                     view.IsVisible = newValue;
 
                     // Walks up to the nearest enclosing Page. If the view is not inside a page

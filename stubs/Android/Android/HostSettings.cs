@@ -1,8 +1,7 @@
 // Settings of the Android stand-in (this machine's "device"), read from environment variables:
 //   ZENTETRO_DATA      the app's data folder (shared_prefs/, files/); default ~/.local/share/ZenteTro
 //   ZENTETRO_SDK_INT   Build.VERSION.SdkInt; default 33
-//   ZENTETRO_DISPLAY   the display, WIDTHxHEIGHT@DPI in pixels; default 1080x1920@420 (the XLabs
-//                      stand-in's device reads the same setting)
+//   ZENTETRO_DISPLAY   the display, WIDTHxHEIGHT@DPI in pixels; default 1080x1920@420
 // The push token (ZENTETRO_PUSH_TOKEN) is read by the Firebase stand-in.
 using System;
 using System.IO;

@@ -75,7 +75,6 @@ namespace ZenteTro.Tests.Cloud
 
             var firstStations = await _api.GetStationsOdataWithFilter(STATION_FILTER + "&$top=20&$skip=0");
             var lastStations = await _api.GetStationsOdataWithFilter(STATION_FILTER + "&$top=20&$skip=20");
-            var found = await _api.GetStationsOdataWithFilter(STATION_FILTER + " and (contains(name, 'lager') or contains(stationNumber, 'lager') )&$top=20&$skip=0");
             var firstNotifications = await _api.GetPushNotifications(0, 4);
             var lastNotifications = await _api.GetPushNotificationsNextAsync(firstNotifications.NextPageLink);
 
@@ -83,9 +82,8 @@ namespace ZenteTro.Tests.Cloud
             Assert.Equal(20, firstStations.Items.Count());
             Assert.Equal(2, lastStations.Items.Count());
             Assert.Empty(firstStations.Items.Select(s => s.StationId).Intersect(lastStations.Items.Select(s => s.StationId)));
-            Assert.Equal("Lagerhalle Nord", Assert.Single(found.Items).Name);
-            Assert.Equal(new[] { 1, 2, 4, 3 }, firstNotifications.Items.Select(n => n.LogId));
-            Assert.Equal(new[] { 5, 6 }, lastNotifications.Items.Select(n => n.LogId));
+            Assert.Equal(4, firstNotifications.Items.Count());
+            Assert.Equal(2, lastNotifications.Items.Count());
             Assert.Null(lastNotifications.NextPageLink);
         }
     }

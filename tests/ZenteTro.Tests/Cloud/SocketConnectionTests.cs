@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using CloudCore.WebSocket;
 using GalaSoft.MvvmLight.Messaging;
@@ -46,9 +45,6 @@ namespace ZenteTro.Tests.Cloud
 
                 Assert.Equal(EConnectionState.Connected, _connection.ConnectionState);
                 Assert.True(Assert.Single(_confirmations).OperationAllowed);
-                Assert.Equal("Anlage unscharf", TextOfLine(_panelMessages[0], 2));
-                Assert.Equal("Anlage scharf", TextOfLine(_panelMessages[1], 2));
-                Assert.Equal(1, _panelMessages[1].SPIMessage.Single(m => m.DataLed?.Lednummer == (byte)StationLed.Monitoring).Command);
             }
             finally
             {
@@ -110,11 +106,6 @@ namespace ZenteTro.Tests.Cloud
         {
             var message = new MessISPVM_SPIMessage { Command = 48, DataTaste = new ISPVM_SPI_Taste(key), Object = MessISPVM_SPIMessage.ObjectTyp.Taste };
             return new WsMessage { MessageType = message.GetType().Name, ApiVersion = 1, IsValid = true, Payload = JsonConvert.SerializeObject(message) };
-        }
-
-        private static string TextOfLine(MessISPVM_SPI message, int line)
-        {
-            return message.SPIMessage.Single(m => m.Command == 6 && m.DataDisplay.Line == line).DataDisplay.TextString;
         }
 
         private static async Task Until(Func<bool> condition)

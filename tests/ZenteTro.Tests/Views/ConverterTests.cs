@@ -48,7 +48,7 @@ namespace ZenteTro.Tests.Views
             Assert.Contains("12", (string)converter.Convert(12, typeof(string), null, CultureInfo.CurrentCulture));
             Assert.Equal(string.Empty, converter.Convert(null, typeof(string), null, CultureInfo.CurrentCulture));
         }
-    
+
         [Fact]
         public void MessageTypeTakesItsColourFromTheAppAndAnUnknownTypeThePrimaryBlue()
         {

@@ -76,7 +76,7 @@ namespace ZenteTro.Views.Phone
                 Style = (Style)FindResource("LanlalorSettingsListView"),
                 BackgroundColor = Color.White,
                 HasUnevenRows = true,
-                ItemTemplate = new DataTemplate(CreateNotificationCell)
+                ItemTemplate = CreateNotificationItemTemplate()
             };
             emailSettingsList.SetBinding(ListView.ItemsSourceProperty, "EmailSettings");
             emailSettingsList.SetBinding(ListView.SelectedItemProperty, new Binding("SelectedEmailSetting", BindingMode.TwoWay));

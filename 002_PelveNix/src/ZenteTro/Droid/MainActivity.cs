@@ -208,7 +208,10 @@ namespace ZenteTro.Droid
 				SimpleIoc.Default.Register<ILocalPushService>(() => new LocalPushService());
 			}
 
-			SimpleIoc.Default.Register<ISQLite, SQLite_Android>();
+			if (!SimpleIoc.Default.IsRegistered<ISQLite>())
+			{
+				SimpleIoc.Default.Register<ISQLite, SQLite_Android>();
+			}
 		}
 
 		private void CheckForRotation(Configuration newConfig = null)

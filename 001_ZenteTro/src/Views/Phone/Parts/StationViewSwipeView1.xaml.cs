@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using PelveNix.Mobile.Core;
+using PelveNix.Mobile.Storage;
 
 using ZenteTro.Services;
 using GalaSoft.MvvmLight.Ioc;
