@@ -91,7 +91,7 @@ namespace PelveNix.Net.SignalR.Socket
 
             await _hubConnection.StartAsync(token);
 
-            // Set only after StartAsync succeeds, and never reset to false in the code shown.
+            // Set only after StartAsync succeeds; reset when the connection closes.
             IsConnected = true;
 
             OnConnected();
@@ -164,6 +164,7 @@ namespace PelveNix.Net.SignalR.Socket
 
         private Task HubConnectionOnClosed(Exception ex)
         {
+            IsConnected = false;
             OnDisconnected(new ClientDisconnectedEventArgs() { Exception = ex });
             return Task.CompletedTask;
         }

@@ -46,6 +46,7 @@ namespace ZenteTro.Tests.Libs
 
             Assert.Equal("station-1:hello", answer);
             Assert.True(await disconnected.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+            Assert.False(client.IsConnected);
         }
 
         [Fact]

@@ -300,10 +300,10 @@ namespace PelveNix.Mobile.Plt.Android.Service.Cryptography
                     // We will make one assumption: that plaintext was UTF8-encoded.
                     byte[] plainTextBytes = new byte[cipherTextBytes.Length];
 
-                    // Start decrypting.
-                    decryptedByteCount = cryptoStream.Read(plainTextBytes,
-                                                           0,
-                                                           plainTextBytes.Length);
+                    // Start decrypting; one Read may give fewer bytes than there are.
+                    decryptedByteCount = cryptoStream.ReadAtLeast(plainTextBytes,
+                                                                  plainTextBytes.Length,
+                                                                  false);
 
                     // Close both streams.
                     memoryStream.Close();
