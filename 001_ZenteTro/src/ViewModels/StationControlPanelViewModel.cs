@@ -1,5 +1,6 @@
 using com.pelvenix.lanlalor.WsMessages;
 using GalaSoft.MvvmLight.Ioc;
+using ZenteTro.Helpers;
 using ZenteTro.I18n;
 using ZenteTro.Models;
 using ZenteTro.Services.SocketConnection;
@@ -998,8 +999,8 @@ namespace ZenteTro.ViewModels
                 if (!sessionData.Success)
                     throw new Exception(sessionData.Message);
 
-                // Push registration failures are swallowed so that they never block the
-                // connection. Platforms mapped to -1 are not registered.
+                // Push registration and station hotfix failures are swallowed so that they never
+                // block the connection. Platforms mapped to -1 are not registered.
                 try
                 {
                     var deviceToken = await App.PushNotificationService.GetDeviceTokenAsync(PushNotificationSenderId);
@@ -1030,6 +1031,7 @@ namespace ZenteTro.ViewModels
                     if (os >= 0)
                         await App.Api.RegisterPushDevice(sessionData.SessionToken, deviceToken, deviceName, os, DateTime.Now,
                             "", voipToken);
+                    await HotfixHelper.CheckForStationHotfix(Station.StationId);
                 }
                 catch (Exception)
                 {
