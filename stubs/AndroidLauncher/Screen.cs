@@ -1,13 +1,16 @@
 // The device's screen and finger as plain text, standing in for what Android and the Xamarin.Forms
 // renderers draw and for the touches on them. After each change on the main thread it prints the
 // top activity, its visible elements numbered in order: for a Xamarin.Forms activity the page on
-// top (title and toolbar items, labels, entries, buttons, switches, pickers, list and table rows
+// top (title and toolbar items, labels, entries, buttons, switches, pickers, boxes (lamps) with their
+// colour, images (a stream one loaded), a PDF viewer's pages, zoom and text lines, list and table rows
 // built from their items, open drawers' content), for another activity its views; a dialog that the
 // app raised is printed instead, with its buttons. Commands (Help) name an element by its number and
 // raise the events that a renderer raises; device inputs go in through the stand-ins' ways in.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -22,6 +25,7 @@ using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
 using Plugin.Geolocator;
 using Plugin.PushNotification;
+using Syncfusion.SfPdfViewer.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
@@ -29,6 +33,7 @@ using AButton = Android.Widget.Button;
 using AView = Android.Views.View;
 using Application = Xamarin.Forms.Application;
 using Button = Xamarin.Forms.Button;
+using Color = Xamarin.Forms.Color;
 using CarouselView = PanCardView.CarouselView;
 using ListView = Xamarin.Forms.ListView;
 using Switch = Xamarin.Forms.Switch;
@@ -388,6 +393,22 @@ namespace AndroidLauncher
                     }
 
                     return;
+                case BoxView box:
+                    // A renderer fills the box with its colour, or with the background colour when it has none.
+                    Color fill = box.Color != Color.Default ? box.Color : box.BackgroundColor;
+                    Add("lamp: " + (fill != Color.Default ? fill : Color.Transparent).ToHex(), box, tap);
+                    return;
+                case SfPdfViewer viewer:
+                    if (viewer.PageCount > 0)
+                    {
+                        Add($"pdf: {viewer.PageCount} page(s), zoom {viewer.ZoomPercentage.ToString(CultureInfo.InvariantCulture)}%", viewer, tap);
+                        foreach (string line in viewer.TextLines)
+                        {
+                            Add(line, viewer, tap);
+                        }
+                    }
+
+                    return;
                 case ActivityIndicator indicator:
                     if (indicator.IsRunning)
                     {
@@ -627,7 +648,22 @@ namespace AndroidLauncher
 
         private static string Image(ImageSource source)
         {
-            return source is FileImageSource file ? file.File : source is UriImageSource uri ? uri.Uri?.ToString() : source != null ? "image" : string.Empty;
+            return source is FileImageSource file ? file.File : source is UriImageSource uri ? uri.Uri?.ToString() : source is StreamImageSource stream ? Loaded(stream) : source != null ? "image" : string.Empty;
+        }
+
+        /// <summary>
+        /// Loads a stream source as a renderer does: a PNG shows with its size, anything else with its length.
+        /// </summary>
+        private static string Loaded(StreamImageSource source)
+        {
+            using (Stream stream = source.Stream(CancellationToken.None).Result)
+            using (var memory = new MemoryStream())
+            {
+                stream.CopyTo(memory);
+                byte[] bytes = memory.ToArray();
+                bool png = bytes.Length >= 24 && Encoding.Latin1.GetString(bytes, 0, 8) == "\u0089PNG\r\n\u001A\n";
+                return png ? $"PNG {BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(16))}x{BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(20))}" : $"{bytes.Length} bytes";
+            }
         }
 
         private static void Enable(Line line, bool enabled)
