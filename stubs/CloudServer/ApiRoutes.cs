@@ -1,5 +1,5 @@
 // Stand-in for the cloud: the HTTP routes that the app calls (token, PharaoCloudApi/api/..., the
-// maintenance file and the download center), answering as PharaoCloudApiClient reads them.
+// maintenance file, the download center and the stations' maps), answering as the app reads them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -40,6 +40,15 @@ namespace CloudServer
             {
                 lock (state)
                     return state.AppDeprecation.TryGetValue(app, out var info) ? Results.Json(info) : Error(404, "No maintenance file for this app.");
+            });
+
+            // A station's map, as its GeoImageUrl names it: the app loads it without a token.
+            app.MapGet("/Maps/{stationId}.png", (string stationId) =>
+            {
+                lock (state)
+                    return state.Stations.Any(s => s.StationId == stationId && s.GeoPoints?.Any() == true)
+                        ? Results.File(MapPng.Create(), "image/png")
+                        : Error(404, "No map for this station.");
             });
 
             var api = app.MapGroup("/PharaoCloudApi/api");

@@ -1,5 +1,5 @@
 // Stand-in for the cloud: starts and stops the cloud server, HTTP on 127.0.0.1:80 and the websocket
-// on 127.0.0.1:8181, both working on one in-memory state.
+// on 127.0.0.1:8181, both working on one in-memory state, and runs the commands of its input.
 using System;
 using System.IO;
 using System.Net;
@@ -16,6 +16,7 @@ namespace CloudServer
     {
         public const int HTTP_PORT = 80;
         public const int WEBSOCKET_PORT = 8181;
+        public const string COMMANDS = "commands: alarm N, fault N, reset N (N: a station number), drop";
 
         private readonly CloudState _state;
         private readonly PanelSockets _panelSockets;
@@ -49,7 +50,7 @@ namespace CloudServer
         public void StartWebSocket()
         {
             _webSocketApp = CreateApp(WEBSOCKET_PORT);
-            _webSocketApp.Lifetime.ApplicationStopping.Register(_panelSockets.AbortAll);
+            _webSocketApp.Lifetime.ApplicationStopping.Register(() => _panelSockets.AbortAll());
             _webSocketApp.UseWebSockets();
             _webSocketApp.Map("/{sessionToken}", (HttpContext context, string sessionToken) => _panelSockets.HandleAsync(context, sessionToken));
             _webSocketApp.StartAsync().GetAwaiter().GetResult();
@@ -62,6 +63,21 @@ namespace CloudServer
         {
             _webSocketApp.StopAsync().GetAwaiter().GetResult();
             _webSocketApp.DisposeAsync().AsTask().GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Runs one command line of the cloud's input and tells what it did: "alarm N", "fault N",
+        /// "reset N" (an event on the panel of the station with number N), "drop" (cuts every open
+        /// websocket link, as a lost network does).
+        /// </summary>
+        public string Command(string line)
+        {
+            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 1 && words[0] == "drop")
+                return $"drop: {_panelSockets.AbortAll()} link(s) cut";
+            if (words.Length == 2 && (words[0] == "alarm" || words[0] == "fault" || words[0] == "reset"))
+                return _panelSockets.Signal(words[0], words[1]) ?? $"? no station {words[1]}";
+            return "? " + COMMANDS;
         }
 
         /// <summary>

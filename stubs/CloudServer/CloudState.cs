@@ -30,6 +30,11 @@ namespace CloudServer
     {
         public string Address { get; set; }
         public bool OperationAllowed { get; set; }
+        /// <summary>
+        /// The language number that the station's panel sends when the app connects (10 Swedish,
+        /// 13 Romanian, ...); none when empty.
+        /// </summary>
+        public string PanelLanguage { get; set; }
     }
 
     public class CloudLogEntry : ActivityLogServiceModel

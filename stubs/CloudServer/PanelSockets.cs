@@ -1,6 +1,8 @@
 // Stand-in for the cloud: the websocket side, ws://…:8181/{sessionToken}. It confirms a session that
-// System/Connect handed out (or denies an unknown one), sends keep-alives, and simulates the station's
-// panel: its display lines and LEDs, changed by the keys the app presses.
+// System/Connect handed out (or denies an unknown one), sends the panel's language (when the station
+// has one) and keep-alives, and simulates the station's panel: its display lines and LEDs, changed by
+// the keys the app presses and by the events of the cloud's input (alarm, fault, reset: Signal), and
+// the intervention timer that counts down while an alarm runs. Drop cuts every open link.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using at.pelvenix.pharao.cloud.common.station.Common;
 using at.pelvenix.pharao.cloud.wsclient.Message.Common;
+using com.pelvenix.lanlalor.WsMessages;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 using PelveNix.Mobile.Cloud.WebSocket.Message.Common;
@@ -21,9 +24,11 @@ namespace CloudServer
     {
         public const int KEEP_ALIVE_SECONDS = 10;
 
+        private const int INTERVENTION_SECONDS = 180;
         private const byte KEY_DOWN = 48;
         private const byte LED_RESET = 0;
         private const byte LED_ON = 1;
+        private const byte LED_FLASH = 2;
         private const byte DISPLAY_CLEAR = 0;
         private const byte DISPLAY_TEXT = 6;
         private const int MAIN_LINES = 7;
@@ -40,13 +45,18 @@ namespace CloudServer
         }
 
         /// <summary>
-        /// The simulated panel of one station: armed or not, and the keys typed since the last enter.
+        /// The simulated panel of one station: armed or not, the keys typed since the last enter, an
+        /// alarm (with the end of its intervention time and the count of alarms raised) and a fault.
         /// </summary>
         private class Panel
         {
             public bool Armed;
             public string Entry = string.Empty;
             public byte LastKey;
+            public bool Alarm;
+            public bool Fault;
+            public DateTime InterventionEnd;
+            public int Alarms;
         }
 
         public PanelSockets(CloudState state)
@@ -66,6 +76,7 @@ namespace CloudServer
             var connection = new Connection { Socket = socket };
             ConnectionConfirmationMessage confirmation;
             MessISPVM_SPI display;
+            LANLALORStatusMessage language = null;
             lock (_state)
             {
                 if (!Guid.TryParse(sessionToken, out var token) || !_state.Sessions.TryGetValue(token, out var session))
@@ -91,6 +102,8 @@ namespace CloudServer
                         OperationAllowed = station.OperationAllowed
                     };
                     display = Render(station);
+                    if (!string.IsNullOrEmpty(station.PanelLanguage))
+                        language = new LANLALORStatusMessage { LANLALORStatusCode = LANLALORStatusCodes.SetLanguage, StatusText = station.PanelLanguage };
                     _connections.Add(connection);
                 }
             }
@@ -115,6 +128,8 @@ namespace CloudServer
                 try
                 {
                     await SendAsync(connection, confirmation);
+                    if (language != null)
+                        await SendAsync(connection, language);
                     await SendAsync(connection, display);
                     _ = KeepAliveAsync(connection, keepAliveStop.Token);
                     await ReceiveAsync(connection);
@@ -133,13 +148,57 @@ namespace CloudServer
         }
 
         /// <summary>
-        /// Aborts every open socket, so that a stopping websocket side drops its links at once.
+        /// Aborts every open socket, so that a stopping websocket side drops its links at once; also
+        /// the links lost to a network that fails (drop). Returns how many there were.
         /// </summary>
-        public void AbortAll()
+        public int AbortAll()
         {
             lock (_state)
+            {
                 foreach (var connection in _connections)
                     connection.Socket.Abort();
+                return _connections.Count;
+            }
+        }
+
+        /// <summary>
+        /// An event on the panel of the station with the number: "alarm" raises an alarm and starts
+        /// its intervention time, "fault" raises a fault, "reset" clears both. Every socket of the
+        /// station gets the new display and LEDs. Returns what was done, or null for no such station.
+        /// </summary>
+        public string Signal(string signal, string stationNumber)
+        {
+            MessISPVM_SPI display;
+            List<Connection> receivers;
+            CloudStation station;
+            Panel panel;
+            int raised = 0;
+            lock (_state)
+            {
+                station = _state.Stations.FirstOrDefault(s => s.StationNumber == stationNumber);
+                if (station == null)
+                    return null;
+
+                panel = PanelOf(station.StationId);
+                if (signal == "alarm" && !panel.Alarm)
+                {
+                    panel.Alarm = true;
+                    panel.InterventionEnd = DateTime.UtcNow.AddSeconds(INTERVENTION_SECONDS);
+                    raised = ++panel.Alarms;
+                }
+                else if (signal == "fault")
+                    panel.Fault = true;
+                else if (signal == "reset")
+                    panel.Alarm = panel.Fault = false;
+
+                display = Render(station);
+                receivers = _connections.Where(c => c.StationId == station.StationId).ToList();
+            }
+
+            SendAllAsync(receivers, display).GetAwaiter().GetResult();
+            if (raised > 0)
+                _ = Task.Run(() => InterventionAsync(station.StationId, panel, raised));
+            return $"{signal} {stationNumber}: sent to {receivers.Count} link(s)";
         }
 
         private async Task ReceiveAsync(Connection connection)
@@ -203,11 +262,43 @@ namespace CloudServer
                 receivers = _connections.Where(c => c.StationId == stationId).ToList();
             }
 
+            await SendAllAsync(receivers, display);
+        }
+
+        /// <summary>
+        /// While the alarm that raised it runs, the intervention timer goes to every socket of the
+        /// station each second; when the alarm is reset or its time is up, the timer goes inactive.
+        /// </summary>
+        private async Task InterventionAsync(string stationId, Panel panel, int alarm)
+        {
+            while (true)
+            {
+                LANLALORInterventionTimerMessage timer;
+                List<Connection> receivers;
+                lock (_state)
+                {
+                    if (panel.Alarms != alarm)
+                        return;
+
+                    var remaining = TimeSpan.FromSeconds(Math.Ceiling((panel.InterventionEnd - DateTime.UtcNow).TotalSeconds));
+                    timer = new LANLALORInterventionTimerMessage { IsActive = panel.Alarm && remaining > TimeSpan.Zero, Remaining = remaining > TimeSpan.Zero ? remaining : TimeSpan.Zero };
+                    receivers = _connections.Where(c => c.StationId == stationId).ToList();
+                }
+
+                await SendAllAsync(receivers, timer);
+                if (!timer.IsActive)
+                    return;
+                await Task.Delay(TimeSpan.FromSeconds(1));
+            }
+        }
+
+        private static async Task SendAllAsync(List<Connection> receivers, object payload)
+        {
             foreach (var receiver in receivers)
             {
                 try
                 {
-                    await SendAsync(receiver, display);
+                    await SendAsync(receiver, payload);
                 }
                 catch (Exception)
                 {
@@ -233,26 +324,30 @@ namespace CloudServer
         }
 
         /// <summary>
-        /// The whole panel: the four main display lines (station, armed state, typed keys, last key)
-        /// and the LEDs operating, network and monitoring (on while armed).
+        /// The whole panel: the four main display lines (station, alarm, fault or armed state, typed
+        /// keys, last key) and the LEDs operating, network, monitoring (on while armed), alarm and
+        /// fault (their sum LED flashing, the other steady).
         /// </summary>
         private MessISPVM_SPI Render(CloudStation station)
         {
             var panel = PanelOf(station.StationId);
-            return new MessISPVM_SPI
+            var messages = new List<MessISPVM_SPIMessage>
             {
-                SPIMessage = new List<MessISPVM_SPIMessage>
-                {
-                    Display(DISPLAY_CLEAR, new ISPVM_SPI_Display { Layoutnummer = 1 }),
-                    Text(1, station.StationNumber + " " + station.Name),
-                    Text(2, panel.Armed ? "Anlage scharf" : "Anlage unscharf"),
-                    Text(3, "Eingabe: " + panel.Entry),
-                    Text(4, panel.LastKey == 0 ? string.Empty : "Taste " + panel.LastKey),
-                    Led(StationLed.Operating, LED_ON),
-                    Led(StationLed.Network, LED_ON),
-                    Led(StationLed.Monitoring, panel.Armed ? LED_ON : LED_RESET)
-                }
+                Display(DISPLAY_CLEAR, new ISPVM_SPI_Display { Layoutnummer = 1 }),
+                Text(1, station.StationNumber + " " + station.Name),
+                Text(2, panel.Alarm ? "Brandalarm" : panel.Fault ? "Stoerung" : panel.Armed ? "Anlage scharf" : "Anlage unscharf"),
+                Text(3, "Eingabe: " + panel.Entry),
+                Text(4, panel.LastKey == 0 ? string.Empty : "Taste " + panel.LastKey),
+                Led(StationLed.Operating, LED_ON),
+                Led(StationLed.Network, LED_ON),
+                Led(StationLed.Monitoring, panel.Armed ? LED_ON : LED_RESET)
             };
+            var alarm = new[] { Led(StationLed.AlarmSum, panel.Alarm ? LED_FLASH : LED_RESET), Led(StationLed.Alarm, panel.Alarm ? LED_ON : LED_RESET) };
+            var fault = new[] { Led(StationLed.MalfunctionSum, panel.Fault ? LED_FLASH : LED_RESET), Led(StationLed.Malfunction, panel.Fault ? LED_ON : LED_RESET) };
+            // The app's status follows the sum LED set last: a running alarm goes after the fault, so
+            // it outranks it; a cleared alarm goes first, so the status it returns to is cleared next.
+            messages.AddRange(panel.Alarm ? fault.Concat(alarm) : alarm.Concat(fault));
+            return new MessISPVM_SPI { SPIMessage = messages };
         }
 
         private Panel PanelOf(string stationId)
