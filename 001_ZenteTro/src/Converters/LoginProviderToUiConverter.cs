@@ -11,8 +11,8 @@ namespace ZenteTro.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Each login view is built once and cached in the container. Later calls return that
-            // instance, even when a different provider object is passed in.
+            // Each login view is built once per login page (LoginPage removes the earlier ones) and
+            // cached in the container. Later calls return that instance.
             if (value != null)
             {
                 if (value is UsernamePasswordLoginProvider)

@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight.Ioc;
 using ZenteTro.Storage.Models;
 using ZenteTro.Views.Phone;
+using ZenteTro.Views.Phone.Parts;
 using PelveNix.Mobile.Core;
 using PelveNix.Mobile.Core.Ui;
 using PelveNix.Mobile.Core.Ui.Controls;
@@ -57,6 +58,9 @@ namespace ZenteTro.Views.Phone
 
         public LoginPage()
         {
+            // The login views that the converter keeps are bound to an earlier page's providers.
+            SimpleIoc.Default.Unregister<LoginUsernameView>();
+            SimpleIoc.Default.Unregister<LoginGestureView>();
             ViewModel = new LoginViewModel();
             ViewModel.PropertyChanged += ViewModelOnPropertyChanged;
             ViewModel.LoginCompleted += ViewModelOnLoginCompleted;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using ZenteTro.Helpers;
 using ZenteTro.Models;
 using ZenteTro.Services;
 using ZenteTro.Views.Phone.Pages;
@@ -311,7 +312,7 @@ namespace ZenteTro.Views.Phone
                         await Navigation.PopAsync();
                         break;
                     case ENavigationTarget.Login:
-                        await Navigation.PopToRootAsync();
+                        await App.Navigation.PopToPageAsync(typeof(LoginPage));
                         break;
                 }
             });
