@@ -65,6 +65,8 @@ namespace ZenteTro.Services
                 await _client.ConnectAsync(new Uri(address), _connectionTokenSource.Token);
 
                 IsConnected = _client.State == WebSocketState.Open;
+                if (IsConnected)
+                    SendQueuedMessages();
             }
             catch (Exception)
             {

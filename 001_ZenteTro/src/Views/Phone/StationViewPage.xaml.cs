@@ -323,7 +323,7 @@ namespace ZenteTro.Views.Phone
             // Back goes through the view model's command, and navigation happens later in
             // HandleDisconnectFromStation.
             ViewModel.BackToStationListCommand.Execute(null);
-            return base.OnBackButtonPressed();
+            return true;
         }
 
         public class Loc
