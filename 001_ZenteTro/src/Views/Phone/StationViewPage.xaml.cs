@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using ZenteTro.Helpers;
 using ZenteTro.Models;
 using ZenteTro.Services;
 using ZenteTro.Views.Phone.Pages;
@@ -311,7 +312,7 @@ namespace ZenteTro.Views.Phone
                         await Navigation.PopAsync();
                         break;
                     case ENavigationTarget.Login:
-                        await Navigation.PopToRootAsync();
+                        await App.Navigation.PopToPageAsync(typeof(LoginPage));
                         break;
                 }
             });
@@ -322,7 +323,7 @@ namespace ZenteTro.Views.Phone
             // Back goes through the view model's command, and navigation happens later in
             // HandleDisconnectFromStation.
             ViewModel.BackToStationListCommand.Execute(null);
-            return base.OnBackButtonPressed();
+            return true;
         }
 
         public class Loc
