@@ -56,7 +56,7 @@ namespace ZenteTro.Tests.Jobs
                 run.Send("gps 48.13712 11.57539");
 
                 // The labels and their values, as the default display (1080x1920@420) gives them.
-                Func<string> shown = () => string.Join(" | ", run.Screen().Skip(1).Select(l => l.Substring(l.IndexOf(' ') + 1)));
+                Func<string> shown = () => string.Join(" | ", run.Screen().Skip(1).Where(l => !l.Contains("lamp:")).Select(l => l.Substring(l.IndexOf(' ') + 1)));
                 run.Wait(() => shown().Contains("GeoLocation | 48.13712;11.57539"), "the position");
                 Assert.Contains($"Name | {Environment.MachineName} |", shown());
                 Assert.Contains("Resolution | 1920 x 1080 (1920 x 1080) | DisplayScale | 2.625 | DisplayDpi | 420 x 420", shown());
