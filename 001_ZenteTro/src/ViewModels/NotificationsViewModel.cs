@@ -407,6 +407,7 @@ namespace ZenteTro.ViewModels
                 // The id is captured before the await, because SelectedLog may change while the
                 // request runs.
                 var unreadLogId = SelectedLog.LogId;
+                var wasUnread = !SelectedLog.IsRead;
 
                 var result = await App.Api.ReadPushNotificationAsync(unreadLogId);
                 if (!result.Success)
@@ -429,6 +430,7 @@ namespace ZenteTro.ViewModels
                     }
                 }
 
+                if (wasUnread) UnreadNotifications--;
                 NotificationCountChanged?.Invoke(UnreadNotifications);
             }
             catch (Exception ex)
