@@ -167,7 +167,10 @@ namespace ZenteTro.Views.Phone
                 // the pending auto-start is cleared.
                 if (obj.StationId != ViewModel.Station.StationId)
                 {
-                    await Navigation.PopAsync();
+                    // It leaves through the disconnect, which clears the pending station; set again
+                    // after it, the list opens the notification's station.
+                    ViewModel.OnDisconnectFromStation += (sender, target) => App.AutoStartStationId = obj.StationId;
+                    ViewModel.BackToStationListCommand.Execute(null);
                 }
                 else
                 {

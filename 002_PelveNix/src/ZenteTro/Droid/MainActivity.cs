@@ -12,6 +12,7 @@ using Android.Views;
 using AndroidX.Core.App;
 using GalaSoft.MvvmLight.Ioc;
 using ZenteTro.Droid.notifications;
+using ZenteTro.Services;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
@@ -62,6 +63,7 @@ namespace ZenteTro.Droid
 				var stationId = intent.GetStringExtra("StationId");
 				// Answering an alarm call arrives here with the station to open.
 				App.AutoStartStationId = stationId;
+				App.Messenger.Send(new NotificationNavigationRequestMessage(stationId));
 			}
 
 			var action = intent.Action;
