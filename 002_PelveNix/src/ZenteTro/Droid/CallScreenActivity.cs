@@ -75,6 +75,7 @@ namespace ZenteTro.Droid
 
         public void OnClick(View view)
         {
+            MainActivity.IsInCall = false;
             switch (view?.Id)
             {
                 case Resource.Id.hang_call_button:
@@ -149,10 +150,10 @@ namespace ZenteTro.Droid
                     // Fires once after the timeout because no period is set.
                     _timeoutTimer = new Timer(state =>
                     {
+                        MainActivity.IsInCall = false;
                         var localPushService = SimpleIoc.Default.GetInstance<ILocalPushService>();
                         localPushService.SendMissedCallPush(_stationName, _alarmElement, _stationId);
                         
-                        MainActivity.IsInCall = false;
                         Finish();
                         StopCallTimeout();
                     }, null, timeout, Timeout.InfiniteTimeSpan);

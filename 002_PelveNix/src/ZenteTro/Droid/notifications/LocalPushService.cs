@@ -39,7 +39,7 @@ namespace ZenteTro.Droid.notifications
             _messageId++;
 
             var intent = new Intent(Application.Context, typeof(MainActivity));
-            intent.PutExtra("stationId", stationId);
+            intent.PutExtra("StationId", stationId);
 
             PendingIntent contentIntent = PendingIntent.GetActivity(Application.Context, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.Immutable);
             // Uses the plugin's default channel, which this code never creates; on API 26 and
@@ -86,7 +86,7 @@ namespace ZenteTro.Droid.notifications
             PendingIntent pendingIntentActivate = PendingIntent.GetActivity(Application.Context, 0, intentActivate, PendingIntentFlags.UpdateCurrent|PendingIntentFlags.Mutable);
 
             var intent = new Intent(Application.Context, typeof(MainActivity));
-            intent.PutExtra("stationId", stationId);
+            intent.PutExtra("StationId", stationId);
             intent.PutExtra("stationName", stationName);
             intent.PutExtra("alarmElement", alarmElement);
             intent.PutExtra("messageType", notificationType);
