@@ -29,8 +29,8 @@ namespace ZenteTro.Views.Phone.Pages {
             if (connection == null)
                 return;
 
-            var url = $"/pharaocloudapi/api/DownloadCenter/Stations/{_vm.PdfData.StationId}/S2MapDownload{_vm.PdfData.ToUrl()}";
             try {
+                var url = $"/pharaocloudapi/api/DownloadCenter/Stations/{_vm.PdfData.StationId}/S2MapDownload{_vm.PdfData.ToUrl()}";
                 using (var httpClient = new ApiHttpClient(new Uri(connection.Value), App.Api.AccessToken)) {
                     var response = await httpClient.GetByteArrayAsync(url);
                     
@@ -41,8 +41,8 @@ namespace ZenteTro.Views.Phone.Pages {
                 }
             }
             catch (Exception) {
-                // Any download or load failure shows the plan-not-found label instead of the
-                // viewer.
+                // A plan reference that did not parse (no PdfData), or any download or load
+                // failure, shows the plan-not-found label instead of the viewer.
                 _vm.Error = true;
             }
         }
