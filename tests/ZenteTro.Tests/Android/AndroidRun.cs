@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using Android.OS;
 using GalaSoft.MvvmLight.Ioc;
+using GalaSoft.MvvmLight.Messaging;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -13,7 +14,8 @@ namespace ZenteTro.Tests.Android
     /// The app started through the launcher's start path, on a main thread of its own, in a new data
     /// folder (left in the temp folder: the app's database, a per-process singleton, stays open in
     /// the first one), with its console output kept. Disposing quits it and puts back what the start changed
-    /// for other tests: Xamarin.Forms' platform, the Personal folder, the IoC container.
+    /// for other tests: Xamarin.Forms' platform, the Personal folder, the IoC container, the messenger
+    /// (its pages would still take the next run's messages).
     /// </summary>
     internal sealed class AndroidRun : IDisposable
     {
@@ -100,6 +102,7 @@ namespace ZenteTro.Tests.Android
             Device.Info = _info;
             Device.SetIdiom(_idiom);
             SimpleIoc.Default.Reset();
+            Messenger.Reset();
             Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", _documents);
             Environment.SetEnvironmentVariable("ZENTETRO_DATA", null);
         }

@@ -1,0 +1,167 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using CloudServer;
+using Plugin.CurrentActivity;
+using Syncfusion.SfPdfViewer.XForms;
+using Xamarin.Forms;
+using Xunit;
+using ZenteTro.Droid;
+using ZenteTro.Tests.Android;
+using ZenteTro.Tests.Cloud;
+using ZenteTro.Views.Phone.Pages;
+using AppResources = ZenteTro.I18n.AppResources;
+
+namespace ZenteTro.Tests.Jobs
+{
+    /// <summary>
+    /// Notifications, alarm pushes and alarm calls, from the program's start and through the
+    /// launcher's screen and notification shade, against the cloud stand-in.
+    /// </summary>
+    public class PushJobTests : IClassFixture<CloudServerFixture>, IDisposable
+    {
+        private const string FERIENHAUS = "a1000000-0000-4000-8000-000000001005";
+        private const string LAGERHALLE = "a1000000-0000-4000-8000-000000001002";
+        private const string CALL = "push stationId=" + LAGERHALLE + " stationName=Lagerhalle Nord alarmElement=Melder 12 messageType=0 tts=Alarm";
+
+        public PushJobTests()
+        {
+            ScreenInput.ClearStorage();
+        }
+
+        public void Dispose()
+        {
+            ScreenInput.ClearStorage();
+        }
+
+        [Fact]
+        public void ReadingAnUnreadNotificationLowersTheBadge()
+        {
+            using (AndroidRun run = ScreenInput.StartWithConnection())
+            {
+                LogIn(run);
+                run.Do("tap", "toolbar: Notification notification_3.png");
+                run.Do("tap", "Einbruchalarm Zone A");
+                run.WaitForOutput("ReadPushNotification/");
+                run.Send("back");
+
+                run.WaitForScreen("== StationListPage", "toolbar: Notification notification_2.png");
+            }
+        }
+
+        [Fact]
+        public void TappedAlarmPushOpensItsStationAndItsPlanActionThePlan()
+        {
+            using (AndroidRun run = ScreenInput.StartWithConnection())
+            {
+                LogIn(run);
+                Push(run, FERIENHAUS, "Einbruch Ferienhaus");
+                run.Send("open 1");
+                run.WaitForScreen("== StationViewPage \"Ferienhaus See\"", "1005 Ferienhaus See");
+
+                Push(run, LAGERHALLE, "Einbruch Lagerhalle");
+                run.Send("action 1 1");
+
+                run.Wait(() => ((NavigationPage)Application.Current.MainPage).CurrentPage is PdfViewerPage page && page.FindByName<SfPdfViewer>("_viewer").IsVisible, "the plan loaded");
+                run.Send("back");
+                run.WaitForScreen("== StationViewPage \"Lagerhalle Nord\"", "1002 Lagerhalle Nord");
+            }
+        }
+
+        [Fact]
+        public void AnsweredCallOpensItsStation()
+        {
+            using (AndroidRun run = ScreenInput.StartWithConnection())
+            {
+                LogIn(run);
+                run.Send(CALL);
+                run.WaitForScreen("== CallScreenActivity ==", "Lagerhalle Nord", "Melder 12");
+
+                run.Do("tap", "button: Annehmen");
+
+                run.WaitForScreen("== StationViewPage \"Lagerhalle Nord\"", "1002 Lagerhalle Nord");
+                Assert.False(MainActivity.IsInCall);
+            }
+        }
+
+        [Fact]
+        public void UnansweredCallLeavesAMissedCallNoticeThatOpensTheStation()
+        {
+            using (AndroidRun run = ScreenInput.StartWithConnection())
+            {
+                LogIn(run);
+                run.Send(CALL);
+                run.WaitForScreen("== CallScreenActivity ==");
+
+                // The call screen's 60 s timeout, run now.
+                var call = (CallScreenActivity)CrossCurrentActivity.Current.Activity;
+                ((Timer)typeof(CallScreenActivity).GetField("_timeoutTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(call)).Change(0, Timeout.Infinite);
+                run.WaitForOutput("\"Verpasster Alarm\": Lagerhalle Nord alarm Melder 12");
+                run.WaitForScreen("== StationListPage");
+                run.Send("open 1");
+
+                run.WaitForScreen("== StationViewPage \"Lagerhalle Nord\"", "1002 Lagerhalle Nord");
+            }
+        }
+
+        private static void LogIn(AndroidRun run)
+        {
+            run.LogIn("demo", "demo1234");
+            run.WaitForScreen("== StationListPage", "Lagerhalle Nord");
+        }
+
+        /// <summary>
+        /// An alarm push for the station with a plan, as the cloud sends it; waits until it is posted.
+        /// </summary>
+        private static void Push(AndroidRun run, string stationId, string body)
+        {
+            run.Send($"push body={body} android_channel_id=intruderalert payload={{\"StationId\":\"{stationId}\",\"Plan\":\"planid=4;elementid=9\"}}");
+            run.WaitForOutput("\"Integral Mobile\": " + body);
+        }
+    }
+
+    /// <summary>
+    /// The plan viewer opened from an activity-log event whose plan reference does not parse.
+    /// </summary>
+    public class PlanNotFoundJobTests : IDisposable
+    {
+        public PlanNotFoundJobTests()
+        {
+            ScreenInput.ClearStorage();
+        }
+
+        public void Dispose()
+        {
+            ScreenInput.ClearStorage();
+        }
+
+        [Fact]
+        public void EventWithAnUnreadablePlanShowsPlanNotFound()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "zentetro-plan-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")).Replace("\"planid=1;elementid=3\"", "\"plan-7\""));
+            CloudHost cloud = CloudHost.Start(data);
+            try
+            {
+                using (AndroidRun run = ScreenInput.StartWithConnection())
+                {
+                    run.LogIn("demo", "demo1234");
+                    run.Do("tap", "Buerohaus Mitte");
+                    run.WaitForScreen("1001 Buerohaus Mitte");
+                    run.Do("tap", "toolbar: Menu");
+                    run.Do("tap", "Events");
+                    run.Do("tap", "plan_icon.png");
+
+                    run.WaitForScreen("== PdfViewerPage ==", AppResources.PlanNotFound);
+                }
+            }
+            finally
+            {
+                cloud.Stop();
+                File.Delete(data);
+            }
+        }
+    }
+}
