@@ -5,13 +5,10 @@ using System.Reflection;
 using System.Threading;
 using CloudServer;
 using Plugin.CurrentActivity;
-using Syncfusion.SfPdfViewer.XForms;
-using Xamarin.Forms;
 using Xunit;
 using ZenteTro.Droid;
 using ZenteTro.Tests.Android;
 using ZenteTro.Tests.Cloud;
-using ZenteTro.Views.Phone.Pages;
 using AppResources = ZenteTro.I18n.AppResources;
 
 namespace ZenteTro.Tests.Jobs
@@ -64,7 +61,7 @@ namespace ZenteTro.Tests.Jobs
                 Push(run, LAGERHALLE, "Einbruch Lagerhalle");
                 run.Send("action 1 1");
 
-                run.Wait(() => ((NavigationPage)Application.Current.MainPage).CurrentPage is PdfViewerPage page && page.FindByName<SfPdfViewer>("_viewer").IsVisible, "the plan loaded");
+                run.WaitForScreen("== PdfViewerPage ==", "pdf: 1 page(s)", "Lagerhalle Nord");
                 run.Send("back");
                 run.WaitForScreen("== StationViewPage \"Lagerhalle Nord\"", "1002 Lagerhalle Nord");
             }
