@@ -59,7 +59,7 @@ namespace ZenteTro.Tests.Jobs
                 run.Do("tap", "Filiale Sued");
                 run.Do("tap", "Buerohaus Mitte");
                 run.WaitForScreen("== StationViewPage \"Buerohaus Mitte\"");
-                Assert.DoesNotContain("StationViewPage \"Filiale Sued\"", run.Output);
+                Assert.Single(run.Output.Split('\n'), l => l.StartsWith("I/Forms: shows ZenteTro.Views.Phone.StationViewPage", StringComparison.Ordinal));
             }
         }
     }
