@@ -55,7 +55,8 @@ namespace ZenteTro.Tests.Jobs
             {
                 OpenEvents(run);
 
-                // 12 minutes old (so the check fails in the first 12 minutes of a day), 50 hours old, and of another station.
+                // 12 minutes old (so this fails in the first 12 minutes of a day); 50 hours old, of
+                // another station, 20 days old.
                 run.WaitForScreen("Today", "Einbruchalarm Zone A");
                 Assert.DoesNotContain(run.Screen(), l => l.Contains("Brandalarm Melder 3") || l.Contains("Netzausfall") || l.Contains("Altalarm"));
             }

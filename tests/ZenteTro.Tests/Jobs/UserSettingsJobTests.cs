@@ -83,7 +83,7 @@ namespace ZenteTro.Tests.Jobs
         }
 
         [Fact]
-        public void NewGestureIsSavedAndLogsIn()
+        public void NewGestureIsSavedAndLogsInInsteadOfTheOldOne()
         {
             using (AndroidRun run = ScreenInput.StartWithConnection())
             {
@@ -103,6 +103,9 @@ namespace ZenteTro.Tests.Jobs
                 run.WaitForScreen("== LoginPage ==", "entry: demo");
                 run.Do("tap", "button: hand_pointing_up.png");
                 run.WaitForScreen("gesture pad");
+                run.Send("gesture 1-2-3-5-7-8-9");
+                run.WaitForScreen("== alert ==", "invalid_grant");
+                run.Do("tap", "button:");
                 run.Send("gesture 1-4-7-8-9");
 
                 run.WaitForScreen("== StationListPage", "22 stations");
