@@ -89,6 +89,7 @@ namespace ZenteTro.Tests.Jobs
             {
                 OpenAccount(run);
                 run.Do("tap", "button: " + AppResources.NewGesture);
+                run.WaitForScreen("== UserSettingsGesturePage");
                 run.Do("type", "entry:", "demo1234");
                 run.Do("tap", "button: " + AppResources.Next);
                 run.WaitForScreen(AppResources.EnterGesture, "gesture pad");
