@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
@@ -42,12 +43,12 @@ namespace CloudServer
                     return state.AppDeprecation.TryGetValue(app, out var info) ? Results.Json(info) : Error(404, "No maintenance file for this app.");
             });
 
-            // A station's map, as its GeoImageUrl names it: the app loads it without a token.
+            // A station's map, as its GeoImageUrl names it (a blank placeholder picture): the app loads it without a token.
             app.MapGet("/Maps/{stationId}.png", (string stationId) =>
             {
                 lock (state)
                     return state.Stations.Any(s => s.StationId == stationId && s.GeoPoints?.Any() == true)
-                        ? Results.File(MapPng.Create(), "image/png")
+                        ? Results.File(Path.Combine(AppContext.BaseDirectory, "map.png"), "image/png")
                         : Error(404, "No map for this station.");
             });
 

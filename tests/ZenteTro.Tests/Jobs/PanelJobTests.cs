@@ -70,7 +70,7 @@ namespace ZenteTro.Tests.Jobs
                 run.Do("tap", "toolbar: Menu");
                 run.Do("tap", "blue_map_marker.png");
 
-                run.WaitForScreen("== LocationPage", $"image: PNG {MapPng.WIDTH}x{MapPng.HEIGHT}");
+                run.WaitForScreen("== LocationPage", "image: PNG 320x240");
             }
         }
 
