@@ -33,6 +33,8 @@ namespace ZenteTro.Services
 
         private readonly SemaphoreSlim _clientSemaphore;
 
+        private readonly object _sendLock = new object();
+
         public string Address { get; private set; }
         public bool ShouldReconnect { get; set; }
 
@@ -49,6 +51,14 @@ namespace ZenteTro.Services
             Address = address;
             try
             {
+                // A loop still running on the previous socket is ended first, so it cannot go on
+                // reading the new one.
+                if (_isReceivingTaskRunning)
+                {
+                    _connectionTokenSource.Cancel();
+                    _disconnectResetEvent.WaitOne();
+                }
+
                 // Blocking wait keeps connect, close and clear of the client from overlapping with
                 // the receive loop's final close.
                 _clientSemaphore.Wait();
@@ -113,15 +123,15 @@ namespace ZenteTro.Services
                     {
                         await _client.CloseAsync(WebSocketCloseStatus.NormalClosure, "Closed by Disconnect", CancellationToken.None);
                     }
-                    // Signals DisconnectWebSocket that the loop has finished and the socket is
-                    // closed.
-                    _disconnectResetEvent.Set();
                 }
                 catch (Exception)
                 {
                 }
                 finally
                 {
+                    // Signals DisconnectWebSocket that the loop has finished, also when the close
+                    // failed.
+                    _disconnectResetEvent.Set();
                     _clientSemaphore.Release();
                 }
             }, CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default);
@@ -137,6 +147,7 @@ namespace ZenteTro.Services
         {
             WebSocketReceiveResult result = null;
             StringBuilder sb = new StringBuilder();
+            Decoder decoder = Encoding.UTF8.GetDecoder();
 
             var message = new ArraySegment<byte>(new byte[1024 * 4]);
 
@@ -165,9 +176,10 @@ namespace ZenteTro.Services
                 {
                     // Offset is 0 for this segment, so this takes the first Count bytes received.
                     byte[] messageBytes = message.Skip(message.Offset).Take(result.Count).ToArray();
-                    // Decoding each frame on its own can split a multi-byte UTF-8 character that
-                    // straddles two frames.
-                    string messageChunk = Encoding.UTF8.GetString(messageBytes);
+                    // The decoder keeps the start of a multi-byte UTF-8 character that straddles
+                    // two frames until its end arrives.
+                    char[] messageChunk = new char[decoder.GetCharCount(messageBytes, 0, messageBytes.Length)];
+                    decoder.GetChars(messageBytes, 0, messageBytes.Length, messageChunk, 0);
                     sb.Append(messageChunk);
                 }
 
@@ -220,10 +232,14 @@ namespace ZenteTro.Services
 
             try
             {
-                if (_client != null && _client.State == WebSocketState.Open)
+                // One send at a time, as the socket takes no second send while one is pending; send
+                // errors end in this catch.
+                lock (_sendLock)
                 {
-                    // Not awaited: send errors surface on the returned task, not in this catch.
-                    _client.SendAsync(sendBuffer, WebSocketMessageType.Text, true, _connectionTokenSource.Token);
+                    if (_client != null && _client.State == WebSocketState.Open)
+                    {
+                        _client.SendAsync(sendBuffer, WebSocketMessageType.Text, true, _connectionTokenSource.Token).Wait();
+                    }
                 }
             }
             catch (Exception)
@@ -251,8 +267,7 @@ namespace ZenteTro.Services
                 _connectionTokenSource?.Cancel();
                 if (_isReceivingTaskRunning)
                 {
-                    // Waits with no timeout, as the loop always reaches the Set line unless Wait
-                    // or CloseAsync throws first.
+                    // Waits with no timeout, as the loop always reaches the Set line.
                     _disconnectResetEvent.WaitOne();
                 }
                 else
