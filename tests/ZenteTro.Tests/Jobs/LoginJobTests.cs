@@ -123,6 +123,32 @@ namespace ZenteTro.Tests.Jobs
         }
 
         [Fact]
+        public void FingerprintLoginWithTheServerUnreachableShowsTheErrorAndFreesTheLogin()
+        {
+            using (AndroidRun run = ScreenInput.StartWithConnection())
+            {
+                run.LogIn("demo", "demo1234");
+                run.WaitForScreen("== StationListPage");
+            }
+
+            using (AndroidRun run = AndroidRun.Start())
+            {
+                run.Do("tap", "button: settings.png");
+                run.WaitForScreen("== SettingsConnectionPage");
+                run.Do("type", "entry:", "http://localhost:1");
+                run.WaitForScreen("entry: http://localhost:1");
+                run.Do("tap", "tap: <");
+                run.Do("tap", "button: fingerprint.png");
+                run.Send("finger ok");
+                run.WaitForScreen("== alert ==", "Connection refused");
+                run.Do("tap", "button:");
+
+                run.WaitForScreen("== LoginPage ==");
+                Assert.DoesNotContain(run.Screen(), l => l.Contains("(busy)"));
+            }
+        }
+
+        [Fact]
         public void LogoutFromTheMenuReturnsToTheLoginThatWorksAgain()
         {
             using (AndroidRun run = ScreenInput.StartWithConnection())

@@ -97,7 +97,7 @@ namespace ZenteTro.ViewModels.Login
                 var result = await App.Api.LoginAsync(Username, Gesture, true);
                 // IsBusy stays on after a successful login and only goes off when the login fails.
                 IsBusy = result.Success;
-                IsLoggedOn = true;
+                IsLoggedOn = result.Success;
                 RaiseAuthenticationResult(result);
             }
             catch (Exception x)

@@ -92,8 +92,11 @@ namespace ZenteTro.ViewModels.Login
                         throw;
                     }
 
-                    // IsBusy is left true on this early return.
-                    if (!available) return false;
+                    if (!available)
+                    {
+                        IsBusy = false;
+                        return false;
+                    }
 
                     Plugin.Fingerprint.Abstractions.FingerprintAuthenticationResult result = new Plugin.Fingerprint.Abstractions.FingerprintAuthenticationResult();
                     try
@@ -122,7 +125,7 @@ namespace ZenteTro.ViewModels.Login
                         password = App.Decrypt(settingPassword.Value);
                         var resultLogin = await App.Api.LoginAsync(username, password, false);
                         IsBusy = resultLogin.Success;
-                        IsLoggedOn = true;
+                        IsLoggedOn = resultLogin.Success;
                         RaiseAuthenticationResult(resultLogin);
                     }
                     else
@@ -140,6 +143,7 @@ namespace ZenteTro.ViewModels.Login
             }
             catch (Exception x)
             {
+                IsBusy = false;
                 if (x is FirstLoginException)
                 {
                     ShowErrorDialog(x.Message, AppResources.Error);

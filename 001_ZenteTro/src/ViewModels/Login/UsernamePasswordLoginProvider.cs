@@ -139,9 +139,9 @@ namespace ZenteTro.ViewModels.Login
                 // Clears the password from memory once its encrypted copy has been stored.
                 Password = null;
 
-                IsLoggedOn = true;
+                IsLoggedOn = response.Success;
 
-                // The result is raised only after IsLoggedOn is true, so listeners see the
+                // The result is raised only after IsLoggedOn is set, so listeners see the
                 // finished state.
                 RaiseAuthenticationResult(response);
             }
