@@ -221,6 +221,7 @@ namespace ZenteTro.ViewModels
                 }
 
                 App.PushNotificationService.SetApplicationBadgeCount(0);
+                UnreadNotifications = 0;
                 NotificationCountChanged?.Invoke(0);
                 SetReadAllButtonText(false);
                 foreach (var group in Logs)
@@ -260,8 +261,8 @@ namespace ZenteTro.ViewModels
         private int _unreadNotifications;
 
         /// <summary>
-        /// A badge-only call skips the loading guard, so it can run during a full load. Its own
-        /// finally still clears the flag early.
+        /// A badge-only call skips the loading guard, so it can run during a full load, and leaves
+        /// the loading flag and the busy state to the full load.
         /// </summary>
         private async Task LoadNotificationsAsync(bool badgeOnly = false, string loadNextUrl = "", bool eol = false)
         {
@@ -269,7 +270,7 @@ namespace ZenteTro.ViewModels
             {
                 return;
             }
-            _currentlyLoading = true;
+            if (!badgeOnly) _currentlyLoading = true;
 
             try
             {
@@ -374,8 +375,11 @@ namespace ZenteTro.ViewModels
             }
             finally
             {
-                IsBusy = false;
-                _currentlyLoading = false;
+                if (!badgeOnly)
+                {
+                    IsBusy = false;
+                    _currentlyLoading = false;
+                }
                 // The "read all" text shows only while UnreadNotifications is non-zero, even after
                 // a failed load.
                 SetReadAllButtonText(UnreadNotifications != 0);
@@ -417,7 +421,7 @@ namespace ZenteTro.ViewModels
 
                 // If the selection changed in the meantime, the item is looked up in _allLogs and
                 // marked read there.
-                if (unreadLogId == SelectedLog.LogId)
+                if (unreadLogId == SelectedLog?.LogId)
                 {
                     SelectedLog.IsRead = true;
                 }

@@ -45,6 +45,17 @@ namespace ZenteTro.Tests.Jobs
                 run.Send("back");
 
                 run.WaitForScreen("== StationListPage", "toolbar: Notification notification_2.png");
+
+                // Read all, then one more read: nothing is left unread.
+                run.Do("tap", "toolbar: Notification notification_2.png");
+                run.Do("tap", "toolbar: " + AppResources.ReadAll);
+                run.WaitForOutput("ReadPushNotification/All");
+                int reads = run.Output.Split("ReadPushNotification/").Length;
+                run.Do("tap", "Netzausfall");
+                run.Wait(() => run.Output.Split("ReadPushNotification/").Length > reads, "the read");
+                run.Send("back");
+
+                run.WaitForScreen("== StationListPage", "toolbar: Notification notification.png");
             }
         }
 

@@ -99,6 +99,34 @@ namespace ZenteTro.Tests.Jobs
         }
 
         [Fact]
+        public void PushAndEmailSwitchedOnAtOnceAreBothSaved()
+        {
+            using (AndroidRun run = ScreenInput.StartWithConnection())
+            {
+                // A station whose settings start all off, which no other test changes.
+                run.LogIn("demo", "demo1234");
+                run.Do("tap", "| Lagerhalle Nord |");
+                run.WaitForScreen("1002 Lagerhalle Nord");
+                Open(run, AppResources.SettingsNotificationPage_Title);
+                run.WaitForScreen($"row: {AppResources.Fault} | {AppResources.Off}");
+                Func<int> saves = () => Regex.Matches(run.Output, "ExecutePostActionAsync Notification/PushSettings took").Count;
+                int before = saves();
+                // Push notifications and e-mail notifications, toggled before either is saved.
+                foreach (string line in run.Screen().Where(l => l.Contains("switch: off")).Where((l, i) => i == 0 || i == 4).ToList())
+                {
+                    run.Send("toggle " + line.Substring(1, line.IndexOf(']') - 1));
+                }
+
+                run.Wait(() => saves() == before + 2, "both saved");
+                run.Send("back");
+
+                Open(run, AppResources.SettingsNotificationPage_Title);
+                run.WaitForScreen($"row: {AppResources.Fault} | {AppResources.Off}");
+                Assert.Equal(2, run.Screen().Count(l => l.EndsWith("switch: on")));
+            }
+        }
+
+        [Fact]
         public void SeededDashedSoundNamesShowOnceTheStationWasOpened()
         {
             // The app's database lives as long as the process: a station opened by an earlier test

@@ -4,6 +4,7 @@ using PelveNix.PharaoCloud.Api.Common.ViewModels.Cloud;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
 
 namespace ZenteTro.ViewModels.Notification
 {
@@ -16,6 +17,7 @@ namespace ZenteTro.ViewModels.Notification
         private ObservableCollection<NotificationEmailSettingViewModel> _emailSettings = new ObservableCollection<NotificationEmailSettingViewModel>();
         private NotificationEmailSettingViewModel _selectedEmailSetting;
         private NotificationEmailSettingViewModel _selectedPushSetting;
+        private readonly SemaphoreSlim _saveSemaphore = new SemaphoreSlim(1);
 
         /// <summary>
         /// Each call returns a new array, in the order None, Push, Call.
@@ -118,13 +120,15 @@ namespace ZenteTro.ViewModels.Notification
 
         /// <summary>
         /// Reads the current server settings again and overwrites only the fields of the chosen
-        /// group, so fields outside that group keep the server's values.
+        /// group, so fields outside that group keep the server's values. Saves run one after the
+        /// other, so each reads what the one before wrote.
         /// </summary>
         public async void SaveSettings(SaveMode saveMode)
         {
             // Skips saves set off by property setters while settings are loading.
             if (IsLoading) return;
 
+            await _saveSemaphore.WaitAsync();
             try
             {
                 // Lade das letzte Model, dass vom System zurückgegeben wird
@@ -184,6 +188,10 @@ namespace ZenteTro.ViewModels.Notification
             catch (Exception x)
             {
                 ShowErrorDialog(x.Message, PelveNix.Mobile.I18n.AppResources.Error);
+            }
+            finally
+            {
+                _saveSemaphore.Release();
             }
         }
 
