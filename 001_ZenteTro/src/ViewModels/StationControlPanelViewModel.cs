@@ -40,6 +40,7 @@ namespace ZenteTro.ViewModels
         private readonly StationViewModel _station;
         private string _stateText;
         private volatile bool _isFlashingTimerActive;
+        private int _flashingTimerRun;
         private GridLength _gridWidthDisplayColumn1;
         private GridLength _gridWidthDisplayColumn2;
         private GridLength _gridWidthDisplayColumn3;
@@ -1153,8 +1154,7 @@ namespace ZenteTro.ViewModels
         }
 
         /// <summary>
-        /// Key release uses command 49 with the same key 30 gate. This handler has no try/catch, so
-        /// an error here surfaces from an async void method.
+        /// Key release uses command 49 with the same key 30 gate. Send errors are shown in a dialog.
         /// </summary>
         private async void ExecuteKeyUpCommand(object par)
         {
@@ -1176,7 +1176,14 @@ namespace ZenteTro.ViewModels
                 IsValid = true,
                 Payload = JsonConvert.SerializeObject(messISPVM_SPIMessage)
             };
-            await App.WsClient.SendMessageAsync(wsMessage);
+            try
+            {
+                await App.WsClient.SendMessageAsync(wsMessage);
+            }
+            catch (Exception exc)
+            {
+                ShowErrorDialog(exc.Message, "Error");
+            }
         }
 
         /// <summary>
@@ -2073,15 +2080,16 @@ namespace ZenteTro.ViewModels
             // The flag is set before the timer is scheduled so that a second message arriving
             // before the UI thread runs does not start a second timer.
             _isFlashingTimerActive = true;
+            var run = ++_flashingTimerRun;
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
                 // Device.StartTimer keeps firing while the callback returns true. Returning false
-                // once the flag clears is the only way this timer ends, because it keeps no handle
-                // that StopFlashingTimer could cancel.
+                // once the flag clears or a newer timer has started is the only way this timer
+                // ends, because it keeps no handle that StopFlashingTimer could cancel.
                 Xamarin.Forms.Device.StartTimer(TimeSpan.FromMilliseconds(800),
                     () =>
                     {
-                        if (!_isFlashingTimerActive)
+                        if (!_isFlashingTimerActive || run != _flashingTimerRun)
                             return false;
 
                         foreach (var ledModel in StationLeds.StationLedModels)

@@ -251,8 +251,8 @@ namespace ZenteTro.ViewModels
                          command == (byte) StationLedModel.States.FlashReal)
                 {
                     // FlashReal is handled like On: a steady colour with flashing turned off.
-                    ledViewModel.State = state;
                     ledViewModel.IsFlashing = false;
+                    ledViewModel.State = state;
                 }
 
                 //Apply to Status View States
@@ -261,8 +261,8 @@ namespace ZenteTro.ViewModels
             }
             else if (command == (byte) StationLedModel.States.Reset)
             {
-                ledViewModel.State = StationLedModel.States.Default;
                 ledViewModel.IsFlashing = false;
+                ledViewModel.State = StationLedModel.States.Default;
 
                 if (idx == 0)
                     TestLed.State = StationLedModel.States.Default;
@@ -290,12 +290,12 @@ namespace ZenteTro.ViewModels
             {
                 // _originalState is only updated while not flashing, so the toggles in Flash() do
                 // not overwrite the colour ResetState restores.
+                if(!_isFlashing)
+                    _originalState = value;
+
                 if (_state != value)
                 {
                     _state = value;
-                    
-                    if(!_isFlashing)
-                        _originalState = _state;
                     
                     OnPropertyChanged();
                 }

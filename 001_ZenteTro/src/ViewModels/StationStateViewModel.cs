@@ -140,9 +140,8 @@ namespace ZenteTro.ViewModels
             {
                 if (CurrentState == StationStates.Fire && ledCmd.Lednummer == 24)
                 {
-                    // If the fire came from Default, LastState is Default, SetState has no Default
-                    // case, and the state stays Fire.
-                    SetState(LastState);
+                    // A fire that came from Default returns to OK, as SetState has no Default case.
+                    SetState(LastState == StationStates.Default ? StationStates.OK : LastState);
                     return;
                 }
 

@@ -75,8 +75,7 @@ namespace ZenteTro.ViewModels.Station
 		{
 			_flashingCursorActive = false;
 
-			// The result of Replace is not assigned back, so Text itself is left as it was.
-			this.Text.Replace(cursorAppendix, "");
+			this.Text = this.Text.Replace(cursorAppendix, "");
 		}
 
 		public TextAlignment TextAlignment

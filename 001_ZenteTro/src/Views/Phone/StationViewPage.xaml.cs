@@ -228,7 +228,7 @@ namespace ZenteTro.Views.Phone
                 ? GeoLocationState.Off
                 : GeoLocationState.Disabled;
 
-            if (ViewModel.Station.Model.GeoPoints != null)
+            if (ViewModel.Station.Model.GeoPoints?.Any() == true)
             {
                 // Loc takes latitude first, then longitude. Lt holds latitude and Lg holds
                 // longitude.

@@ -21,10 +21,10 @@ namespace ZenteTro.Views.Phone.Parts
             InitializeComponent();
 
             // Runs each time the binding context is replaced. A context that isn't a
-            // StationControlPanelViewModel (including null) makes ViewModel null, so the
-            // subscription would throw here.
+            // StationControlPanelViewModel (including null) makes ViewModel null and is skipped.
             BindingContextChanged += (sender, args) =>
                                         {
+                                        if (ViewModel == null) return;
                                         ViewModel.PropertyChanged += ViewModelOnPropertyChanged;
                                         };
 

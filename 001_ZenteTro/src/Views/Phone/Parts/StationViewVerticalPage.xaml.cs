@@ -21,6 +21,7 @@ namespace ZenteTro.Views.Phone.Parts
 
             BindingContextChanged += (sender, args) =>
             {
+                if (ViewModel == null) return;
                 ViewModel.PropertyChanged += ViewModelOnPropertyChanged;
                 SwipeView.ItemTemplate = (DataTemplate)Resources["CarouselTemplateSelectorNormal"];
                 if (SwipeView.ItemsSource == null)
