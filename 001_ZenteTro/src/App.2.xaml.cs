@@ -76,7 +76,7 @@ namespace ZenteTro
 			{
 				Setters =
 				{
-					new Setter { Property = VisualElement.BackgroundColorProperty, Value = resources["LanlalorColorWhiteText"] }
+					new Setter { Property = VisualElement.BackgroundColorProperty, Value = resources["LanlalorColorLightGreyBackground"] }
 				}
 			});
 

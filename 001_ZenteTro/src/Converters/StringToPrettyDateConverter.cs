@@ -12,9 +12,8 @@ namespace ZenteTro.Converters
         {
             if (DateTime.TryParse(value.ToString(), out var dt))
             {
-                // Equal only when the parsed value is at midnight today, so a parsed time of day
-                // shows as a date.
-                if (DateTime.Now.Date == dt)
+                // Any time of today shows as today.
+                if (DateTime.Now.Date == dt.Date)
                 {
                     return AppResources.Today;
                 }

@@ -274,6 +274,7 @@ namespace ZenteTro.ViewModels
             finally
             {
                 // Runs even on early returns, so the flags and busy mask are always cleared.
+                AllowCancel = false;
                 _loadingSemaphore.Release();
                 _isLoading = false;
                 IsRefreshing = false;

@@ -164,8 +164,9 @@ namespace ZenteTro.ViewModels.ActivityLog
 
         private bool CanExecuteLoadMorePostsCommand(object arg)
         {
-            // Loading more is blocked until the first page has returned, so the list's load-more
-            // trigger cannot start a request before ApplyFilter has finished.
+            // Loading more is blocked until the page requested last has returned, so the list's
+            // load-more trigger cannot start a request before ApplyFilter or the last load has
+            // finished.
             return  _firstResponse && !IsBusy;
         }
 
@@ -191,8 +192,8 @@ namespace ZenteTro.ViewModels.ActivityLog
         }
 
         /// <summary>
-        /// async void, and exceptions are swallowed. On failure Skip is not advanced, so the next
-        /// load requests the same page again.
+        /// async void, so failures are shown in a dialog here. On failure Skip is not advanced, so
+        /// the next load requests the same page again.
         /// </summary>
         private async void GetActivityLog()
         {
@@ -202,6 +203,9 @@ namespace ZenteTro.ViewModels.ActivityLog
                 if (!_init) IsBusy = true;
                 IsBusyText = AppResources.IsBusyText;
                 _init = true;
+                // Until this page has returned, the list's load-more trigger starts no second
+                // request for the same Skip.
+                _firstResponse = false;
 
                 var result = await App.Api.GetActivityLogAsync(Station.StationId, Filter.DateFilter.From, Filter.DateFilter.To, Skip, Top, Filter.SelectedStatus.Status);
                 if (!result.Success)
@@ -237,9 +241,9 @@ namespace ZenteTro.ViewModels.ActivityLog
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                ShowErrorDialog(ex.Message, PelveNix.Mobile.I18n.AppResources.Error);
             }
             finally
             {

@@ -2,6 +2,7 @@ using ZenteTro.I18n;
 using PelveNix.Mobile.Core.ViewModel;
 using System;
 using System.Collections.ObjectModel;
+using System.Threading.Tasks;
 
 namespace ZenteTro.ViewModels.Device
 {
@@ -39,7 +40,7 @@ namespace ZenteTro.ViewModels.Device
         /// Replaces the list only after a successful response. On failure the previous entries stay
         /// visible.
         /// </summary>
-        public async void LoadPushDevices()
+        public async Task LoadPushDevices()
         {
             try
             {
@@ -89,7 +90,7 @@ namespace ZenteTro.ViewModels.Device
                 }
 
                 //Reload Page
-                LoadPushDevices();
+                await LoadPushDevices();
             }
             catch (Exception ex)
             {

@@ -45,14 +45,19 @@ namespace ZenteTro.Views.Phone
 
         /// <summary>
         /// Fetches one position and pushes it back through the messenger to this page's own
-        /// handler. Being async void, an exception from GetPositionAsync cannot be awaited by the
-        /// caller, and the position label stays empty.
+        /// handler. Without a position (no permission, location off) the label stays empty.
         /// </summary>
         private async void InitGeoLocationAsync()
         {
             App.Messenger.Register<PositionChangedMessage>(this, OnPositionChangedMessage);
-            var data = await App.Geolocator.GetPositionAsync();
-            App.Messenger.Send<PositionChangedMessage>(new PositionChangedMessage { Position = data });
+            try
+            {
+                var data = await App.Geolocator.GetPositionAsync();
+                App.Messenger.Send<PositionChangedMessage>(new PositionChangedMessage { Position = data });
+            }
+            catch (Exception)
+            {
+            }
         }
 
         private void OnPositionChangedMessage(PositionChangedMessage obj)
