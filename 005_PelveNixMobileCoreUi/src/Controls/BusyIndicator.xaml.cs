@@ -164,11 +164,12 @@ namespace PelveNix.Mobile.Core.Ui.Controls
                             if (view.IsBusy)
                             {
                                 // While busy, the page's toolbar items are stored and removed so
-                                // none can be tapped. An existing list is cleared first so items
-                                // are not stored twice.
+                                // none can be tapped. A list that another busy indicator on the
+                                // page stored is kept while the toolbar is empty; otherwise it is
+                                // cleared first so only the items now shown are stored.
                                 if (!_hiddenToolbarItems.ContainsKey(actualParent))
                                     _hiddenToolbarItems[actualParent] = new List<ToolbarItem>();
-                                else
+                                else if (actualParent.ToolbarItems.Count > 0)
                                     _hiddenToolbarItems[actualParent].Clear();
 
                                 _hiddenToolbarItems[actualParent].AddRange(actualParent.ToolbarItems);
@@ -178,9 +179,11 @@ namespace PelveNix.Mobile.Core.Ui.Controls
                             {
                                 // Items are restored only when the toolbar is still empty. If
                                 // items were added while busy, the stored ones are not put back.
+                                // Either way the page's entry is dropped, so the page is not kept.
                                 if (_hiddenToolbarItems.ContainsKey(actualParent) && actualParent.ToolbarItems.Count == 0)
                                     foreach (var item in _hiddenToolbarItems[actualParent])
                                         actualParent.ToolbarItems.Add(item);
+                                _hiddenToolbarItems.Remove(actualParent);
                             }
                         }
                     }

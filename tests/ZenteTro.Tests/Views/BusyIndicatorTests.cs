@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Runtime.CompilerServices;
 using PelveNix.Mobile.Core.Ui.Controls;
 using Xamarin.Forms;
 using Xunit;
@@ -25,6 +28,46 @@ namespace ZenteTro.Tests.Views
             Assert.True(indicator.IsVisible);
             viewModel.IsBusy = false;
             Assert.False(indicator.IsVisible);
+        }
+
+        [Fact]
+        public void ToolbarComesBackAfterTwoIndicatorsOnOnePageWereBusy()
+        {
+            TestPlatform.Init();
+            var viewModel = new DevicesViewModel();
+            var first = new BusyIndicator();
+            var second = new BusyIndicator();
+            var page = new ContentPage { BindingContext = viewModel, Content = new StackLayout { Children = { first, second } } };
+            page.ToolbarItems.Add(new ToolbarItem { Text = "Menu" });
+            first.SetBinding(BusyIndicator.IsBusyProperty, new Binding(nameof(viewModel.IsBusy), BindingMode.OneWay));
+            second.SetBinding(BusyIndicator.IsBusyProperty, new Binding(nameof(viewModel.IsBusy), BindingMode.OneWay));
+
+            viewModel.IsBusy = true;
+            Assert.Empty(page.ToolbarItems);
+            viewModel.IsBusy = false;
+            Assert.Equal(new[] { "Menu" }, page.ToolbarItems.Select(i => i.Text));
+        }
+
+        [Fact]
+        public void PageIsNotKeptOnceItsIndicatorWasBusy()
+        {
+            TestPlatform.Init();
+            var page = ShowBusyOnce();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            Assert.False(page.IsAlive);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static WeakReference ShowBusyOnce()
+        {
+            var indicator = new BusyIndicator();
+            var page = new ContentPage { Content = indicator };
+            page.ToolbarItems.Add(new ToolbarItem { Text = "Menu" });
+            indicator.IsBusy = true;
+            indicator.IsBusy = false;
+            return new WeakReference(page);
         }
     }
 }
