@@ -36,7 +36,7 @@ namespace PelveNix.Mobile.Core.Ui.ViewManager
         public AppViewManager Register(AppViewContainer viewContainer)
         {
             if (_containers.ContainsKey(viewContainer.Name))
-                throw new Exception(string.Format(AppResources.AppViewContainer_DuplicateRegistration, viewContainer.Name));
+                throw new Exception(string.Format(AppResources.AppViewContainer_DuplicateRegistration, nameof(AppViewContainer), viewContainer.Name));
             _containers.Add(viewContainer.Name, viewContainer);
             return this;
         }
@@ -59,13 +59,13 @@ namespace PelveNix.Mobile.Core.Ui.ViewManager
         {
             if (_containers.ContainsKey(containerName))
                 return _containers[containerName].CreateTabletView();
-            throw new Exception(string.Format(AppResources.AppViewContainer_InvalidTabletView, containerName));
+            throw new Exception(string.Format(AppResources.AppViewContainer_InvalidTabletView, nameof(Page), containerName));
         }
         Page GetPhoneView(string containerName)
         {
             if (_containers.ContainsKey(containerName))
                 return _containers[containerName].CreatePhoneView();
-            throw new Exception(string.Format(AppResources.AppViewContainer_InvalidPhoneView, containerName));
+            throw new Exception(string.Format(AppResources.AppViewContainer_InvalidPhoneView, nameof(Page), containerName));
 
         }
         #endregion
