@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Android.OS;
 using GalaSoft.MvvmLight.Messaging;
 using PelveNix.Mobile.Core.Station.Smart;
 using PelveNix.Mobile.I18n;
 using Xunit;
+using ZenteTro.Tests.Android;
 using ZenteTro.Tests.Support;
 
 namespace ZenteTro.Tests.Libs
@@ -130,6 +132,28 @@ namespace ZenteTro.Tests.Libs
                 Assert.Equal(new[] { Xamarin.Forms.Color.Red, led.DefaultColor, Xamarin.Forms.Color.Red }, colors.Take(3));
             }
             vm.Disconnect();
+        }
+
+        [Fact]
+        public void LedsChangeOnTheMainThreadWhenConnectAndTheDeviceRunElsewhere()
+        {
+            using (var run = AndroidRun.Start())
+            {
+                run.WaitForOutput("Displayed ZenteTro.Droid.MainActivity");
+                var device = new FakeCommunicator();
+                var vm = new PharaoSmartViewModel(device, null);
+                var onMainThread = new List<bool>();
+                vm.Leds.CollectionChanged += (s, e) => { lock (onMainThread) onMainThread.Add(Looper.MyLooper() == Looper.MainLooper); };
+
+                vm.ConnectAsync("station-1").Wait();
+                device.RaiseConnected(BCType.BC22Type, "Zone 1");
+                run.Wait(() => vm.Leds.Count == 1, "the zone LED");
+
+                lock (onMainThread)
+                {
+                    Assert.Equal(new[] { true, true, true }, onMainThread);
+                }
+            }
         }
 
         [Fact]

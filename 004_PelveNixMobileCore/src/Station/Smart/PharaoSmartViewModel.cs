@@ -276,6 +276,14 @@ namespace PelveNix.Mobile.Core.Station.Smart
         /// </summary>
         private void DeviceCommunicatorOnDeviceConnected(object sender, DeviceConnectedEventArgs e)
         {
+            // The lists are bound and enumerated by the flashing timer on the main thread, so an
+            // event raised on another thread is handled there.
+            if (Device.IsInvokeRequired)
+            {
+                Device.BeginInvokeOnMainThread(() => DeviceCommunicatorOnDeviceConnected(sender, e));
+                return;
+            }
+
             BcType = e.BcType;
             Leds.Clear();
             _bc85Leds.Clear();
@@ -305,6 +313,12 @@ namespace PelveNix.Mobile.Core.Station.Smart
         /// </summary>
         private void DeviceCommunicatorOnDataReceived(object sender, DataReceivedEventArgs e)
         {
+            if (Device.IsInvokeRequired)
+            {
+                Device.BeginInvokeOnMainThread(() => DeviceCommunicatorOnDataReceived(sender, e));
+                return;
+            }
+
             if (e?.Data == null)
             {
                 return;
@@ -658,7 +672,8 @@ namespace PelveNix.Mobile.Core.Station.Smart
 
         #region public methods
         /// <summary>
-        /// Runs Connect on a worker thread, so the handlers may fire off the UI thread.
+        /// Runs Connect on a worker thread, so the handlers may fire off the UI thread; they move
+        /// their work to it.
         /// </summary>
         public Task ConnectAsync(string connectionString)
         {
@@ -670,8 +685,21 @@ namespace PelveNix.Mobile.Core.Station.Smart
         /// </summary>
         public void Connect(string connectionString)
         {
-            Leds.Clear();
-            Bc85Leds.Clear();
+            // Called through ConnectAsync on a worker thread, the lists are cleared on the main
+            // thread, where they are bound and where the events are handled.
+            if (Device.IsInvokeRequired)
+            {
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    Leds.Clear();
+                    Bc85Leds.Clear();
+                });
+            }
+            else
+            {
+                Leds.Clear();
+                Bc85Leds.Clear();
+            }
             _deviceCommunicator.DeviceConnected += DeviceCommunicatorOnDeviceConnected;
             _deviceCommunicator.DataReceived += DeviceCommunicatorOnDataReceived;
             _deviceCommunicator.DeviceError += DeviceCommunicatorOnDeviceError;
