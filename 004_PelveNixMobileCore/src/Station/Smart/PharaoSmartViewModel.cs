@@ -21,6 +21,7 @@ namespace PelveNix.Mobile.Core.Station.Smart
     {
         #region private field
         private bool _flashingTimerActive;
+        private int _flashingTimerGeneration;
 
         private BCType _bcType;
 
@@ -596,20 +597,22 @@ namespace PelveNix.Mobile.Core.Station.Smart
 
         /// <summary>
         /// Starts a single one-second timer on the main thread; the flag stops a second timer from
-        /// starting.
+        /// starting, and each start numbers its timer so an older one ends when a newer one starts.
         /// </summary>
         private void InitFlashingTimer()
         {
             if (!_flashingTimerActive)
             {
                 _flashingTimerActive = true;
+                var generation = ++_flashingTimerGeneration;
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     Device.StartTimer(TimeSpan.FromSeconds(1), () =>
                     {
                         // Returning false ends the Xamarin timer, which is how StopTimer takes
-                        // effect on the next tick.
-                        if (_flashingTimerActive)
+                        // effect on the next tick, and how a timer stopped and started again
+                        // within one interval leaves only the new one running.
+                        if (_flashingTimerActive && generation == _flashingTimerGeneration)
                         {
                             var flashingLeds = Leds.Where(p => p != null && p.IsFlashing);
                             foreach (var led in flashingLeds)
