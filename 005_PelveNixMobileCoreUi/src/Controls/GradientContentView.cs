@@ -212,7 +212,7 @@ namespace PelveNix.Mobile.Core.Ui.Controls
 
             if (IsOval)
             {
-                SkiaSharp.SKPaint paint = new SkiaSharp.SKPaint
+                using var paint = new SkiaSharp.SKPaint
                 {
                     IsAntialias = true
                 };
@@ -228,11 +228,12 @@ namespace PelveNix.Mobile.Core.Ui.Controls
                 }
                 else
                 {
-                    // The gradient always runs left to right across the width; Orientation is not
-                    // read here.
-                    SkiaSharp.SKShader shader = SkiaSharp.SKShader.CreateLinearGradient(
+                    // The gradient runs left to right across the width when Horizontal, else top
+                    // to bottom down the height.
+                    using var shader = SkiaSharp.SKShader.CreateLinearGradient(
                         new SkiaSharp.SKPoint(0, 0),
-                        new SkiaSharp.SKPoint(info.Width, 0),
+                        Orientation == GradientOrientation.Horizontal
+                            ? new SkiaSharp.SKPoint(info.Width, 0) : new SkiaSharp.SKPoint(0, info.Height),
                         new[] {sKColorStartColor, sKColorEndColor},
                         null,
                         SkiaSharp.SKShaderTileMode.Clamp);
@@ -258,11 +259,12 @@ namespace PelveNix.Mobile.Core.Ui.Controls
             }
             else
             {
-                SkiaSharp.SKPaint paint = new SkiaSharp.SKPaint {IsAntialias = true};
+                using var paint = new SkiaSharp.SKPaint {IsAntialias = true};
 
-                SkiaSharp.SKShader shader = SkiaSharp.SKShader.CreateLinearGradient(
+                using var shader = SkiaSharp.SKShader.CreateLinearGradient(
                     new SkiaSharp.SKPoint(0, 0),
-                    new SkiaSharp.SKPoint(info.Width, 0),
+                    Orientation == GradientOrientation.Horizontal
+                        ? new SkiaSharp.SKPoint(info.Width, 0) : new SkiaSharp.SKPoint(0, info.Height),
                     new[] {sKColorStartColor, sKColorEndColor},
                     null,
                     SkiaSharp.SKShaderTileMode.Clamp);
