@@ -21,6 +21,7 @@ namespace PelveNix.Mobile.Core.Station.Smart
     {
         #region private field
         private bool _flashingTimerActive;
+        private int _flashingTimerGeneration;
 
         private BCType _bcType;
 
@@ -276,6 +277,14 @@ namespace PelveNix.Mobile.Core.Station.Smart
         /// </summary>
         private void DeviceCommunicatorOnDeviceConnected(object sender, DeviceConnectedEventArgs e)
         {
+            // The lists are bound and enumerated by the flashing timer on the main thread, so an
+            // event raised on another thread is handled there.
+            if (Device.IsInvokeRequired)
+            {
+                Device.BeginInvokeOnMainThread(() => DeviceCommunicatorOnDeviceConnected(sender, e));
+                return;
+            }
+
             BcType = e.BcType;
             Leds.Clear();
             _bc85Leds.Clear();
@@ -305,6 +314,12 @@ namespace PelveNix.Mobile.Core.Station.Smart
         /// </summary>
         private void DeviceCommunicatorOnDataReceived(object sender, DataReceivedEventArgs e)
         {
+            if (Device.IsInvokeRequired)
+            {
+                Device.BeginInvokeOnMainThread(() => DeviceCommunicatorOnDataReceived(sender, e));
+                return;
+            }
+
             if (e?.Data == null)
             {
                 return;
@@ -582,20 +597,22 @@ namespace PelveNix.Mobile.Core.Station.Smart
 
         /// <summary>
         /// Starts a single one-second timer on the main thread; the flag stops a second timer from
-        /// starting.
+        /// starting, and each start numbers its timer so an older one ends when a newer one starts.
         /// </summary>
         private void InitFlashingTimer()
         {
             if (!_flashingTimerActive)
             {
                 _flashingTimerActive = true;
+                var generation = ++_flashingTimerGeneration;
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     Device.StartTimer(TimeSpan.FromSeconds(1), () =>
                     {
                         // Returning false ends the Xamarin timer, which is how StopTimer takes
-                        // effect on the next tick.
-                        if (_flashingTimerActive)
+                        // effect on the next tick, and how a timer stopped and started again
+                        // within one interval leaves only the new one running.
+                        if (_flashingTimerActive && generation == _flashingTimerGeneration)
                         {
                             var flashingLeds = Leds.Where(p => p != null && p.IsFlashing);
                             foreach (var led in flashingLeds)
@@ -658,7 +675,8 @@ namespace PelveNix.Mobile.Core.Station.Smart
 
         #region public methods
         /// <summary>
-        /// Runs Connect on a worker thread, so the handlers may fire off the UI thread.
+        /// Runs Connect on a worker thread, so the handlers may fire off the UI thread; they move
+        /// their work to it.
         /// </summary>
         public Task ConnectAsync(string connectionString)
         {
@@ -670,8 +688,21 @@ namespace PelveNix.Mobile.Core.Station.Smart
         /// </summary>
         public void Connect(string connectionString)
         {
-            Leds.Clear();
-            Bc85Leds.Clear();
+            // Called through ConnectAsync on a worker thread, the lists are cleared on the main
+            // thread, where they are bound and where the events are handled.
+            if (Device.IsInvokeRequired)
+            {
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    Leds.Clear();
+                    Bc85Leds.Clear();
+                });
+            }
+            else
+            {
+                Leds.Clear();
+                Bc85Leds.Clear();
+            }
             _deviceCommunicator.DeviceConnected += DeviceCommunicatorOnDeviceConnected;
             _deviceCommunicator.DataReceived += DeviceCommunicatorOnDataReceived;
             _deviceCommunicator.DeviceError += DeviceCommunicatorOnDeviceError;
