@@ -40,7 +40,7 @@ namespace ZenteTro.ViewModels
         private readonly StationViewModel _station;
         private string _stateText;
         private volatile bool _isFlashingTimerActive;
-        private int _flashingTimerRun;
+        private int _flashingTimerGeneration;
         private GridLength _gridWidthDisplayColumn1;
         private GridLength _gridWidthDisplayColumn2;
         private GridLength _gridWidthDisplayColumn3;
@@ -2080,7 +2080,7 @@ namespace ZenteTro.ViewModels
             // The flag is set before the timer is scheduled so that a second message arriving
             // before the UI thread runs does not start a second timer.
             _isFlashingTimerActive = true;
-            var run = ++_flashingTimerRun;
+            var generation = ++_flashingTimerGeneration;
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
                 // Device.StartTimer keeps firing while the callback returns true. Returning false
@@ -2089,7 +2089,7 @@ namespace ZenteTro.ViewModels
                 Xamarin.Forms.Device.StartTimer(TimeSpan.FromMilliseconds(800),
                     () =>
                     {
-                        if (!_isFlashingTimerActive || run != _flashingTimerRun)
+                        if (!_isFlashingTimerActive || generation != _flashingTimerGeneration)
                             return false;
 
                         foreach (var ledModel in StationLeds.StationLedModels)
