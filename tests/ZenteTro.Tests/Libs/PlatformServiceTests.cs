@@ -1,3 +1,9 @@
+using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using MCVisuLocal.Droid.Services;
 using PelveNix.Mobile.Plt.Android.Service.Cryptography;
 using PelveNix.Mobile.Plt.Android.Service.I18n;
 using Xunit;
@@ -27,6 +33,55 @@ namespace ZenteTro.Tests.Libs
             var encoding = new EncodingService().GetEncoding(1252);
 
             Assert.Equal("Ä€", encoding.GetString(new byte[] { 0xC4, 0x80 }));
+        }
+
+        [Fact]
+        public void TcpClientHandsOnEachMessageAloneAndReportsThePeerClosing()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var tcp = new TcpClientService();
+            var received = new BlockingCollection<string>();
+            var closed = new ManualResetEventSlim();
+            tcp.DataReceived += (s, e) => received.Add(Encoding.ASCII.GetString(e.Data));
+            tcp.Disconnected += (s, e) => closed.Set();
+
+            tcp.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            using (Socket panel = listener.AcceptSocket())
+            {
+                panel.Send(Encoding.ASCII.GetBytes("1001 Buerohaus Mitte"));
+                Assert.True(received.TryTake(out string first, 5000));
+                panel.Send(Encoding.ASCII.GetBytes("OK"));
+                Assert.True(received.TryTake(out string second, 5000));
+                Assert.Equal("OK", second);
+            }
+
+            Assert.True(closed.Wait(5000));
+            Assert.False(tcp.IsConnected);
+            listener.Stop();
+        }
+
+        [Fact]
+        public void TcpClientReportsARefusedConnectAndAResetLink()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var tcp = new TcpClientService();
+            var errors = new BlockingCollection<SocketError>();
+            tcp.Error += (s, e) => errors.Add(((SocketException)e.Error).SocketErrorCode);
+
+            tcp.Connect("127.0.0.1", port);
+            Socket panel = listener.AcceptSocket();
+            panel.LingerState = new LingerOption(true, 0);
+            panel.Close();
+            Assert.True(errors.TryTake(out SocketError reset, 5000));
+            Assert.Equal(SocketError.ConnectionReset, reset);
+
+            listener.Stop();
+            tcp.Connect("127.0.0.1", port);
+            Assert.True(errors.TryTake(out SocketError refused, 5000));
+            Assert.Equal(SocketError.ConnectionRefused, refused);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
@@ -29,16 +30,17 @@ namespace MCVisuLocal.Droid.Services
 
             try
             {
+                // EndConnect throws when the connect failed; the caller learns it through Error.
+                socketClient.EndConnect(iar);
                 if (socketClient.Connected)
                 {
-                    socketClient.EndConnect(iar);
                     socketClient.BeginReceive(socketData, 0, socketSize, SocketFlags.None, new AsyncCallback(ReceiveData), socketClient);
                     Connected?.Invoke(this, new EventArgs());
                 }
             }
             catch (SocketException ex)
             {
-
+                Error?.Invoke(this, new ErrorEventArgs() { Error = ex });
             }
         }
 
@@ -48,8 +50,20 @@ namespace MCVisuLocal.Droid.Services
         {
             // Überprüfung der IP
             // Wenn Eingaben mit regular expression übereinstimmen, ist es eine IP-Adresse, ist dies nicht der Fall dann wird der DNS Lookup verwendet
+            // The socket is IPv4, so the name's first IPv4 address is taken. A name that gives none
+            // goes to Error: nothing awaits this method to catch it.
             if (!Regex.IsMatch(ip, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b"))
-                ip = Dns.GetHostAddresses(ip)[0].ToString();
+            {
+                try
+                {
+                    ip = Dns.GetHostAddresses(ip).First(a => a.AddressFamily == AddressFamily.InterNetwork).ToString();
+                }
+                catch (Exception ex)
+                {
+                    Error?.Invoke(this, new ErrorEventArgs() { Error = ex });
+                    return;
+                }
+            }
             if (IsConnected)
                 Disconnect();
             {
@@ -83,21 +97,29 @@ namespace MCVisuLocal.Droid.Services
             try
             {
                 Socket clientSocket = (Socket)iar.AsyncState;
+                // EndReceive throws a failed receive (a reset link, for one), which goes to Error.
+                int recievedData = clientSocket.EndReceive(iar);
                 if (clientSocket.Connected)
                 {
-                    int recievedData = clientSocket.EndReceive(iar);
-
-                    DataReceived?.Invoke(this, new DataReceivedEventArgs() { Data = socketData });
-
                     if (recievedData != 0)
                     {
+                        // Only the bytes this receive brought; the buffer is filled again by the next.
+                        DataReceived?.Invoke(this, new DataReceivedEventArgs() { Data = socketData.Take(recievedData).ToArray() });
                         clientSocket.BeginReceive(socketData, 0, socketSize, SocketFlags.None, new AsyncCallback(ReceiveData), clientSocket);
+                    }
+                    else
+                    {
+                        // No bytes: the peer closed the connection.
+                        clientSocket.Close();
+                        Disconnected?.Invoke(this, new EventArgs());
                     }
                 }
             }
             catch (SocketException ex)
             {
-
+                // Aborted is the receive that Disconnect ended.
+                if (ex.SocketErrorCode != SocketError.OperationAborted)
+                    Error?.Invoke(this, new ErrorEventArgs() { Error = ex });
             }
             catch (ObjectDisposedException ex1)
             {
@@ -112,7 +134,6 @@ namespace MCVisuLocal.Droid.Services
                 Socket clientSocket = (Socket)iar.AsyncState;
                 int sent = clientSocket.EndSend(iar);
                 sendTestCnt -= 1;
-                clientSocket.BeginReceive(socketData, 0, socketSize, SocketFlags.None, new AsyncCallback(ReceiveData), clientSocket);
             }
             catch (SocketException ex)
             {
