@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using GalaSoft.MvvmLight.Ioc;
+using Plugin.CurrentActivity;
 using PelveNix.Mobile.Services.Common;
 using PelveNix.Mobile.Services.I18n;
 using PelveNix.Mobile.Services.Media;
@@ -40,6 +43,20 @@ namespace ZenteTro.Tests.Android
                 Assert.True(SimpleIoc.Default.IsRegistered<IOperatingSystemService>());
                 Assert.True(SimpleIoc.Default.IsRegistered<ILocalPushService>());
                 Assert.True(SimpleIoc.Default.IsRegistered<ISQLite>());
+            }
+        }
+
+        [Fact]
+        public void PermissionRequestsEndOnEachStart()
+        {
+            using (var run = AndroidRun.Start())
+            {
+                run.WaitForOutput("Displayed ZenteTro.Droid.MainActivity");
+
+                // What OnStart runs on each start, here for a second one.
+                var main = (MainActivity)CrossCurrentActivity.Current.Activity;
+                var request = (Task)typeof(MainActivity).GetMethod("RequestAppPermissions", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, null);
+                Assert.True(request.Wait(TimeSpan.FromSeconds(5)));
             }
         }
 

@@ -302,10 +302,14 @@ namespace ZenteTro.Droid
 		private Task RequestAppPermission(int code, params string[] permissions)
 		{
 			var missingPermissions = permissions.Where(p => CheckSelfPermission(p) != global::Android.Content.PM.Permission.Granted).ToArray();
+			// Nothing is asked when all are granted; Android takes no empty request.
+			if (missingPermissions.Length == 0)
+				return Task.CompletedTask;
 			
 			var requestSource = new TaskCompletionSource<global::Android.Content.PM.Permission[]>();
-			// Add throws if the same permission set is still waiting for a result.
-			_requestSources.Add(string.Join(',', permissions), requestSource);
+			// The result names the permissions asked, so the key is made of the missing ones. Add
+			// throws if the same permission set is still waiting for a result.
+			_requestSources.Add(string.Join(',', missingPermissions), requestSource);
 			RequestPermissions(missingPermissions, code);
 			return requestSource.Task;
 		}
