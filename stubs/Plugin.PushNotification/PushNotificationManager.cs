@@ -125,7 +125,7 @@ namespace Plugin.PushNotification
                 .SetContentTitle(parameters.TryGetValue("title", out object title) ? title?.ToString() : null)
                 .SetContentText(parameters.TryGetValue("body", out object body) ? body?.ToString() : null)
                 .SetAutoCancel(true)
-                .SetContentIntent(PendingIntent.GetActivity(context, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.Immutable));
+                .SetContentIntent(PendingIntent.GetActivity(context, 0, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable));
             OnBuildNotification(builder, parameters);
 
             int id = parameters.TryGetValue("id", out object value) && int.TryParse(value?.ToString(), out int parsed) ? parsed : 0;

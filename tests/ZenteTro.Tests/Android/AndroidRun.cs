@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Android.OS;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
+using Plugin.PushNotification;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -15,7 +17,8 @@ namespace ZenteTro.Tests.Android
     /// folder (left in the temp folder: the app's database, a per-process singleton, stays open in
     /// the first one), with its console output kept. Disposing quits it and puts back what the start changed
     /// for other tests: Xamarin.Forms' platform, the Personal folder, the IoC container, the messenger
-    /// (its pages would still take the next run's messages).
+    /// (its pages would still take the next run's messages), the push plugin's event handlers (they
+    /// would handle the next run's pushes again).
     /// </summary>
     internal sealed class AndroidRun : IDisposable
     {
@@ -103,6 +106,8 @@ namespace ZenteTro.Tests.Android
             Device.SetIdiom(_idiom);
             SimpleIoc.Default.Reset();
             Messenger.Reset();
+            typeof(PushNotificationManager).GetField(nameof(IPushNotification.OnNotificationReceived), BindingFlags.NonPublic | BindingFlags.Instance).SetValue(CrossPushNotification.Current, null);
+            typeof(PushNotificationManager).GetField(nameof(IPushNotification.OnTokenRefresh), BindingFlags.NonPublic | BindingFlags.Instance).SetValue(CrossPushNotification.Current, null);
             Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", _documents);
             Environment.SetEnvironmentVariable("ZENTETRO_DATA", null);
         }

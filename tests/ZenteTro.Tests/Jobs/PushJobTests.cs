@@ -2,11 +2,14 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using CloudServer;
+using GalaSoft.MvvmLight.Ioc;
 using Plugin.CurrentActivity;
 using Xunit;
 using ZenteTro.Droid;
+using ZenteTro.Droid.notifications;
 using ZenteTro.Tests.Android;
 using ZenteTro.Tests.Cloud;
 using AppResources = ZenteTro.I18n.AppResources;
@@ -22,6 +25,7 @@ namespace ZenteTro.Tests.Jobs
         private const string FERIENHAUS = "a1000000-0000-4000-8000-000000001005";
         private const string LAGERHALLE = "a1000000-0000-4000-8000-000000001002";
         private const string CALL = "push stationId=" + LAGERHALLE + " stationName=Lagerhalle Nord alarmElement=Melder 12 messageType=0 tts=Alarm";
+        private const string CALL_FERIENHAUS = "push stationId=" + FERIENHAUS + " stationName=Ferienhaus See alarmElement=Melder 3 messageType=0 tts=Alarm";
 
         public PushJobTests()
         {
@@ -68,6 +72,52 @@ namespace ZenteTro.Tests.Jobs
         }
 
         [Fact]
+        public void TappedPushOpensItsStationWhenAnEarlierOneWasNotTapped()
+        {
+            using (AndroidRun run = ScreenInput.StartWithConnection())
+            {
+                LogIn(run);
+                Push(run, FERIENHAUS, "Einbruch Ferienhaus");
+                // The plugin's notification, posted after the app's own.
+                run.Wait(() => Regex.Matches(run.Output, "Einbruch Ferienhaus \\[").Count == 2, "the second notification");
+                Push(run, LAGERHALLE, "Einbruch Lagerhalle");
+                run.Send("open 1");
+
+                run.WaitForScreen("== StationViewPage \"Lagerhalle Nord\"", "1002 Lagerhalle Nord");
+            }
+        }
+
+        [Fact]
+        public void PushWithoutPayloadHasNoPlanAction()
+        {
+            using (AndroidRun run = AndroidRun.Start())
+            {
+                run.WaitForOutput("Displayed ZenteTro.Droid.MainActivity");
+                run.Send("push body=Wartung Zentrale android_channel_id=intruderalert");
+
+                run.WaitForOutput("\"Integral Mobile\": Wartung Zentrale [actions: ]");
+            }
+        }
+
+        [Fact]
+        public void CallPushWithNoServicesRegisteredRaisesOneCallAlert()
+        {
+            using (AndroidRun run = AndroidRun.Start())
+            {
+                run.WaitForOutput("Displayed ZenteTro.Droid.MainActivity");
+                // As in a process that the push started, where no activity registered the services.
+                SimpleIoc.Default.Unregister<ILocalPushService>();
+                run.Send(CALL);
+                run.WaitForScreen("== CallScreenActivity ==");
+                run.Do("tap", "button: Ablehnen");
+                // The plugin's handler, after the app's two.
+                run.WaitForOutput("channelId=1, id=0: not posted");
+
+                Assert.Single(Regex.Matches(run.Output, "SendLocalCallPush for"));
+            }
+        }
+
+        [Fact]
         public void AnsweredCallOpensItsStation()
         {
             using (AndroidRun run = ScreenInput.StartWithConnection())
@@ -89,17 +139,24 @@ namespace ZenteTro.Tests.Jobs
             using (AndroidRun run = ScreenInput.StartWithConnection())
             {
                 LogIn(run);
-                run.Send(CALL);
-                run.WaitForScreen("== CallScreenActivity ==");
-
-                // The call screen's 60 s timeout, run now.
-                var call = (CallScreenActivity)CrossCurrentActivity.Current.Activity;
-                ((Timer)typeof(CallScreenActivity).GetField("_timeoutTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(call)).Change(0, Timeout.Infinite);
-                run.WaitForOutput("\"Verpasster Alarm\": Lagerhalle Nord alarm Melder 12");
-                run.WaitForScreen("== StationListPage");
+                MissCall(run, CALL, "Lagerhalle Nord alarm Melder 12");
                 run.Send("open 1");
 
                 run.WaitForScreen("== StationViewPage \"Lagerhalle Nord\"", "1002 Lagerhalle Nord");
+            }
+        }
+
+        [Fact]
+        public void SecondMissedCallNoticeOpensItsOwnStation()
+        {
+            using (AndroidRun run = ScreenInput.StartWithConnection())
+            {
+                LogIn(run);
+                MissCall(run, CALL, "Lagerhalle Nord alarm Melder 12");
+                MissCall(run, CALL_FERIENHAUS, "Ferienhaus See alarm Melder 3");
+                run.Send("open 1");
+
+                run.WaitForScreen("== StationViewPage \"Ferienhaus See\"", "1005 Ferienhaus See");
             }
         }
 
@@ -107,6 +164,19 @@ namespace ZenteTro.Tests.Jobs
         {
             run.LogIn("demo", "demo1234");
             run.WaitForScreen("== StationListPage", "Lagerhalle Nord");
+        }
+
+        /// <summary>
+        /// A call that nobody answers: the call screen's 60 s timeout is run at once.
+        /// </summary>
+        private static void MissCall(AndroidRun run, string call, string notice)
+        {
+            run.Send(call);
+            run.WaitForScreen("== CallScreenActivity ==");
+            var screen = (CallScreenActivity)CrossCurrentActivity.Current.Activity;
+            ((Timer)typeof(CallScreenActivity).GetField("_timeoutTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen)).Change(0, Timeout.Infinite);
+            run.WaitForOutput("\"Verpasster Alarm\": " + notice);
+            run.WaitForScreen("== StationListPage");
         }
 
         /// <summary>

@@ -70,8 +70,8 @@ namespace ZenteTro.Droid
             }
 
             // This second handler runs in addition to HandleNotificationReceived. It sends a call
-            // push only when no ILocalPushService is registered in SimpleIoc, so a call push that
-            // arrives then can raise two call alerts.
+            // push only when no ILocalPushService is registered in SimpleIoc, and
+            // HandleNotificationReceived only when one is, so a call raises one call alert.
             CrossPushNotification.Current.OnNotificationReceived += (sender, push) =>
             {
                 bool foundIoc = SimpleIoc.Default.IsRegistered<ILocalPushService>();
@@ -274,7 +274,12 @@ namespace ZenteTro.Droid
 
         private void HandleNotificationReceived(object sender, PushNotificationDataEventArgs args)
         {
-            // Handle VOIP Call
+            // Handle VOIP Call; with no ILocalPushService registered, the second handler sends it.
+            if(IsVoipPush(args.Data) && !SimpleIoc.Default.IsRegistered<ILocalPushService>())
+            {
+                return;
+            }
+
             if(IsVoipPush(args.Data))
             {
                 var localService = new LocalPushService();

@@ -1,6 +1,7 @@
 // Part of the Android stand-in: the app's process, started when its Application is created. It
 // holds what Android keeps per process: the package (from the AndroidManifest.xml deployed beside
-// the program), resources, system services, preferences, the activity stack.
+// the program), resources, system services, preferences, the activity stack; and the pending intents
+// given out, which Android's system keeps (here for the process's run).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,6 +50,8 @@ namespace Android.App
         internal PackageManager PackageManager { get; }
 
         internal ActivityStack Activities { get; } = new ActivityStack();
+
+        internal List<PendingIntent> PendingIntents { get; } = new List<PendingIntent>();
 
         internal List<Application.IActivityLifecycleCallbacks> LifecycleCallbacks { get; } = new List<Application.IActivityLifecycleCallbacks>();
 

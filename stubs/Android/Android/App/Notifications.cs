@@ -1,6 +1,7 @@
 // Stand-in for Mono.Android's Android.App notifications: Notification, NotificationChannel,
 // NotificationManager (keeps the channels and the posted notifications, writes each change to the
-// console) and PendingIntent (starts the activity or sends the broadcast it holds).
+// console) and PendingIntent (starts the activity or sends the broadcast it holds; one asked for again
+// is the one given before, as on Android).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -282,30 +283,63 @@ namespace Android.App
 
     public sealed class PendingIntent : Java.Lang.Object
     {
-        private readonly Intent _intent;
         private readonly bool _broadcast;
+        private readonly int _requestCode;
+        private readonly PendingIntentFlags _flags;
         private readonly bool _oneShot;
+        private Intent _intent;
         private bool _sent;
 
-        private PendingIntent(Intent intent, bool broadcast, PendingIntentFlags flags)
+        private PendingIntent(Intent intent, bool broadcast, int requestCode, PendingIntentFlags flags)
         {
             _intent = intent;
             _broadcast = broadcast;
+            _requestCode = requestCode;
+            _flags = flags;
             _oneShot = flags.HasFlag(PendingIntentFlags.OneShot);
         }
 
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
         {
-            return new PendingIntent(intent, false, flags);
+            return Get(intent, false, requestCode, flags);
         }
 
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
         {
-            return new PendingIntent(intent, true, flags);
+            return Get(intent, true, requestCode, flags);
         }
 
         /// <summary>
-        /// Starts the activity or sends the broadcast; a one-shot intent does so only once.
+        /// As on Android, one given before for the same kind, request code, flags and intent (its
+        /// class and action; extras do not count) and not yet used up is given again, with its old
+        /// extras; UpdateCurrent gives it the new intent (on Android, the new intent's extras).
+        /// Android keeps it while it is referenced; here it is kept for the app's run.
+        /// </summary>
+        private static PendingIntent Get(Intent intent, bool broadcast, int requestCode, PendingIntentFlags flags)
+        {
+            List<PendingIntent> held = AppProcess.Current.PendingIntents;
+            lock (held)
+            {
+                PendingIntentFlags key = flags & ~PendingIntentFlags.UpdateCurrent;
+                PendingIntent pending = held.FirstOrDefault(p => p._broadcast == broadcast && p._requestCode == requestCode && p._flags == key
+                    && p._intent.Component == intent.Component && p._intent.Action == intent.Action);
+                if (pending == null)
+                {
+                    pending = new PendingIntent(intent, broadcast, requestCode, key);
+                    held.Add(pending);
+                }
+                else if (flags.HasFlag(PendingIntentFlags.UpdateCurrent))
+                {
+                    pending._intent = intent;
+                }
+
+                return pending;
+            }
+        }
+
+        /// <summary>
+        /// Starts the activity or sends the broadcast; a one-shot intent does so only once, and is
+        /// then not given again.
         /// </summary>
         public void Send()
         {
@@ -316,6 +350,15 @@ namespace Android.App
             }
 
             _sent = true;
+            if (_oneShot)
+            {
+                List<PendingIntent> held = AppProcess.Current.PendingIntents;
+                lock (held)
+                {
+                    held.Remove(this);
+                }
+            }
+
             if (_broadcast)
             {
                 AppProcess.Current.Activities.SendBroadcast(_intent);

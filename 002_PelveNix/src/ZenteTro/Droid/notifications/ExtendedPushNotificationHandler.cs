@@ -66,8 +66,7 @@ namespace ZenteTro.Droid.notifications
                 
 			(PushNotificationPayload payload, string body, string channel, string sound) pushData = ProcessPushData(parameters);
 
-			// A payload is parsed for every value that is not a Guid, so this branch is taken even
-			// when there is no payload key at all.
+			// A payload is parsed for every value that is neither a Guid nor empty.
 			if(pushData.payload != null)
 			{
 				(PendingIntent pendingIntent, NotificationCompat.Action.Builder actionBuilder) actionData = GetPushActionData(context, pushData.payload.StationId, pushData.payload.Serialized());
@@ -163,9 +162,9 @@ namespace ZenteTro.Droid.notifications
             }
 
             PushNotificationPayload payload = null;
-            // A Guid-shaped payload is treated as a plain station id and yields no payload object;
-            // any other string, empty included, is parsed.
-            if (!Guid.TryParse(payloadString, out Guid g) && payloadString != null)
+            // A Guid-shaped payload is treated as a plain station id and yields no payload object,
+            // as does a missing one; any other string is parsed.
+            if (!Guid.TryParse(payloadString, out Guid g) && payloadString != string.Empty)
             {
                 payload = new PushNotificationPayload(payloadString);
             }
@@ -195,8 +194,8 @@ namespace ZenteTro.Droid.notifications
 
             intent.AddFlags(ActivityFlags.ClearTop);
             // Request code 0 and no differing action, so a later notification's tap intent matches
-            // this one; OneShot lets it fire only once.
-            PendingIntent pendingIntent = PendingIntent.GetActivity(global::Android.App.Application.Context, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.Immutable);
+            // this one: UpdateCurrent gives it the later extras. OneShot lets it fire only once.
+            PendingIntent pendingIntent = PendingIntent.GetActivity(global::Android.App.Application.Context, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
 
             // Without a payload there is nothing to show in a plan, so no action is built.
             if (payloadString == null)
@@ -210,8 +209,8 @@ namespace ZenteTro.Droid.notifications
             actionIntent.PutExtra("PdfData", payloadString);
             actionIntent.AddFlags(ActivityFlags.ClearTop);
             // Also request code 0, but the "PdfAction" action makes it a different intent from the
-            // tap intent, so the two don't replace each other.
-            PendingIntent actionPendingIntent = PendingIntent.GetActivity(global::Android.App.Application.Context, 0, actionIntent, PendingIntentFlags.OneShot | PendingIntentFlags.Immutable);
+            // tap intent, so the two don't replace each other; a later push's action updates it.
+            PendingIntent actionPendingIntent = PendingIntent.GetActivity(global::Android.App.Application.Context, 0, actionIntent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
             NotificationCompat.Action.Builder actionBuilder = new NotificationCompat.Action.Builder(Resource.Drawable.menu_plantable, "Plan", actionPendingIntent);
 
             return (pendingIntent, actionBuilder);

@@ -200,16 +200,16 @@ namespace ZenteTro.Droid.notifications
             
             
             
-            // Same request code 0 as the other tap intents in the app, so with ClearTop set a new
-            // push replaces the extras of an older pending tap intent.
-            PendingIntent pendingIntent = PendingIntent.GetActivity(Application.Context, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.Immutable);
+            // Same request code 0 as the other push tap intents in the app, so UpdateCurrent makes a
+            // new push replace the extras of an older pending tap intent.
+            PendingIntent pendingIntent = PendingIntent.GetActivity(Application.Context, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
 
             Intent actionIntent = new Intent(this, typeof(MainActivity));
             actionIntent.PutExtra("StationId", stationId);
             actionIntent.SetAction("PdfAction");
             actionIntent.PutExtra("PdfData", payload);
             actionIntent.AddFlags(ActivityFlags.ClearTop);
-            PendingIntent actionPendingIntent = PendingIntent.GetActivity(Application.Context, 0, actionIntent, PendingIntentFlags.OneShot | PendingIntentFlags.Immutable);
+            PendingIntent actionPendingIntent = PendingIntent.GetActivity(Application.Context, 0, actionIntent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
 
             Context context = Application.Context;
             NotificationManager manager = (NotificationManager)context.GetSystemService(Context.NotificationService);

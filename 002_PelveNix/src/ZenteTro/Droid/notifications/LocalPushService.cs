@@ -41,7 +41,9 @@ namespace ZenteTro.Droid.notifications
             var intent = new Intent(Application.Context, typeof(MainActivity));
             intent.PutExtra("StationId", stationId);
 
-            PendingIntent contentIntent = PendingIntent.GetActivity(Application.Context, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.Immutable);
+            // The notification's id as request code and UpdateCurrent, so the tap carries this
+            // notice's station and not that of an earlier intent to MainActivity.
+            PendingIntent contentIntent = PendingIntent.GetActivity(Application.Context, _messageId, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
             // Uses the plugin's default channel, which this code never creates; on API 26 and
             // later the sound and importance therefore come from that channel.
             var builder = new NotificationCompat.Builder(Application.Context, PushNotificationManager.DefaultNotificationChannelId)
@@ -92,14 +94,15 @@ namespace ZenteTro.Droid.notifications
             intent.PutExtra("messageType", notificationType);
             intent.PutExtra("notificationId", _messageId);
 
-            PendingIntent contentIntent = PendingIntent.GetActivity(Application.Context, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.Immutable);
+            // As for the missed-alarm notice: Accept carries this call's extras, not those of a push.
+            PendingIntent contentIntent = PendingIntent.GetActivity(Application.Context, _messageId, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
 
             Intent intentCancel = new Intent(Application.Context, typeof(DeclineService));
             intentCancel.PutExtra("notificationId", _messageId);
 
-            // The broadcast carries the id of this notification, so Decline can cancel exactly
-            // this one.
-            PendingIntent pendingIntentCancel = PendingIntent.GetBroadcast(Application.Context, 0, intentCancel, PendingIntentFlags.OneShot|PendingIntentFlags.Immutable);
+            // The broadcast carries the id of this notification (UpdateCurrent puts it into an
+            // earlier call's unused one), so Decline can cancel exactly this one.
+            PendingIntent pendingIntentCancel = PendingIntent.GetBroadcast(Application.Context, 0, intentCancel, PendingIntentFlags.OneShot|PendingIntentFlags.UpdateCurrent|PendingIntentFlags.Immutable);
 
             // Posts to channel "call2", which is not created in this code; on API 26 and later a
             // missing channel keeps the notification from being shown.
@@ -118,9 +121,9 @@ namespace ZenteTro.Droid.notifications
                 .AddAction(Resource.Drawable.Decline_button, "Ablehnen", pendingIntentCancel); // Ablehnen
 
             var notification = builder.Build();
-            // Replacing the flags with Insistent makes the sound repeat until the notification is
-            // touched or cancelled, and drops any other flags Build set.
-            notification.Flags = NotificationFlags.Insistent;
+            // Adding Insistent makes the sound repeat until the notification is touched or
+            // cancelled; the auto-cancel that Build set stays.
+            notification.Flags |= NotificationFlags.Insistent;
 
             MyNotificationManager?.Notify(_messageId, notification);
         }
