@@ -72,7 +72,7 @@ namespace PelveNix.Mobile.Plt.Android.Service.Media
             DirectoryInfo directoryInfo = new DirectoryInfo(_documentsPath);
             if (directoryInfo.Exists)
             {
-                long directorySize = DirectorySize(directoryInfo, true) / 1048576;
+                double directorySize = DirectorySize(directoryInfo, true) / 1048576.0;
                 return $"{directorySize:N2}" + " MB";
             }
             else
