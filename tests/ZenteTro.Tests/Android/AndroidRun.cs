@@ -18,7 +18,7 @@ namespace ZenteTro.Tests.Android
     /// the first one), with its console output kept. Disposing quits it and puts back what the start changed
     /// for other tests: Xamarin.Forms' platform, the Personal folder, the IoC container, the messenger
     /// (its pages would still take the next run's messages), the push plugin's event handlers (they
-    /// would handle the next run's pushes again).
+    /// would handle the next run's pushes again); it ends the app's panel link.
     /// </summary>
     internal sealed class AndroidRun : IDisposable
     {
@@ -100,6 +100,8 @@ namespace ZenteTro.Tests.Android
         {
             _input.Add("quit");
             _main.Join(TimeSpan.FromSeconds(10));
+            // A panel link left open would go on reconnecting into the next test's platform.
+            ZenteTro.App.WsClient?.DisconnectAsync().Wait(TimeSpan.FromSeconds(10));
             Console.SetOut(_console);
             Device.PlatformServices = _platform;
             Device.Info = _info;
