@@ -3,9 +3,15 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using CloudServer;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
 using PelveNix.Mobile.Cloud.Api;
+using PelveNix.Mobile.Cloud.Api.Contracts.Base;
+using PelveNix.Mobile.Cloud.Api.Models.Graph;
 using PelveNix.Mobile.I18n;
 using Xunit;
+using ZenteTro.Tests.Libs;
 
 namespace ZenteTro.Tests.Cloud
 {
@@ -85,6 +91,34 @@ namespace ZenteTro.Tests.Cloud
             Assert.Equal(4, firstNotifications.Items.Count());
             Assert.Equal(2, lastNotifications.Items.Count());
             Assert.Null(lastNotifications.NextPageLink);
+        }
+
+        /// <summary>
+        /// A server on port 80 (the app check leaves the port out) that answers 500 with an empty
+        /// body, and a PUT with a 404 HTML page.
+        /// </summary>
+        [Fact]
+        public async Task ErrorAnswersWithoutAContractGiveAFailedResult()
+        {
+            await using var server = await LoopbackHost.StartAsync(b => b.WebHost.UseUrls("http://127.0.0.2:80"), app => app.Run(context =>
+            {
+                context.Response.StatusCode = context.Request.Method == "PUT" ? 404 : 500;
+                return context.Request.Method == "PUT" ? context.Response.WriteAsync("<html><body>Not Found</body></html>") : Task.CompletedTask;
+            }));
+            var api = new PharaoCloudApiClient(null) { ApiAddress = "http://127.0.0.2" };
+
+            var results = new ResultContract[]
+            {
+                await api.GetUserInfoAsync(),
+                await api.GetPushNotifications(),
+                await api.GetSensorGraphData("s1", new GraphDataFilter[0]),
+                await api.GetHistoricalDataSensors("s1"),
+                await api.GetAppDeprecationInfo("integralmobile")
+            };
+            var permission = await api.SetServiceConnectionPermission("demo", "s1", true, null);
+
+            Assert.All(results, r => Assert.Equal(HttpStatusCode.InternalServerError, r.StatusCode));
+            Assert.Equal(HttpStatusCode.NotFound, permission.StatusCode);
         }
     }
 }

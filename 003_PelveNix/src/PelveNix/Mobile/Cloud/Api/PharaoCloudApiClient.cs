@@ -358,7 +358,7 @@ namespace PelveNix.Mobile.Cloud.Api
             }
             else
             {
-                result = await httpResult.Content.ReadAsAsync<GetResultContract<IEnumerable<string>>>(route);
+                result = await httpResult.Content.ReadAsAsync<GetResultContract<IEnumerable<string>>>(route) ?? new GetResultContract<IEnumerable<string>>();
             }
 
             // The HTTP status always overwrites whatever status the body carried.
@@ -393,7 +393,7 @@ namespace PelveNix.Mobile.Cloud.Api
             }
             else
             {
-                result = await httpResult.Content.ReadAsAsync<GetResultContract<IEnumerable<int>>>(route);
+                result = await httpResult.Content.ReadAsAsync<GetResultContract<IEnumerable<int>>>(route) ?? new GetResultContract<IEnumerable<int>>();
             }
 
             result.StatusCode = httpResult.StatusCode;
@@ -452,7 +452,7 @@ namespace PelveNix.Mobile.Cloud.Api
                 }
                 else
                 {
-                    contract = await result.Content.ReadAsAsync<GetResultContract<AppDeprecationInfoModel>>(route);
+                    contract = await result.Content.ReadAsAsync<GetResultContract<AppDeprecationInfoModel>>(route) ?? new GetResultContract<AppDeprecationInfoModel>();
                 }
 
                 contract.StatusCode = result.StatusCode;
@@ -547,8 +547,9 @@ namespace PelveNix.Mobile.Cloud.Api
             }
             else
             {
-                // Other failures are expected to carry a result contract in the body.
-                result = await response.Content.ReadAsAsync<GetResultContract<TEntity>>(requestUrl);
+                // Other failures are expected to carry a result contract in the body; an empty body
+                // gives a blank one.
+                result = await response.Content.ReadAsAsync<GetResultContract<TEntity>>(requestUrl) ?? new GetResultContract<TEntity>();
             }
             stopper.Stop();
             Console.WriteLine($"Request ExecuteGetActionAsync {requestUrl} took {stopper.Elapsed.TotalMilliseconds}ms");
@@ -587,7 +588,7 @@ namespace PelveNix.Mobile.Cloud.Api
             }
             else
             {
-                result = await response.Content.ReadAsAsync<GetODataResultContract<TEntity>>(requestUrl);
+                result = await response.Content.ReadAsAsync<GetODataResultContract<TEntity>>(requestUrl) ?? new GetODataResultContract<TEntity>();
             }
             stopper.Stop();
             Console.WriteLine($"Request ExecuteGetODataActionAsync {requestUrl} took {stopper.Elapsed.TotalMilliseconds}ms");
@@ -725,8 +726,8 @@ namespace PelveNix.Mobile.Cloud.Api
                     result.Location = response.Headers.Location;
                 }
 
-                // On the success path the status is set here. On the failure path it is set inside
-                // the 404/503 branch only.
+                // On the success path the status is set here. On the failure path it is set in each
+                // branch below.
                 result.StatusCode = response.StatusCode;
             }
             else
@@ -748,11 +749,19 @@ namespace PelveNix.Mobile.Cloud.Api
                     {
                         result = Activator.CreateInstance<TResult>();
                     }
+                    result.StatusCode = response.StatusCode;
                 }
 
                 // The message parsed from the raw body replaces any message on the result,
-                // including the local 404/503 text. A body without a message sets it to null.
-                result.Message = JsonConvert.DeserializeObject<ResultContract>(errorData)?.Message;
+                // including the local 404/503 text. A body without a message sets it to null; one
+                // that is not JSON, such as an HTML error page, leaves it as it is.
+                try
+                {
+                    result.Message = JsonConvert.DeserializeObject<ResultContract>(errorData)?.Message;
+                }
+                catch (JsonException)
+                {
+                }
             }
             stopper.Stop();
             Console.WriteLine($"Request ExecutePutActionAsync {route} took {stopper.Elapsed.TotalMilliseconds}ms");
