@@ -72,6 +72,7 @@ namespace PelveNix.Mobile.Cloud.Api
 
         public PharaoCloudApiClient(string webSocketEndpoint)
         {
+            WebSocketEndpoint = webSocketEndpoint;
         }
 
         /// <summary>
