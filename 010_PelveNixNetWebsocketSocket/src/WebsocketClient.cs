@@ -175,11 +175,14 @@ namespace PelveNix.Net.Websocket.Socket
         private readonly Queue<string> _sendingQueue = new Queue<string>();
         public async Task SendMessageAsync(string message)
         {
-            if (!IsConnected)
+            lock (_sendingQueue)
             {
-                // While disconnected, messages are queued and the task completes without sending.
-                _sendingQueue.Enqueue(message);
-                return;
+                if (!IsConnected)
+                {
+                    // While disconnected, messages are queued and the task completes without sending.
+                    _sendingQueue.Enqueue(message);
+                    return;
+                }
             }
 
             _webSocket?.Send(message);
@@ -211,14 +214,17 @@ namespace PelveNix.Net.Websocket.Socket
 
         #region Events Handling
 
-        private async void WebSocketOnOpened(object sender, EventArgs args)
+        private void WebSocketOnOpened(object sender, EventArgs args)
         {
             // Set before draining so SendMessageAsync sends directly instead of re-queuing, which
-            // would loop forever.
-            IsConnected = true;
-            while (_sendingQueue.Count > 0)
+            // would loop forever; the lock holds back other senders until the backlog is sent.
+            lock (_sendingQueue)
             {
-                await SendMessageAsync(_sendingQueue.Dequeue());
+                IsConnected = true;
+                while (_sendingQueue.Count > 0)
+                {
+                    SendMessageAsync(_sendingQueue.Dequeue()).GetAwaiter().GetResult();
+                }
             }
             // Raised only after the backlog is sent, so queued messages go out before any sent
             // from Connected handlers.

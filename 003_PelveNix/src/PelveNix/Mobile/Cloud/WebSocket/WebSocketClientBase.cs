@@ -118,18 +118,20 @@ namespace PelveNix.Mobile.Cloud.WebSocket {
 			}
 
 			// While offline, messages are queued instead of dropped and are sent in order once
-			// connected.
-			if( IsConnected == false ) {
-				_sendingQueue.Enqueue(wsMessageToSend);
-				return;
+			// connected; until the queue is drained, new ones go behind it.
+			lock( _sendingQueue ) {
+				if( IsConnected == false || _sendingQueue.Count > 0 ) {
+					_sendingQueue.Enqueue(wsMessageToSend);
+					return;
+				}
 			}
 
 			SendMessageToServer(wsMessageToSend);
 		}
 
 		/// <summary>
-		/// Runs on the thread pool; the queue is not locked, so calls racing with the drain can
-		/// interleave.
+		/// Runs on the thread pool; the queue is locked, so calls racing with the drain keep their
+		/// order.
 		/// </summary>
 		public Task SendMessageAsync(WsMessage wsMessageToSend) {
 			return Task.Factory.StartNew(() => SendMessage(wsMessageToSend));
@@ -139,8 +141,10 @@ namespace PelveNix.Mobile.Cloud.WebSocket {
 		/// Sends in FIFO order and empties the queue.
 		/// </summary>
 		protected void SendQueuedMessages() {
-			while( _sendingQueue.Count > 0 ) {
-				SendMessageToServer(_sendingQueue.Dequeue());
+			lock( _sendingQueue ) {
+				while( _sendingQueue.Count > 0 ) {
+					SendMessageToServer(_sendingQueue.Dequeue());
+				}
 			}
 		}
 		#endregion
