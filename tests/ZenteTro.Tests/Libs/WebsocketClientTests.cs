@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using PelveNix.Mobile.Cloud.WebSocket;
 using PelveNix.Net.Socket;
 using PelveNix.Net.Websocket.Socket;
 using Xunit;
@@ -112,6 +113,37 @@ namespace ZenteTro.Tests.Libs
 
             Assert.False(client.IsConnected);
             Assert.NotNull(disconnected?.Exception);
+        }
+
+        /// <summary>
+        /// 003's client: the second Connect comes while the first socket is still connecting.
+        /// </summary>
+        [Fact]
+        public async Task XamarinClientConnectedTwiceLeavesNoLinkOpenAfterDisconnect()
+        {
+            var open = 0;
+            await using var app = await LoopbackHost.StartAsync(null, a =>
+            {
+                a.UseWebSockets();
+                a.Map("/ws", async (HttpContext context) =>
+                {
+                    using var socket = await context.WebSockets.AcceptWebSocketAsync();
+                    Interlocked.Increment(ref open);
+                    await socket.ReceiveAsync(new byte[4096], CancellationToken.None).ContinueWith(t => Interlocked.Decrement(ref open));
+                });
+            });
+            var client = new XamarinWebsocketClient(action => action());
+            var address = $"ws://localhost:{new Uri(LoopbackHost.Address(app)).Port}/ws";
+
+            await client.Connect(address);
+            await client.Connect(address);
+            for (var i = 0; i < 200 && !client.IsConnected; i++)
+                await Task.Delay(50);
+            client.Disconnect();
+            for (var i = 0; i < 100 && open > 0; i++)
+                await Task.Delay(50);
+
+            Assert.Equal(0, open);
         }
     }
 }

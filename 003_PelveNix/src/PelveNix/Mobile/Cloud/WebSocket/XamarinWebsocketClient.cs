@@ -85,16 +85,26 @@ namespace PelveNix.Mobile.Cloud.WebSocket
 		}
 
 		/// <summary>
-		/// Closes an open previous socket, then opens a new one and returns before it connects.
+		/// Closes an open or still connecting previous socket, whose events no longer reach this
+		/// client, then opens a new one and returns before it connects.
 		/// </summary>
 		protected override async Task<bool> InitWebSocket(string address)
 		{
 			if (_webSocket != null)
 			{
+				_webSocket.Opened -= WebSocketOnOpened;
+				_webSocket.MessageReceived -= WebSocketOnMessageReceived;
+				_webSocket.Closed -= WebSocketOnClosed;
+				_webSocket.Error -= WebSocketOnError;
 				if (_webSocket.State == WebSocketState.Open)
 				{
 					// 1000 is the normal-closure code of the WebSocket protocol.
 					_webSocket.Close(1000, "Closed due to user request.");
+				}
+				else if (_webSocket.State == WebSocketState.Connecting)
+				{
+					// A close would not stop a socket still connecting from opening; disposing does.
+					_webSocket.Dispose();
 				}
 			}
 
