@@ -91,7 +91,7 @@ namespace PelveNix.Net.SignalR.Socket
 
             await _hubConnection.StartAsync(token);
 
-            // Set only after StartAsync succeeds; reset when the connection closes.
+            // Set only after StartAsync succeeds; reset when the connection stops or closes.
             IsConnected = true;
 
             OnConnected();
@@ -115,6 +115,7 @@ namespace PelveNix.Net.SignalR.Socket
                     _hubConnection.Remove(Constants.SIGNALR_SERVER_METHOD_NAME); 
 
                     await _hubConnection.StopAsync(token);
+                    IsConnected = false;
 
                     // Unsubscribed after StopAsync, so a stop still raises Disconnected once.
                     _hubConnection.Closed -= HubConnectionOnClosed;

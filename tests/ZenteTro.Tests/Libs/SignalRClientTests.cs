@@ -43,6 +43,7 @@ namespace ZenteTro.Tests.Libs
             await client.SendMessageAsync("hello");
             var answer = await received.Task.WaitAsync(TimeSpan.FromSeconds(10));
             await client.DisconnectAsync(CancellationToken.None);
+            Assert.False(client.IsConnected);
 
             Assert.Equal("station-1:hello", answer);
             Assert.True(await disconnected.Task.WaitAsync(TimeSpan.FromSeconds(10)));
