@@ -1,4 +1,6 @@
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -58,6 +60,37 @@ namespace ZenteTro.Tests.Libs
 
             Assert.True(closed.Wait(5000));
             Assert.False(tcp.IsConnected);
+            listener.Stop();
+        }
+
+        [Fact]
+        public void TcpClientHandsOnAnAnswerToASendWholeAndInOrder()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var tcp = new TcpClientService();
+            var received = new List<byte>();
+            var connected = new ManualResetEventSlim();
+            tcp.Connected += (s, e) => connected.Set();
+            // The first handler takes its time: a receive running beside the loop would hand on later bytes first.
+            tcp.DataReceived += (s, e) => { Thread.Sleep(received.Count == 0 ? 100 : 0); lock (received) received.AddRange(e.Data); };
+            byte[] answer = Enumerable.Range(0, 256 * 1024).Select(i => (byte)(i % 251)).ToArray();
+
+            tcp.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            using (Socket panel = listener.AcceptSocket())
+            {
+                Assert.True(connected.Wait(5000));
+                for (int i = 0; i < 4; i++)
+                    tcp.Send(Encoding.ASCII.GetBytes("STATUS"));
+                Thread.Sleep(200);
+                panel.Receive(new byte[64]);
+                panel.Send(answer);
+                SpinWait.SpinUntil(() => { lock (received) return received.Count >= answer.Length; }, 10000);
+            }
+
+            lock (received)
+                Assert.Equal(answer, received.ToArray());
+            tcp.Disconnect();
             listener.Stop();
         }
 

@@ -134,7 +134,6 @@ namespace MCVisuLocal.Droid.Services
                 Socket clientSocket = (Socket)iar.AsyncState;
                 int sent = clientSocket.EndSend(iar);
                 sendTestCnt -= 1;
-                clientSocket.BeginReceive(socketData, 0, socketSize, SocketFlags.None, new AsyncCallback(ReceiveData), clientSocket);
             }
             catch (SocketException ex)
             {
