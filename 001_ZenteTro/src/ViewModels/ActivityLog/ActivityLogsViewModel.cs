@@ -217,16 +217,17 @@ namespace ZenteTro.ViewModels.ActivityLog
                 NextApiUrl = result.NextPageLink;
 
                 //Load new received items into list
-                _allLogs.Clear();
+                var page = new List<ActivityLogViewModel>();
                 foreach (var ele in result.Items)
                 {
-                    _allLogs.Add(new ActivityLogViewModel(ele));
+                    page.Add(new ActivityLogViewModel(ele));
                 }
+                _allLogs.AddRange(page);
 
                 // Groups the new page by day, newest first. An entry for an existing day joins
                 // that group, while a new day is appended at the end, which keeps days in order
                 // only as long as pages arrive newest first.
-                foreach(var station in _allLogs.GroupBy(p => p.SortOrderDate).OrderByDescending(p => p.Key))
+                foreach(var station in page.GroupBy(p => p.SortOrderDate).OrderByDescending(p => p.Key))
                 {
                     var preGroup = Logs.FirstOrDefault(p => p.Key == station.Key);
                     if (preGroup == null)
