@@ -50,6 +50,13 @@ namespace Android.Content.Res
         public long StartOffset => 0;
 
         public long Length { get; }
+
+        /// <summary>
+        /// The stand-in's descriptor names a file and holds nothing open, so there is nothing to release.
+        /// </summary>
+        public void Close()
+        {
+        }
     }
 
     public sealed class Resources : Java.Lang.Object

@@ -28,6 +28,7 @@ namespace PelveNix.Mobile.Plt.Android.Service.Media
 
             var fd = global::Android.App.Application.Context.Resources.OpenRawResourceFd(id);
             _mediaPlayer.SetDataSource(fd.FileDescriptor, fd.StartOffset, fd.Length);
+            fd.Close();
             _mediaPlayer.Prepare();
             _mediaPlayer.Completion += MediaPlayerOnCompletion; ;
         }
