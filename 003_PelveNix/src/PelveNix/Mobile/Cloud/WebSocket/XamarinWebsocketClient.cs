@@ -45,8 +45,9 @@ namespace PelveNix.Mobile.Cloud.WebSocket
 
 				OnMessageReceived(wsMessage);
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
+				OnError(ex);
 			}
 		}
 
