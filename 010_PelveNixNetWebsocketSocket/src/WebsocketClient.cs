@@ -10,7 +10,7 @@ namespace PelveNix.Net.Websocket.Socket
 {
     /// <summary>
     /// Wraps a WebSocket4Net socket; one socket per connection, created in ConnectAsync and
-    /// released by CleanUp on close or error.
+    /// released by CleanUp on close, error or a cancelled connect.
     /// </summary>
     public class WebsocketClient : ISocketClient
     {
@@ -115,14 +115,14 @@ namespace PelveNix.Net.Websocket.Socket
                 var w = (WebSocket)sender;
                 w.Opened -= opened;
                 w.Error -= error;
-                tcs.SetResult(true);
+                tcs.TrySetResult(true);
             };
             error = (sender, e) =>
             {
                 var w = (WebSocket) sender;
                 w.Opened -= opened;
                 w.Error -= error;
-                tcs.SetException(e.Exception);
+                tcs.TrySetException(e.Exception);
             };
 
             // Attached after the permanent handlers, so on open WebSocketOnOpened runs before the
@@ -132,8 +132,9 @@ namespace PelveNix.Net.Websocket.Socket
 
             _webSocket.Open();
             // A failed open faults this task and also raises Disconnected through
-            // WebSocketOnError.
-            await tcs.Task;
+            // WebSocketOnError. A cancelled token cancels it and releases the socket still connecting.
+            using (token.Register(() => { CleanUp(); tcs.TrySetCanceled(token); }))
+                await tcs.Task;
         }
 
         public async Task DisconnectAsync(CancellationToken token)
