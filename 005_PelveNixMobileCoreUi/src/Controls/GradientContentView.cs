@@ -202,13 +202,13 @@ namespace PelveNix.Mobile.Core.Ui.Controls
             // The factors scale the pixel size, so with the default of 2 a 300x100 surface gives
             // an oval of radii 300 by 100 centred at (150, 100), twice the surface in each
             // direction and clipped by it.
-            var vFactor = (info.Height * VFactor);
-            var hFactor = (info.Width * HFactor);
+            var ovalHeight = (info.Height * VFactor);
+            var ovalWidth = (info.Width * HFactor);
 
             // Integer division before the cast, so an odd width of 301 gives a centre of 150, not
             // 150.5.
             float cx = info.Width / 2;
-            float cy = (float) vFactor / 2;
+            float cy = (float) ovalHeight / 2;
 
             if (IsOval)
             {
@@ -246,7 +246,7 @@ namespace PelveNix.Mobile.Core.Ui.Controls
                 if (IsUpSideDown == true)
                     canvas.RotateDegrees(180, info.Width/2, info.Height/2);
                 
-                canvas.DrawOval(cx, cy , (float) hFactor / 2, (float) vFactor / 2, paint);
+                canvas.DrawOval(cx, cy , (float) ovalWidth / 2, (float) ovalHeight / 2, paint);
 
                 // The same paint is reused and switched to a fill in EndColor, so the outline pass
                 // leaves a StartColor stroke under an EndColor filled oval.
@@ -254,7 +254,7 @@ namespace PelveNix.Mobile.Core.Ui.Controls
                 {
                     paint.Style = SkiaSharp.SKPaintStyle.Fill;
                     paint.Color = EndColor.ToSKColor();
-                    canvas.DrawOval(cx, cy, (float) hFactor / 2, (float) vFactor / 2, paint);
+                    canvas.DrawOval(cx, cy, (float) ovalWidth / 2, (float) ovalHeight / 2, paint);
                 }
             }
             else
