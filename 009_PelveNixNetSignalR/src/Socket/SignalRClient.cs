@@ -139,9 +139,7 @@ namespace PelveNix.Net.SignalR.Socket
                 return Task.CompletedTask;
             }
 
-            var ret = _hubConnection.SendCoreAsync(Constants.SIGNALR_SERVER_METHOD_NAME, new object[] { message });
-
-            return ret;
+            return _hubConnection.SendCoreAsync(Constants.SIGNALR_SERVER_METHOD_NAME, new object[] { message });
         }
 
         private void EnsureConnectivity(Uri uri)
