@@ -1,5 +1,5 @@
 using ZenteTro.Views.Phone;
-using MvvMHelpers.core;
+using MvvmHelpers.Commands;
 using PelveNix.Mobile.Cloud.Api.Contracts.Base;
 using PelveNix.Mobile.Core.ViewModel;
 using PelveNix.Mobile.I18n;

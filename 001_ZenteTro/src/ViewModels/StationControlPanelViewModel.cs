@@ -6,7 +6,7 @@ using ZenteTro.Models;
 using ZenteTro.Services.SocketConnection;
 using ZenteTro.Storage.Models;
 using ZenteTro.ViewModels.Station;
-using MvvMHelpers.core;
+using MvvmHelpers.Commands;
 using Newtonsoft.Json;
 using PelveNix.Mobile.Cloud.WebSocket.Message.Common;
 using PelveNix.PharaoCloud.CoreX.BL.Models.Common;

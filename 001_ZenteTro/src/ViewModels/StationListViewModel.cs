@@ -7,10 +7,10 @@ using System.Windows.Input;
 using DebounceThrottle;
 using ZenteTro.I18n;
 using ZenteTro.Views.Phone;
-using MvvMHelpers.core;
+using MvvmHelpers.Commands;
 using PelveNix.Mobile.Core;
 using PelveNix.Mobile.Core.ViewModel;
-using Command = MvvMHelpers.core.Command;
+using Command = MvvmHelpers.Commands.Command;
 using StationViewModel = ZenteTro.ViewModels.StationViewModel;
 
 namespace ZenteTro.ViewModels
@@ -93,7 +93,7 @@ namespace ZenteTro.ViewModels
         {
             CancelConnectionCommand = new Command(ExecuteCancelLoading);
             
-            LoadStationsCommand = new AsyncCommand(ExecuteLoadStations);
+            LoadStationsCommand = new AsyncCommand<object>(ExecuteLoadStations);
             
             _searchDebouncer = new DebounceDispatcher(SEARCH_DEBOUNCE);
             
