@@ -392,8 +392,8 @@ namespace ZenteTro.ViewModels
             // language change; otherwise it reads the resources directly.
             if (SimpleIoc.Default.IsRegistered<I18NStationViewModel>())
             {
-                var i8n = SimpleIoc.Default.GetInstance<I18NStationViewModel>();
-                ReadAllButtonText = set ? i8n.ReadAll : "";
+                var i18n = SimpleIoc.Default.GetInstance<I18NStationViewModel>();
+                ReadAllButtonText = set ? i18n.ReadAll : "";
             }
             else
             {

@@ -30,18 +30,18 @@ namespace ZenteTro.ViewModels.Hint
             }
         }
 
-        private HintViewModel _seletedHint;
+        private HintViewModel _selectedHint;
         public HintViewModel SelectedHint
         {
             get
             {
-                return _seletedHint;
+                return _selectedHint;
             }
             set
             {
-                if (_seletedHint != value)
+                if (_selectedHint != value)
                 {
-                    _seletedHint = value;
+                    _selectedHint = value;
                     OnPropertyChanged();
                 }
             }
