@@ -149,14 +149,14 @@ namespace ZenteTro.Services
             StringBuilder sb = new StringBuilder();
             Decoder decoder = Encoding.UTF8.GetDecoder();
 
-            var message = new ArraySegment<byte>(new byte[1024 * 4]);
+            var buffer = new ArraySegment<byte>(new byte[1024 * 4]);
 
             do
             {
                 try
                 {
                     if (_client == null || _client.State != WebSocketState.Open || _connectionTokenSource.IsCancellationRequested) { break; }
-                    result = await _client?.ReceiveAsync(message, _connectionTokenSource.Token);
+                    result = await _client?.ReceiveAsync(buffer, _connectionTokenSource.Token);
 
                     // A close or binary frame ends the read; whatever was gathered so far is still
                     // parsed below.
@@ -175,7 +175,7 @@ namespace ZenteTro.Services
                 if (result != null)
                 {
                     // Offset is 0 for this segment, so this takes the first Count bytes received.
-                    byte[] messageBytes = message.Skip(message.Offset).Take(result.Count).ToArray();
+                    byte[] messageBytes = buffer.Skip(buffer.Offset).Take(result.Count).ToArray();
                     // The decoder keeps the start of a multi-byte UTF-8 character that straddles
                     // two frames until its end arrives.
                     char[] messageChunk = new char[decoder.GetCharCount(messageBytes, 0, messageBytes.Length)];

@@ -161,8 +161,8 @@ namespace ZenteTro.ViewModels
         /// </summary>
         public void RefreshI18n()
         {
-            PropertyInfo[] ownProperties = GetType().GetRuntimeProperties().ToArray();
-            foreach (PropertyInfo property in ownProperties)
+            PropertyInfo[] properties = GetType().GetRuntimeProperties().ToArray();
+            foreach (PropertyInfo property in properties)
             {
                 OnPropertyChanged(property.Name);
             }

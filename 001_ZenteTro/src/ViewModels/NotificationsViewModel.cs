@@ -341,14 +341,14 @@ namespace ZenteTro.ViewModels
 
                             // Inserts before the first older item, which keeps each group newest
                             // first. If no item is older, it goes at the end.
-                            var mergeIndex = existingGroup.FirstOrDefault(p =>
+                            var olderItem = existingGroup.FirstOrDefault(p =>
                             {
                                 return p.Timestamp < vm.Timestamp;
                             });
 
-                            if (mergeIndex != null)
+                            if (olderItem != null)
                             {
-                                var index = existingGroup.IndexOf(mergeIndex);
+                                var index = existingGroup.IndexOf(olderItem);
                                 existingGroup.Insert(index, vm);
                             }
                             else

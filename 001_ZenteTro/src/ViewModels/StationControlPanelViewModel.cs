@@ -2061,20 +2061,20 @@ namespace ZenteTro.ViewModels
         /// </summary>
         private void StartFlashingTimer()
         {
-            var hasFlashingLeds = StationLeds.StationLedModels.Any(p => p.Value.IsFlashing);
-            if (!hasFlashingLeds)
-                hasFlashingLeds = GetAllDisplayHyperTexts().Any(p => p.IsFlashing);
+            var isAnythingFlashing = StationLeds.StationLedModels.Any(p => p.Value.IsFlashing);
+            if (!isAnythingFlashing)
+                isAnythingFlashing = GetAllDisplayHyperTexts().Any(p => p.IsFlashing);
 
-            if (_isFlashingTimerActive && hasFlashingLeds)
+            if (_isFlashingTimerActive && isAnythingFlashing)
                 return;
             
-            if (!hasFlashingLeds && _isFlashingTimerActive)
+            if (!isAnythingFlashing && _isFlashingTimerActive)
             {
                 StopFlashingTimer();
                 return;
             }
             
-            if (!hasFlashingLeds)
+            if (!isAnythingFlashing)
                 return;
             
             // The flag is set before the timer is scheduled so that a second message arriving

@@ -211,28 +211,28 @@ namespace ZenteTro.ViewModels.ActivityLog
                 // Info = darkblue
                 // Misc =  green
                 // Others messge type = grayish
-                var statusLower = MessageType?.ToLower();
-                var messageTypeLower = Status?.ToLower();
+                var messageTypeLower = MessageType?.ToLower();
+                var statusLower = Status?.ToLower();
 
-                if (statusLower == "message") {
-                    if (messageTypeLower == "alarm") {
+                if (messageTypeLower == "message") {
+                    if (statusLower == "alarm") {
                         return Color.FromHex("#FF1700");
                     }
-                    if (messageTypeLower == "fault")
+                    if (statusLower == "fault")
                     {
                         return Color.FromHex("#FFA800");
                     }
-                    if (messageTypeLower == "misc")
+                    if (statusLower == "misc")
                     {
                         return Color.FromHex("#329900");
                     }
                 }
                 else
                 {
-                    if (statusLower == "info") {
+                    if (messageTypeLower == "info") {
                         return Color.FromHex("#005EAC");
                     }
-                    if (statusLower == "warning" || statusLower == "error" || statusLower == "fatal")
+                    if (messageTypeLower == "warning" || messageTypeLower == "error" || messageTypeLower == "fatal")
                     {
                         return Color.FromHex("#6E6E6E");
                     }

@@ -227,16 +227,16 @@ namespace ZenteTro.ViewModels.ActivityLog
                 // Groups the new page by day, newest first. An entry for an existing day joins
                 // that group, while a new day is appended at the end, which keeps days in order
                 // only as long as pages arrive newest first.
-                foreach(var station in page.GroupBy(p => p.SortOrderDate).OrderByDescending(p => p.Key))
+                foreach(var dayGroup in page.GroupBy(p => p.SortOrderDate).OrderByDescending(p => p.Key))
                 {
-                    var preGroup = Logs.FirstOrDefault(p => p.Key == station.Key);
+                    var preGroup = Logs.FirstOrDefault(p => p.Key == dayGroup.Key);
                     if (preGroup == null)
                     {
-                        preGroup = new ActivityLogGroup(station.Key);
+                        preGroup = new ActivityLogGroup(dayGroup.Key);
                         Logs.Add(preGroup);
                     }
 
-                    foreach (var item in station)
+                    foreach (var item in dayGroup)
                     {
                         preGroup.Add(item);
                     }
