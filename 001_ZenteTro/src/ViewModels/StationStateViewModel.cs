@@ -124,28 +124,28 @@ namespace ZenteTro.ViewModels
 
             // Alarm ON
 
-            if (messIspvmSpiMessage.Command == 2 && ledCmd.Lednummer == 24)
+            if (messIspvmSpiMessage.Command == (byte) StationLedModel.States.Flash && ledCmd.Lednummer == (int) StationLed.AlarmSum)
             {
                 SetState(StationStates.Fire);
                 return;
             }
 
-            if (messIspvmSpiMessage.Command == 2 && ledCmd.Lednummer == 0)
+            if (messIspvmSpiMessage.Command == (byte) StationLedModel.States.Flash && ledCmd.Lednummer == (int) StationLed.MalfunctionSum)
             {
                 SetState(StationStates.Fault);
                 return;
             }
 
-            if (messIspvmSpiMessage.Command == 0)
+            if (messIspvmSpiMessage.Command == (byte) StationLedModel.States.Reset)
             {
-                if (CurrentState == StationStates.Fire && ledCmd.Lednummer == 24)
+                if (CurrentState == StationStates.Fire && ledCmd.Lednummer == (int) StationLed.AlarmSum)
                 {
                     // A fire that came from Default returns to OK, as SetState has no Default case.
                     SetState(LastState == StationStates.Default ? StationStates.OK : LastState);
                     return;
                 }
 
-                if (CurrentState == StationStates.Fault && ledCmd.Lednummer == 0)
+                if (CurrentState == StationStates.Fault && ledCmd.Lednummer == (int) StationLed.MalfunctionSum)
                 {
                     ResetAlarm();
                     return;
