@@ -13,7 +13,6 @@ using PelveNix.PharaoCloud.CoreX.BL.Models.Common;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -994,7 +993,6 @@ namespace ZenteTro.ViewModels
             {
                 IsBusy = true;
                 IsBusyText = "Verbindung wird hergestellt";
-                var st = new StackTrace();
                 ConnectToStationModelResponse sessionData =
                     await App.Api.ConnectToStation(Station.StationId);
                 if (!sessionData.Success)
