@@ -6,14 +6,13 @@ using ZenteTro.Models;
 using ZenteTro.Services.SocketConnection;
 using ZenteTro.Storage.Models;
 using ZenteTro.ViewModels.Station;
-using MvvMHelpers.core;
+using MvvmHelpers.Commands;
 using Newtonsoft.Json;
 using PelveNix.Mobile.Cloud.WebSocket.Message.Common;
 using PelveNix.PharaoCloud.CoreX.BL.Models.Common;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -994,7 +993,6 @@ namespace ZenteTro.ViewModels
             {
                 IsBusy = true;
                 IsBusyText = "Verbindung wird hergestellt";
-                var st = new StackTrace();
                 ConnectToStationModelResponse sessionData =
                     await App.Api.ConnectToStation(Station.StationId);
                 if (!sessionData.Success)
@@ -2061,20 +2059,20 @@ namespace ZenteTro.ViewModels
         /// </summary>
         private void StartFlashingTimer()
         {
-            var hasFlashingLeds = StationLeds.StationLedModels.Any(p => p.Value.IsFlashing);
-            if (!hasFlashingLeds)
-                hasFlashingLeds = GetAllDisplayHyperTexts().Any(p => p.IsFlashing);
+            var isAnythingFlashing = StationLeds.StationLedModels.Any(p => p.Value.IsFlashing);
+            if (!isAnythingFlashing)
+                isAnythingFlashing = GetAllDisplayHyperTexts().Any(p => p.IsFlashing);
 
-            if (_isFlashingTimerActive && hasFlashingLeds)
+            if (_isFlashingTimerActive && isAnythingFlashing)
                 return;
             
-            if (!hasFlashingLeds && _isFlashingTimerActive)
+            if (!isAnythingFlashing && _isFlashingTimerActive)
             {
                 StopFlashingTimer();
                 return;
             }
             
-            if (!hasFlashingLeds)
+            if (!isAnythingFlashing)
                 return;
             
             // The flag is set before the timer is scheduled so that a second message arriving
