@@ -106,17 +106,17 @@ namespace ZenteTro
             Geolocator.DesiredAccuracy = 100;
 
             Database = Lanlalor20Database.Instance;
-            var credentials = string.Empty;
+            var apiAddress = string.Empty;
             if (Database.AppConnections.GetByPk(AppConnectionId.LiveConnection.ToString()) != null)
             {
-                credentials = Database.AppConnections.GetByPk(AppConnectionId.LiveConnection.ToString()).Value;
+                apiAddress = Database.AppConnections.GetByPk(AppConnectionId.LiveConnection.ToString()).Value;
             }
 
-            if (string.IsNullOrWhiteSpace(credentials))
+            if (string.IsNullOrWhiteSpace(apiAddress))
             {
-                credentials = "https://www.cloud-service.example";
+                apiAddress = "https://www.cloud-service.example";
             }
-            Api = new PharaoCloudApiClient(credentials) { ApiAddress = credentials };
+            Api = new PharaoCloudApiClient(apiAddress) { ApiAddress = apiAddress };
             StationIds = new List<string>();
 
             if (!SimpleIoc.Default.IsRegistered<IDialogService>())
@@ -357,10 +357,10 @@ namespace ZenteTro
             Current.Resources["LanlalorLabelFontSize"] = fontSize;
             Current.Resources["LanlalorLabelFontSizeSmall"] = fontSizeSmall != 0 ? fontSizeSmall : Convert.ToInt32(fontSize * 0.8);
 
-            int tmpVertical = fontSizeVertical != 0 ? fontSizeVertical : Convert.ToInt32(fontSize * 2);
-            Current.Resources["LanlalorVerticalLabelFontSize"] = tmpVertical;
-            Current.Resources["LanlalorVerticalLabelHeight"] = Convert.ToInt32(tmpVertical * 1.6);
-            Current.Resources["LanlalorVerticalLabelGridLength"] = new GridLength(tmpVertical * 1.6);
+            int verticalFontSize = fontSizeVertical != 0 ? fontSizeVertical : Convert.ToInt32(fontSize * 2);
+            Current.Resources["LanlalorVerticalLabelFontSize"] = verticalFontSize;
+            Current.Resources["LanlalorVerticalLabelHeight"] = Convert.ToInt32(verticalFontSize * 1.6);
+            Current.Resources["LanlalorVerticalLabelGridLength"] = new GridLength(verticalFontSize * 1.6);
             Current.Resources["LanlalorVerticalLabelFontSizeSmall"] = fontSizeVerticalSmall != 0 ? fontSizeVerticalSmall : Convert.ToInt32(fontSize * 1.6);
 
             Current.Resources["LanlalorVerticalStationDisplayFontSize"] = fontSizeVerticalStation != 0 ? fontSizeVerticalStation : Convert.ToInt32(fontSize * 1.2);
@@ -439,10 +439,10 @@ namespace ZenteTro
                 var algorithmProvider = WinRTCrypto.SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithm.AesCbcPkcs7);
                 var keyMaterial = Encoding.Unicode.GetBytes("CHANGEME");
                 var cryptoKey = algorithmProvider.CreateSymmetricKey(keyMaterial);
-                var chiperText = Convert.FromBase64String(password);
+                var cipherText = Convert.FromBase64String(password);
 
-                var resultdecryptedData = WinRTCrypto.CryptographicEngine.Decrypt(cryptoKey, chiperText);
-                return Encoding.UTF8.GetString(resultdecryptedData, 0, resultdecryptedData.Length);
+                var decryptedData = WinRTCrypto.CryptographicEngine.Decrypt(cryptoKey, cipherText);
+                return Encoding.UTF8.GetString(decryptedData, 0, decryptedData.Length);
             }
             catch (Exception) { }
 
@@ -455,9 +455,9 @@ namespace ZenteTro
             var keyMaterial = Encoding.Unicode.GetBytes("CHANGEME");
             var cryptoKey = algorithmProvider.CreateSymmetricKey(keyMaterial);
             string strMsg = password;
-            var encryptedData = System.Text.Encoding.UTF8.GetBytes(strMsg);
+            var plainData = System.Text.Encoding.UTF8.GetBytes(strMsg);
             var result =
-                Convert.ToBase64String(WinRTCrypto.CryptographicEngine.Encrypt(cryptoKey, encryptedData));
+                Convert.ToBase64String(WinRTCrypto.CryptographicEngine.Encrypt(cryptoKey, plainData));
 
             return result;
         }

@@ -14,19 +14,19 @@ namespace ZenteTro.Converters
             type = type.Substring(0, 1)
                 .ToUpper() + type.Substring(1);
 
-            string prefix = null;
+            string suffix = null;
             if (parameter != null)
             {
-                prefix = parameter.ToString();
+                suffix = parameter.ToString();
             }
 
             object resolvedColor;
             // The optional parameter is appended as a suffix to the key. If no such key exists,
             // the primary blue colour is used.
-            if (!Application.Current.Resources.TryGetValue($"LanlalorColorMessageType{type}{prefix}", out resolvedColor))
+            if (!Application.Current.Resources.TryGetValue($"LanlalorColorMessageType{type}{suffix}", out resolvedColor))
                 return Application.Current.Resources["LanlalorColorBluePrimary"];
 
-            return Application.Current.Resources[$"LanlalorColorMessageType{type}{prefix}"];
+            return Application.Current.Resources[$"LanlalorColorMessageType{type}{suffix}"];
 
         }
 

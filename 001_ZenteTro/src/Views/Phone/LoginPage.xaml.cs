@@ -218,18 +218,18 @@ namespace ZenteTro.Views.Phone
         {
             try
             {
-                bool finterprintAvailable = false;
+                bool fingerprintAvailable = false;
                 AppSetting settingPassword = App.Database.AppSettings.GetByPk(AppSettingId.LastLoginPassword.ToString());
 
                 // Fingerprint is offered only when the platform supports it, a last login password
                 // is stored, and it has not been blocked.
                 if (App.OperatingSystemService.SupportsFingerprint && settingPassword != null && !_blockFingerprint)
                 {
-                    finterprintAvailable =
+                    fingerprintAvailable =
                         await CrossFingerprint.Current.IsAvailableAsync();
                 }
 
-                if (finterprintAvailable)
+                if (fingerprintAvailable)
                 {
                     LoginProviderLeftButton.IsVisible = true;
 

@@ -31,8 +31,8 @@ namespace ZenteTro.Views.Phone
 
             if (SimpleIoc.Default.IsRegistered<I18NStationViewModel>())
             {
-                var locator = SimpleIoc.Default.GetInstance<I18NStationViewModel>();
-                Title = locator.NotificationPage_Title;
+                var i18n = SimpleIoc.Default.GetInstance<I18NStationViewModel>();
+                Title = i18n.NotificationPage_Title;
                 NavigationPage.SetBackButtonTitle(this, " ");
             }
             else

@@ -29,9 +29,9 @@ namespace ZenteTro.Views.Phone
                 DisplayResolution.Text = device.Display.Height + " x " + device.Display.Width + 
                     " (" + DisplayHelper.GetDisplayHeight(device) + " x " + DisplayHelper.GetDisplayWidth(device) + ")";
                 DisplayScale.Text = Math.Round(device.Display.Scale, 5).ToString();
-                var r = Math.Round(device.Display.Xdpi, 4);
-                var c = Math.Round(device.Display.Ydpi, 4);
-                DisplayDpi.Text = $"{r} x {c}";
+                var xdpi = Math.Round(device.Display.Xdpi, 4);
+                var ydpi = Math.Round(device.Display.Ydpi, 4);
+                DisplayDpi.Text = $"{xdpi} x {ydpi}";
 
                 Idiom.Text = Xamarin.Forms.Device.Idiom.ToString();
                 Os.Text = Xamarin.Forms.Device.OS.ToString();
@@ -62,9 +62,9 @@ namespace ZenteTro.Views.Phone
 
         private void OnPositionChangedMessage(PositionChangedMessage obj)
         {
-            var Lat = Math.Round(obj.Position.Latitude, 5);
-            var Lon = Math.Round(obj.Position.Longitude, 5);
-            GeoLocation.Text = $"{Lat};{Lon}";
+            var latitude = Math.Round(obj.Position.Latitude, 5);
+            var longitude = Math.Round(obj.Position.Longitude, 5);
+            GeoLocation.Text = $"{latitude};{longitude}";
         }
     }
 }

@@ -31,8 +31,8 @@ namespace ZenteTro.Views.Phone
             // from the static resources.
             if (SimpleIoc.Default.IsRegistered<I18NStationViewModel>())
             {
-                var providerLocator = SimpleIoc.Default.GetInstance<I18NStationViewModel>();
-                Title = providerLocator.Devices;
+                var i18n = SimpleIoc.Default.GetInstance<I18NStationViewModel>();
+                Title = i18n.Devices;
                 // A single space hides the back-button text on pages pushed from here.
                 NavigationPage.SetBackButtonTitle(this, " ");
             }

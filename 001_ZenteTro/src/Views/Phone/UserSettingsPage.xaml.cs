@@ -22,8 +22,8 @@ namespace ZenteTro.Views.Phone
 
             if (SimpleIoc.Default.IsRegistered<I18NStationViewModel>())
             {
-                I18NStationViewModel _i18Nviewmodel = SimpleIoc.Default.GetInstance<I18NStationViewModel>();
-                this.Title = _i18Nviewmodel.Useraccount;
+                I18NStationViewModel i18nViewModel = SimpleIoc.Default.GetInstance<I18NStationViewModel>();
+                this.Title = i18nViewModel.Useraccount;
                 // A blank space instead of the page title for the back button on pages pushed from
                 // here.
                 NavigationPage.SetBackButtonTitle(this, " ");
