@@ -230,8 +230,7 @@ namespace ZenteTro.Views.Phone
 
             if (ViewModel.Station.Model.GeoPoints?.Any() == true)
             {
-                // Loc takes latitude first, then longitude. Lt holds latitude and Lg holds
-                // longitude.
+                // Loc takes latitude first, then longitude.
                 var coordinates = ViewModel.Station.Model.GeoPoints
                     .Select(coord => new Loc(Convert.ToDouble(coord.Latitude), Convert.ToDouble(coord.Longitude)))
                     .ToList();
@@ -331,13 +330,13 @@ namespace ZenteTro.Views.Phone
 
         public class Loc
         {
-            public double Lg { get; set; }
-            public double Lt { get; set; }
+            public double Longitude { get; set; }
+            public double Latitude { get; set; }
 
-            public Loc(double lt, double lg)
+            public Loc(double latitude, double longitude)
             {
-                Lt = lt;
-                Lg = lg;
+                Latitude = latitude;
+                Longitude = longitude;
             }
         }
 
@@ -355,9 +354,9 @@ namespace ZenteTro.Views.Phone
                 // The half-open comparisons (<= on one end, < on the other) count a vertex shared
                 // by two edges only once, and they keep horizontal edges out, so the division
                 // below never divides by zero.
-                if ((((poly[i].Lt <= point.Lt) && (point.Lt < poly[j].Lt))
-                            || ((poly[j].Lt <= point.Lt) && (point.Lt < poly[i].Lt)))
-                            && (point.Lg < (poly[j].Lg - poly[i].Lg) * (point.Lt - poly[i].Lt) / (poly[j].Lt - poly[i].Lt) + poly[i].Lg))
+                if ((((poly[i].Latitude <= point.Latitude) && (point.Latitude < poly[j].Latitude))
+                            || ((poly[j].Latitude <= point.Latitude) && (point.Latitude < poly[i].Latitude)))
+                            && (point.Longitude < (poly[j].Longitude - poly[i].Longitude) * (point.Latitude - poly[i].Latitude) / (poly[j].Latitude - poly[i].Latitude) + poly[i].Longitude))
                 {
                     c = !c;
                 }
