@@ -80,7 +80,7 @@ namespace ZenteTro
 				}
 			});
 
-			var headerLabelStyle = new Style(typeof(Label))
+			resources.Add("LanlalorHeaderLabelStyle", new Style(typeof(Label))
 			{
 				Setters =
 				{
@@ -91,8 +91,7 @@ namespace ZenteTro
 					new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center },
 					new Setter { Property = Label.FontSizeProperty, Value = Device.GetNamedSize(NamedSize.Medium, typeof(Label)) }
 				}
-			};
-			resources.Add("LanlalorHeaderLabelStyle", headerLabelStyle);
+			});
 
 			resources.Add("LanlalorDetailHeaderLabelStyle", new Style(typeof(Label))
 			{

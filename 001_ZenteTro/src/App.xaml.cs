@@ -454,12 +454,8 @@ namespace ZenteTro
             var algorithmProvider = WinRTCrypto.SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithm.AesCbcPkcs7);
             var keyMaterial = Encoding.Unicode.GetBytes("CHANGEME");
             var cryptoKey = algorithmProvider.CreateSymmetricKey(keyMaterial);
-            string strMsg = password;
-            var plainData = System.Text.Encoding.UTF8.GetBytes(strMsg);
-            var result =
-                Convert.ToBase64String(WinRTCrypto.CryptographicEngine.Encrypt(cryptoKey, plainData));
-
-            return result;
+            var plainData = Encoding.UTF8.GetBytes(password);
+            return Convert.ToBase64String(WinRTCrypto.CryptographicEngine.Encrypt(cryptoKey, plainData));
         }
 
         public static async Task RefreshNotificationsAsync(bool badgeOnly = false)

@@ -240,11 +240,7 @@ namespace ZenteTro.Controls
 	{
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			ControlPanelButtonType? buttonType;
-
-			if (value is ControlPanelButtonType)
-				buttonType = (ControlPanelButtonType)value;
-			else
+			if (!(value is ControlPanelButtonType buttonType))
 				return "button.png";
 
 			switch (buttonType)

@@ -28,7 +28,7 @@ namespace ZenteTro.Controls
         /// </summary>
         public InfiniteListView() : base(ListViewCachingStrategy.RecycleElement)
         {
-            ItemAppearing += new System.EventHandler<ItemVisibilityEventArgs>(InfiniteListView_ItemAppearing);
+            ItemAppearing += InfiniteListView_ItemAppearing;
         }
 
         private void InfiniteListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)

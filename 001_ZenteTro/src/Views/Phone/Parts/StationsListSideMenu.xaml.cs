@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZenteTro.Models;
@@ -29,7 +30,7 @@ namespace ZenteTro.Views.Phone.Parts
         {
             // Hints always open for App.StationIds[0], so this check prevents indexing an empty
             // list; with no stations the tap does nothing.
-            if (System.Linq.Enumerable.Any(App.StationIds))
+            if (App.StationIds.Any())
             {
                 Navigation.PushAsync(new SettingsHintPage(App.StationIds[0]));
             }
