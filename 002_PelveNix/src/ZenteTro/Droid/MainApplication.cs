@@ -75,7 +75,7 @@ namespace ZenteTro.Droid
             CrossPushNotification.Current.OnNotificationReceived += (sender, push) =>
             {
                 bool foundIoc = SimpleIoc.Default.IsRegistered<ILocalPushService>();
-                bool isVoipPush = IsVoipPush((IDictionary<string, object>)push.Data);
+                bool isVoipPush = IsVoipPush(push.Data);
 
                 Android.Util.Log.Warn("LANLALOR", $"PUSH INCOMMING - {foundIoc}--{isVoipPush} {string.Join(" <|> ", push.Data.Select((d) => $"{d.Key}: {d.Value}"))}");
 
@@ -86,10 +86,10 @@ namespace ZenteTro.Droid
                     // int.Parse throws if messageType is not an integer. IsVoipPush checks only
                     // that the keys exist, not what their values are.
                     localService.SendLocalCallPush(
-                        ((IDictionary<string, object>)push.Data)["stationId"].ToString(),
-                        ((IDictionary<string, object>)push.Data)["stationName"].ToString(),
-                        ((IDictionary<string, object>)push.Data)["alarmElement"].ToString(),
-                        int.Parse(((IDictionary<string, object>)push.Data)["messageType"].ToString())
+                        push.Data["stationId"].ToString(),
+                        push.Data["stationName"].ToString(),
+                        push.Data["alarmElement"].ToString(),
+                        int.Parse(push.Data["messageType"].ToString())
                     );
                 }
             };
@@ -284,10 +284,10 @@ namespace ZenteTro.Droid
             {
                 var localService = new LocalPushService();
                 localService.SendLocalCallPush(
-                    ((IDictionary<string, object>)args.Data)["stationId"].ToString(),
-                    ((IDictionary<string, object>)args.Data)["stationName"].ToString(),
-                    ((IDictionary<string, object>)args.Data)["alarmElement"].ToString(),
-                    int.Parse(((IDictionary<string, object>)args.Data)["messageType"].ToString())
+                    args.Data["stationId"].ToString(),
+                    args.Data["stationName"].ToString(),
+                    args.Data["alarmElement"].ToString(),
+                    int.Parse(args.Data["messageType"].ToString())
                 );
                 return;
             }

@@ -18,8 +18,7 @@ using Orientation = Android.Widget.Orientation;
 namespace ZenteTro.Droid.Controls
 {
     /// <summary>
-    /// Renders the date text in black on every platform theme; the cast relies on the native
-    /// control being a TextView.
+    /// Renders the date text in black on every platform theme.
     /// </summary>
     class CustomDatePickerRenderer : DatePickerRenderer
     {
@@ -33,7 +32,7 @@ namespace ZenteTro.Droid.Controls
             // Control is created in the base call and is not null-checked here, unlike in the
             // button renderer.
             base.OnElementChanged(e);
-            ((TextView)Control).SetTextColor(Color.Black);
+            Control.SetTextColor(Color.Black);
         }
     }
 }
