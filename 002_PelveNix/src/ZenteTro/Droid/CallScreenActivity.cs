@@ -178,7 +178,7 @@ namespace ZenteTro.Droid
 
         private void RemoveNotificationFromSystemTray()
         {
-            var manager = (NotificationManager)Application.Context.GetSystemService("notification");
+            var manager = (NotificationManager)Application.Context.GetSystemService(NotificationService);
             manager?.Cancel(_notificationId);
         }
     }

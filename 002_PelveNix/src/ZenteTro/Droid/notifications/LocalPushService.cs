@@ -113,7 +113,7 @@ namespace ZenteTro.Droid.notifications
                 .SetAutoCancel(true)  // immer den PG_Screen oeffnen ->  kein API31-Fehler
                 .SetContentText(alarmElement)
                 .SetVisibility(NotificationCompat.VisibilityPublic)
-                .SetPriority(2)
+                .SetPriority(NotificationCompat.PriorityMax)
                 .SetCategory("call")  // ab Android 6 notwendig
                 .SetFullScreenIntent(pendingIntentActivate, true)
                 .SetTimeoutAfter(60000)
