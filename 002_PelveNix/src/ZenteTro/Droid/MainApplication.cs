@@ -35,7 +35,7 @@ namespace ZenteTro.Droid
         private const string SOUND = "sound";
         private const string CHANNEL = "android_channel_id";
 
-        public MainApplication(IntPtr handle, JniHandleOwnership transer) : base(handle, transer) { }
+        public MainApplication(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         public override void OnCreate()
         {
@@ -234,17 +234,17 @@ namespace ZenteTro.Droid
             // The channel id is the name plus "1", e.g. "pagerbeeps" becomes "pagerbeeps1", while
             // the name is the label the user sees in settings. The ids deleted on first launch of
             // the version are the plain names without the suffix.
-            var notificationChannelCall = new NotificationChannel(name+"1", name, NotificationImportance.High);
-            notificationChannelCall.EnableVibration(true);
-            notificationChannelCall.EnableLights(true);
-            notificationChannelCall.LockscreenVisibility = NotificationVisibility.Public;
+            var channel = new NotificationChannel(name+"1", name, NotificationImportance.High);
+            channel.EnableVibration(true);
+            channel.EnableLights(true);
+            channel.LockscreenVisibility = NotificationVisibility.Public;
             // The constructor's importance is raised to Max here, so every sound channel ends up
             // at Max rather than High.
-            notificationChannelCall.Importance = NotificationImportance.Max;
+            channel.Importance = NotificationImportance.Max;
             // SetBypassDnd can be ignored unless the user allows it in the system settings, so
             // alarms may still stay silent under Do Not Disturb.
-            notificationChannelCall.SetBypassDnd(true);
-            return notificationChannelCall;
+            channel.SetBypassDnd(true);
+            return channel;
         }
 
         /// <summary>

@@ -24,8 +24,8 @@ namespace ZenteTro.Droid.notifications
                 // was checked above.
                 int notificationId = intent.GetIntExtra("notificationId", -1);
 
-                NotificationManager MyNotificationManager = (NotificationManager)global::Android.App.Application.Context.GetSystemService(Context.NotificationService);
-                MyNotificationManager?.Cancel(notificationId);
+                NotificationManager notificationManager = (NotificationManager)global::Android.App.Application.Context.GetSystemService(Context.NotificationService);
+                notificationManager?.Cancel(notificationId);
             }
         }
     }

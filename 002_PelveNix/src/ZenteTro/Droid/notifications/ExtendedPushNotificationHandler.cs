@@ -120,32 +120,32 @@ namespace ZenteTro.Droid.notifications
             Context context = global::Android.App.Application.Context;
 
             (PushNotificationPayload payload, string body, string channel, string sound) pushData = ProcessPushData(data);
-            (NotificationCompat.Builder builder, NotificationManager manager) manager = CreateNotificationBuilder(context, pushData.channel, pushData.sound);
+            (NotificationCompat.Builder builder, NotificationManager manager) notificationData = CreateNotificationBuilder(context, pushData.channel, pushData.sound);
 
             if (pushData.payload != null)
             {
                 (PendingIntent pendingIntent, NotificationCompat.Action.Builder actionBuilder) actionData = GetPushActionData(context, pushData.payload.StationId, pushData.payload.Serialized());
-                SetPushData(manager.builder, pushData.body, pushData.channel, actionData.pendingIntent, actionData.actionBuilder, context);
+                SetPushData(notificationData.builder, pushData.body, pushData.channel, actionData.pendingIntent, actionData.actionBuilder, context);
             }
             else if (data.ContainsKey(PAYLOAD))
             {
                 (PendingIntent pendingIntent, NotificationCompat.Action.Builder actionBuilder) actionData = GetPushActionData(context, data[PAYLOAD].ToString(), null);
-                SetPushData(manager.builder, pushData.body, pushData.channel, actionData.pendingIntent, null, context);
+                SetPushData(notificationData.builder, pushData.body, pushData.channel, actionData.pendingIntent, null, context);
             }
             else
             {
-                SetPushData(manager.builder, pushData.body, pushData.channel, null, null, context);
+                SetPushData(notificationData.builder, pushData.body, pushData.channel, null, null, context);
             }
 
             // bis Android 8.0 gibt es die Channels noch nicht, hier wird dann der Ton separat gesetzt
             if ((int)Build.VERSION.SdkInt <= 25)
             {
-                manager.builder.SetSound(GetNotificationUri(pushData.sound, context));
+                notificationData.builder.SetSound(GetNotificationUri(pushData.sound, context));
             }
 
             // Always posted with id 0 after all others are cleared, so only the newest local push
             // stays visible.
-            SendNotification(manager.builder, manager.manager);
+            SendNotification(notificationData.builder, notificationData.manager);
         }
 
         /// <summary>

@@ -71,9 +71,9 @@ namespace ZenteTro.Droid.notifications
             
             Log.Warn("CM", "SendLocalCallPush for "+stationName+"-"+alarmElement);
 
-            NotificationManager MyNotificationManager = (NotificationManager) global::Android.App.Application.Context.GetSystemService(Context.NotificationService);
+            NotificationManager notificationManager = (NotificationManager) global::Android.App.Application.Context.GetSystemService(Context.NotificationService);
             // Clears older notifications so only the call alarm is left.
-            MyNotificationManager?.CancelAll();
+            notificationManager?.CancelAll();
 
 
             Intent intentActivate = new Intent(Application.Context, typeof(CallScreenActivity));
@@ -125,7 +125,7 @@ namespace ZenteTro.Droid.notifications
             // cancelled; the auto-cancel that Build set stays.
             notification.Flags |= NotificationFlags.Insistent;
 
-            MyNotificationManager?.Notify(_messageId, notification);
+            notificationManager?.Notify(_messageId, notification);
         }
         /// <summary>
         /// Maps the message type code 0 to 6 to a German label; any other value gives "unbekannt".
