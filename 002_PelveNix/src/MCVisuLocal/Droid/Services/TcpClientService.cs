@@ -98,13 +98,13 @@ namespace MCVisuLocal.Droid.Services
             {
                 Socket clientSocket = (Socket)iar.AsyncState;
                 // EndReceive throws a failed receive (a reset link, for one), which goes to Error.
-                int recievedData = clientSocket.EndReceive(iar);
+                int receivedByteCount = clientSocket.EndReceive(iar);
                 if (clientSocket.Connected)
                 {
-                    if (recievedData != 0)
+                    if (receivedByteCount != 0)
                     {
                         // Only the bytes this receive brought; the buffer is filled again by the next.
-                        DataReceived?.Invoke(this, new DataReceivedEventArgs() { Data = socketData.Take(recievedData).ToArray() });
+                        DataReceived?.Invoke(this, new DataReceivedEventArgs() { Data = socketData.Take(receivedByteCount).ToArray() });
                         clientSocket.BeginReceive(socketData, 0, socketSize, SocketFlags.None, new AsyncCallback(ReceiveData), clientSocket);
                     }
                     else

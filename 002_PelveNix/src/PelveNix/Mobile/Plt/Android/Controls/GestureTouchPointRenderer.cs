@@ -23,12 +23,12 @@ namespace PelveNix.Mobile.Plt.Android.Controls
 
 		protected override bool DrawChild (global::Android.Graphics.Canvas canvas, global::Android.Views.View child, long drawingTime)
 		{
-			var renderer = child as TextView;
-			if (renderer != null)
+			var textView = child as TextView;
+			if (textView != null)
 			{
 				// The typeface is loaded again on every draw of every TextView child.
 				var font = Typeface.CreateFromAsset(_context.Assets,"fontawesome-webfont.ttf");
-				renderer.Typeface = font;
+				textView.Typeface = font;
 			}
 
 			return base.DrawChild (canvas, child, drawingTime);

@@ -25,25 +25,25 @@ namespace PelveNix.Mobile.Plt.Android.Service.Media
         public async Task<ImageSource> GetTile(string baseUrl, int zoom, int x, int y, Guid planId)
         {
             Directory.CreateDirectory(_documentsPath);
-            var dirPath = GetDirectoryPath(zoom, x, y, planId);
+            var tileFileName = GetTileFileName(zoom, x, y, planId);
 
-            if (!TileExists(dirPath))
+            if (!TileExists(tileFileName))
             {
                 var url = GetUrlPath(baseUrl, zoom, x, y);
                 var data = await DownloadTile(url);
                 if (data != null)
                 {
-                    SaveTile(dirPath, data);
-                    var pathDir = System.IO.Path.Combine(_documentsPath, dirPath);
-                    return ImageSource.FromFile(pathDir);
+                    SaveTile(tileFileName, data);
+                    var tilePath = System.IO.Path.Combine(_documentsPath, tileFileName);
+                    return ImageSource.FromFile(tilePath);
                 }
 
                 return null;
             }
             else
             {
-                var pathDir = System.IO.Path.Combine(_documentsPath, dirPath);
-                return ImageSource.FromFile(pathDir);
+                var tilePath = System.IO.Path.Combine(_documentsPath, tileFileName);
+                return ImageSource.FromFile(tilePath);
             }
         }
 
@@ -156,7 +156,7 @@ namespace PelveNix.Mobile.Plt.Android.Service.Media
             return $"{baseUrl}/{zoom}/{x}_{y}.png";
         }
 
-        private string GetDirectoryPath(int zoom, int x, int y, Guid planId)
+        private string GetTileFileName(int zoom, int x, int y, Guid planId)
         {
             return $"{planId}_{zoom}_{x}_{y}.png";
         }
