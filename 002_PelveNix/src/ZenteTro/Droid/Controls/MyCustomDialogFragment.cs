@@ -14,8 +14,7 @@ namespace ZenteTro.Droid.Controls
         {
             // One colour serves both the dialog background and the fallback text, so any leftover
             // text blends in.
-            Color backgroundColor;
-            backgroundColor = Color.White;
+            Color backgroundColor = Color.White;
 
             var view = base.OnCreateView(inflater, container, savedInstanceState);
 

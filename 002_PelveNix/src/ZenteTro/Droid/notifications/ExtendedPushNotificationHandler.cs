@@ -164,7 +164,7 @@ namespace ZenteTro.Droid.notifications
             PushNotificationPayload payload = null;
             // A Guid-shaped payload is treated as a plain station id and yields no payload object,
             // as does a missing one; any other string is parsed.
-            if (!Guid.TryParse(payloadString, out Guid g) && payloadString != string.Empty)
+            if (!Guid.TryParse(payloadString, out _) && payloadString != string.Empty)
             {
                 payload = new PushNotificationPayload(payloadString);
             }

@@ -15,8 +15,7 @@ namespace PelveNix.Mobile.Plt.Android.Storage
                 dbName = dbName + ".db3";
             var docsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             var path = Path.Combine(docsPath, dbName);
-            var connection = new SQLiteConnection(path, true);
-            return connection;
+            return new SQLiteConnection(path, true);
         }
     }
 }

@@ -24,8 +24,7 @@ namespace PelveNix.Mobile.Plt.Android.Service.Common
                 var context = Application.Context;
                 var sharedPref = context.GetSharedPreferences(context.PackageName, FileCreationMode.Private);
 
-                var result = sharedPref.GetString("registrationId", null);
-                return result;
+                return sharedPref.GetString("registrationId", null);
             });
         }
 

@@ -93,8 +93,7 @@ namespace PelveNix.Mobile.Plt.Android.Service.Media
                 {
                     data.Read(bArray, 0, (int)data.Length);
                 }
-                int length = bArray.Length;
-                fs.Write(bArray, 0, length);
+                fs.Write(bArray, 0, bArray.Length);
             }
         }
 
@@ -133,8 +132,7 @@ namespace PelveNix.Mobile.Plt.Android.Service.Media
             {
                 case HttpStatusCode.OK:
 
-                    var data = await response.Content.ReadAsStreamAsync();
-                    return data;
+                    return await response.Content.ReadAsStreamAsync();
             }
 
             return null;
