@@ -35,7 +35,7 @@ namespace ZenteTro.Droid
         private const string SOUND = "sound";
         private const string CHANNEL = "android_channel_id";
 
-        public MainApplication(IntPtr handle, JniHandleOwnership transer) : base(handle, transer) { }
+        public MainApplication(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 
         public override void OnCreate()
         {
@@ -75,7 +75,7 @@ namespace ZenteTro.Droid
             CrossPushNotification.Current.OnNotificationReceived += (sender, push) =>
             {
                 bool foundIoc = SimpleIoc.Default.IsRegistered<ILocalPushService>();
-                bool isVoipPush = IsVoipPush((IDictionary<string, object>)push.Data);
+                bool isVoipPush = IsVoipPush(push.Data);
 
                 Android.Util.Log.Warn("LANLALOR", $"PUSH INCOMMING - {foundIoc}--{isVoipPush} {string.Join(" <|> ", push.Data.Select((d) => $"{d.Key}: {d.Value}"))}");
 
@@ -86,10 +86,10 @@ namespace ZenteTro.Droid
                     // int.Parse throws if messageType is not an integer. IsVoipPush checks only
                     // that the keys exist, not what their values are.
                     localService.SendLocalCallPush(
-                        ((IDictionary<string, object>)push.Data)["stationId"].ToString(),
-                        ((IDictionary<string, object>)push.Data)["stationName"].ToString(),
-                        ((IDictionary<string, object>)push.Data)["alarmElement"].ToString(),
-                        int.Parse(((IDictionary<string, object>)push.Data)["messageType"].ToString())
+                        push.Data["stationId"].ToString(),
+                        push.Data["stationName"].ToString(),
+                        push.Data["alarmElement"].ToString(),
+                        int.Parse(push.Data["messageType"].ToString())
                     );
                 }
             };
@@ -234,17 +234,17 @@ namespace ZenteTro.Droid
             // The channel id is the name plus "1", e.g. "pagerbeeps" becomes "pagerbeeps1", while
             // the name is the label the user sees in settings. The ids deleted on first launch of
             // the version are the plain names without the suffix.
-            var notificationChannelCall = new NotificationChannel(name+"1", name, NotificationImportance.High);
-            notificationChannelCall.EnableVibration(true);
-            notificationChannelCall.EnableLights(true);
-            notificationChannelCall.LockscreenVisibility = NotificationVisibility.Public;
+            var channel = new NotificationChannel(name+"1", name, NotificationImportance.High);
+            channel.EnableVibration(true);
+            channel.EnableLights(true);
+            channel.LockscreenVisibility = NotificationVisibility.Public;
             // The constructor's importance is raised to Max here, so every sound channel ends up
             // at Max rather than High.
-            notificationChannelCall.Importance = NotificationImportance.Max;
+            channel.Importance = NotificationImportance.Max;
             // SetBypassDnd can be ignored unless the user allows it in the system settings, so
             // alarms may still stay silent under Do Not Disturb.
-            notificationChannelCall.SetBypassDnd(true);
-            return notificationChannelCall;
+            channel.SetBypassDnd(true);
+            return channel;
         }
 
         /// <summary>
@@ -284,10 +284,10 @@ namespace ZenteTro.Droid
             {
                 var localService = new LocalPushService();
                 localService.SendLocalCallPush(
-                    ((IDictionary<string, object>)args.Data)["stationId"].ToString(),
-                    ((IDictionary<string, object>)args.Data)["stationName"].ToString(),
-                    ((IDictionary<string, object>)args.Data)["alarmElement"].ToString(),
-                    int.Parse(((IDictionary<string, object>)args.Data)["messageType"].ToString())
+                    args.Data["stationId"].ToString(),
+                    args.Data["stationName"].ToString(),
+                    args.Data["alarmElement"].ToString(),
+                    int.Parse(args.Data["messageType"].ToString())
                 );
                 return;
             }
