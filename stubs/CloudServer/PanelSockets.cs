@@ -221,7 +221,7 @@ namespace CloudServer
                     return;
                 }
 
-                var message = WsMessageSerializer.DeserializeWssMessage(Encoding.UTF8.GetString(bytes.ToArray()));
+                var message = WsMessageSerializer.DeserializeWsMessage(Encoding.UTF8.GetString(bytes.ToArray()));
                 if (message.MessageType == nameof(MessISPVM_SPIMessage))
                     await PressAsync(connection.StationId, JsonConvert.DeserializeObject<MessISPVM_SPIMessage>(message.Payload));
             }

@@ -189,7 +189,7 @@ namespace ZenteTro.Services
             try
             {
                 // Malformed JSON is dropped quietly and does not stop the loop.
-                WsMessage wsMessage = WsMessageSerializer.DeserializeWssMessage(json);
+                WsMessage wsMessage = WsMessageSerializer.DeserializeWsMessage(json);
                 if (wsMessage != null)
                 {
                     OnMessageReceived(wsMessage);

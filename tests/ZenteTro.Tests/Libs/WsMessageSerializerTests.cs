@@ -20,7 +20,7 @@ namespace ZenteTro.Tests.Libs
             var payload = new SessionEstablishedMessage { SessionId = "a;1#*b" };
 
             var frame = WsMessageSerializer.SerializeWsMessage(WsMessageSerializer.CreateWsMessage(payload));
-            var message = WsMessageSerializer.DeserializeWssMessage(frame);
+            var message = WsMessageSerializer.DeserializeWsMessage(frame);
 
             Assert.Equal("1;SessionEstablishedMessage#*{\"SessionId\":\"a;1#*b\"}", frame);
             Assert.True(message.IsValid);
@@ -54,7 +54,7 @@ namespace ZenteTro.Tests.Libs
         [InlineData("v1;SessionEstablishedMessage#*{}")]
         public void MalformedFrameGivesAnInvalidMessage(string frame)
         {
-            Assert.False(WsMessageSerializer.DeserializeWssMessage(frame).IsValid);
+            Assert.False(WsMessageSerializer.DeserializeWsMessage(frame).IsValid);
         }
     }
 }

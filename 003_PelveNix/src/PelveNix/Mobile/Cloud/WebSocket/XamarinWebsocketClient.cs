@@ -38,7 +38,7 @@ namespace PelveNix.Mobile.Cloud.WebSocket
 		{
 			try
 			{
-				var wsMessage = WsMessageSerializer.DeserializeWssMessage(e.Message);
+				var wsMessage = WsMessageSerializer.DeserializeWsMessage(e.Message);
 				// The parser never returns null, so invalid messages are still passed on with
 				// IsValid false.
 				if (wsMessage == null) return;

@@ -30,7 +30,7 @@ namespace at.pelvenix.pharao.cloud.wsclient.Message.Common {
 		}
 
 		public static object GetPayloadFromWsMessage(string rawMessage) {
-			var msg = DeserializeWssMessage(rawMessage);
+			var msg = DeserializeWsMessage(rawMessage);
 			var type = GetTypeFromString(msg.MessageType);
 			return JsonConvert.DeserializeObject(msg.Payload, type);
 		}
@@ -91,7 +91,7 @@ namespace at.pelvenix.pharao.cloud.wsclient.Message.Common {
 		/// <summary>
 		/// Never throws; any malformed input yields a WsMessage with IsValid false.
 		/// </summary>
-		public static WsMessage DeserializeWssMessage(string rawMessage) {
+		public static WsMessage DeserializeWsMessage(string rawMessage) {
 			var result = new WsMessage();
 			try {
 				var delIndex = rawMessage.IndexOf(MSG_PAYLOAD_DEL);
