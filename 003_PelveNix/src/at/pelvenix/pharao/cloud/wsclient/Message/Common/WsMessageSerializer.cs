@@ -44,21 +44,21 @@ namespace at.pelvenix.pharao.cloud.wsclient.Message.Common {
 		/// Resolves a type name to a type and returns null when nothing matches, so callers
 		/// deserialize to a JObject or fail.
 		/// </summary>
-		public static Type GetTypeFromString(string fullTypeName) {
-			var messageType = Type.GetType(fullTypeName, false);
+		public static Type GetTypeFromString(string typeName) {
+			var messageType = Type.GetType(typeName, false);
 			// A type found by name is rejected unless it comes from this assembly, this namespace
 			// or KnownTypes.
 			if( messageType != null && !IsMessageType(messageType) ) {
 				messageType = null;
 			}
 			if( messageType == null ) {
-				messageType = Type.GetType($"{typeof(WsMessageSerializer).Namespace}.{fullTypeName}", false);
+				messageType = Type.GetType($"{typeof(WsMessageSerializer).Namespace}.{typeName}", false);
 				if( messageType != null && IsMessageType(messageType) ) return messageType;
 				messageType = null;
 				// First match wins, so KnownTypes order decides between classes sharing a short
 				// name.
 				foreach( var type in KnownTypes ) {
-					if( type.Name == fullTypeName || type.FullName == fullTypeName ) {
+					if( type.Name == typeName || type.FullName == typeName ) {
 						messageType = type;
 						break;
 					}
