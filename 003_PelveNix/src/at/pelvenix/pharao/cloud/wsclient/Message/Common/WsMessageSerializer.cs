@@ -25,8 +25,7 @@ namespace at.pelvenix.pharao.cloud.wsclient.Message.Common {
 		/// </summary>
 		public static WsMessage CreateWsMessage(object payload) {
 			var serializedPayload = JsonConvert.SerializeObject(payload);
-			var result = new WsMessage(APIVERSION, payload.GetType().Name, serializedPayload);
-			return result;
+			return new WsMessage(APIVERSION, payload.GetType().Name, serializedPayload);
 		}
 
 		public static object GetPayloadFromWsMessage(string rawMessage) {
