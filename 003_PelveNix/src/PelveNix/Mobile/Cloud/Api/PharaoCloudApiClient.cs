@@ -616,7 +616,7 @@ namespace PelveNix.Mobile.Cloud.Api
             // The token request is form-encoded to the "Token" route at the address with the
             // "/api" part removed. The access token is attached only if one is already held.
             var client = CreateHttpClient(cloudAddress);
-            var registerData = new List<KeyValuePair<string, string>>
+            var tokenRequestData = new List<KeyValuePair<string, string>>
             {
                 new KeyValuePair<string, string>("grant_type", "password"),
                 new KeyValuePair<string, string>("username", username),
@@ -625,7 +625,7 @@ namespace PelveNix.Mobile.Cloud.Api
             };
 
             var stopper = Stopwatch.StartNew();
-            var response = await client.PostAsync("Token", new FormUrlEncodedContent(registerData));
+            var response = await client.PostAsync("Token", new FormUrlEncodedContent(tokenRequestData));
 
             AuthenticationResultContract result;
             if (response.IsSuccessStatusCode)
