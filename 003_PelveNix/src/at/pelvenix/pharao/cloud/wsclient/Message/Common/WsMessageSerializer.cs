@@ -77,13 +77,13 @@ namespace at.pelvenix.pharao.cloud.wsclient.Message.Common {
 		/// Example raw message for message of type RevisionMessage, APIVERSION=1:
 		/// 1;RevisionMessage#*{"Revision":"4.4.37580.02"}
 		/// </summary>
-		public static string SerializeWsMessage(WsMessage wsm) {
+		public static string SerializeWsMessage(WsMessage wsMessage) {
 			return new StringBuilder()
-				.Append(wsm.ApiVersion)
+				.Append(wsMessage.ApiVersion)
 				.Append(MSG_HEADER_SEP)
-				.Append(wsm.MessageType)
+				.Append(wsMessage.MessageType)
 				.Append(MSG_PAYLOAD_DEL)
-				.Append(wsm.Payload)
+				.Append(wsMessage.Payload)
 				.ToString();
 		}
 
