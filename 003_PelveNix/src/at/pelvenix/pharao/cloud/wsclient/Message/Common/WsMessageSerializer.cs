@@ -25,12 +25,11 @@ namespace at.pelvenix.pharao.cloud.wsclient.Message.Common {
 		/// </summary>
 		public static WsMessage CreateWsMessage(object payload) {
 			var serializedPayload = JsonConvert.SerializeObject(payload);
-			var result = new WsMessage(APIVERSION, payload.GetType().Name, serializedPayload);
-			return result;
+			return new WsMessage(APIVERSION, payload.GetType().Name, serializedPayload);
 		}
 
 		public static object GetPayloadFromWsMessage(string rawMessage) {
-			var msg = DeserializeWssMessage(rawMessage);
+			var msg = DeserializeWsMessage(rawMessage);
 			var type = GetTypeFromString(msg.MessageType);
 			return JsonConvert.DeserializeObject(msg.Payload, type);
 		}
@@ -44,21 +43,21 @@ namespace at.pelvenix.pharao.cloud.wsclient.Message.Common {
 		/// Resolves a type name to a type and returns null when nothing matches, so callers
 		/// deserialize to a JObject or fail.
 		/// </summary>
-		public static Type GetTypeFromString(string fullTypeName) {
-			var messageType = Type.GetType(fullTypeName, false);
+		public static Type GetTypeFromString(string typeName) {
+			var messageType = Type.GetType(typeName, false);
 			// A type found by name is rejected unless it comes from this assembly, this namespace
 			// or KnownTypes.
 			if( messageType != null && !IsMessageType(messageType) ) {
 				messageType = null;
 			}
 			if( messageType == null ) {
-				messageType = Type.GetType($"{typeof(WsMessageSerializer).Namespace}.{fullTypeName}", false);
+				messageType = Type.GetType($"{typeof(WsMessageSerializer).Namespace}.{typeName}", false);
 				if( messageType != null && IsMessageType(messageType) ) return messageType;
 				messageType = null;
 				// First match wins, so KnownTypes order decides between classes sharing a short
 				// name.
 				foreach( var type in KnownTypes ) {
-					if( type.Name == fullTypeName || type.FullName == fullTypeName ) {
+					if( type.Name == typeName || type.FullName == typeName ) {
 						messageType = type;
 						break;
 					}
@@ -78,20 +77,20 @@ namespace at.pelvenix.pharao.cloud.wsclient.Message.Common {
 		/// Example raw message for message of type RevisionMessage, APIVERSION=1:
 		/// 1;RevisionMessage#*{"Revision":"4.4.37580.02"}
 		/// </summary>
-		public static string SerializeWsMessage(WsMessage wsm) {
+		public static string SerializeWsMessage(WsMessage wsMessage) {
 			return new StringBuilder()
-				.Append(wsm.ApiVersion)
+				.Append(wsMessage.ApiVersion)
 				.Append(MSG_HEADER_SEP)
-				.Append(wsm.MessageType)
+				.Append(wsMessage.MessageType)
 				.Append(MSG_PAYLOAD_DEL)
-				.Append(wsm.Payload)
+				.Append(wsMessage.Payload)
 				.ToString();
 		}
 
 		/// <summary>
 		/// Never throws; any malformed input yields a WsMessage with IsValid false.
 		/// </summary>
-		public static WsMessage DeserializeWssMessage(string rawMessage) {
+		public static WsMessage DeserializeWsMessage(string rawMessage) {
 			var result = new WsMessage();
 			try {
 				var delIndex = rawMessage.IndexOf(MSG_PAYLOAD_DEL);
